@@ -1,0 +1,34 @@
+using System;
+using UnityEngine;
+using UnityEngine.Events;
+
+[Serializable]
+public class CharaterExpressionClip
+{
+    public AnimationClip[] animationClips;
+}
+
+[CreateAssetMenu(fileName = "New ExpressionList", menuName = "Characters/ExpressionList")]
+public class CharacterExpressionAsset : ScriptableObject
+{
+    public CharaterExpressionClip[] animationClip;
+    public CharaterExpressionClip getExpressionAniamtionClip(CharacterExpression characterExpression)
+    {
+        if (animationClip.Length == 0)
+        {
+            return null;
+        }
+        else
+        {
+            try
+            {
+                CharaterExpressionClip clip = animationClip[(int)characterExpression];
+                return clip;
+            }
+            catch (Exception)
+            {
+                return animationClip[0];
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class FungusManagerTestClearFlag : MonoBehaviour
+{
+    public void clearFlag()
+    {
+        FungusManager.testClearPlayerFlagDictionary();
+    }
+}

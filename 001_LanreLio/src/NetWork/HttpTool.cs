@@ -1,0 +1,9 @@
+using NetWork.Infrastructure;
+
+namespace NetWork
+{
+    public class HttpTool : Singleton<HttpTool>
+    {
+        protected HttpTool(){} 
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class SaveDataManager : MonoBehaviour
+{
+    public SaveDataController saveDataController;
+
+    private void Awake()
+    {
+        saveDataController.doAwake();
+    }
+}

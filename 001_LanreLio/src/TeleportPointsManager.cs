@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TeleportPointsManager : MonoBehaviour
+{
+    public Navigation4TilemapButton[] navigation4TilemapButtonAr;
+}
