@@ -1,0 +1,387 @@
+// Stand-in for Unity's UI controls (UnityEngine.UI): Selectable, Button, Toggle, ToggleGroup, Slider, Scrollbar,
+// ScrollRect, InputField, Dropdown. They keep their values and raise their events as Unity does: a pointer click
+// (see StandIn.UIHost) presses a Button or flips a Toggle when active and interactable (CanvasGroups included);
+// setting value/isOn/text raises onValueChanged when it changes. ScrollRect moves its content by drags, scroll,
+// velocity (inertia, decelerationRate) and normalizedPosition over the content/viewport rects.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+namespace UnityEngine.UI
+{
+    [Serializable] public struct ColorBlock
+    {
+        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor; public float colorMultiplier, fadeDuration;
+        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f), pressedColor = new Color(0.78f, 0.78f, 0.78f), selectedColor = new Color(0.96f, 0.96f, 0.96f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1, fadeDuration = 0.1f };
+    }
+    [Serializable] public struct SpriteState { public Sprite highlightedSprite, pressedSprite, selectedSprite, disabledSprite; }
+    [Serializable] public class AnimationTriggers { public string normalTrigger = "Normal", highlightedTrigger = "Highlighted", pressedTrigger = "Pressed", selectedTrigger = "Selected", disabledTrigger = "Disabled"; }
+    [Serializable] public struct Navigation
+    {
+        [Flags] public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+        public Mode mode; public bool wrapAround; public Selectable selectOnUp, selectOnDown, selectOnLeft, selectOnRight;
+        public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
+    }
+
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler, IMoveHandler
+    {
+        public enum Transition { None, ColorTint, SpriteSwap, Animation }
+        protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
+        static readonly List<Selectable> s_all = new List<Selectable>();
+        public static Selectable[] allSelectablesArray => s_all.ToArray();
+        public static List<Selectable> allSelectables => new List<Selectable>(s_all);
+        [SerializeField] bool m_Interactable = true;
+        public bool interactable { get => m_Interactable; set { if (m_Interactable != value) { m_Interactable = value; if (!value && EventSystem.current && EventSystem.current.currentSelectedGameObject == gameObject) EventSystem.current.SetSelectedGameObject(null); DoStateTransition(currentSelectionState, false); } } }
+        public Transition transition = Transition.ColorTint;
+        public ColorBlock colors = ColorBlock.defaultColorBlock;
+        public SpriteState spriteState;
+        public AnimationTriggers animationTriggers = new AnimationTriggers();
+        public Navigation navigation = Navigation.defaultNavigation;
+        public Graphic targetGraphic;
+        public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
+        public Animator animator => GetComponent<Animator>();
+        protected bool isPointerInside, isPointerDown, hasSelection;
+        protected SelectionState currentSelectionState => !IsInteractable() ? SelectionState.Disabled : isPointerDown ? SelectionState.Pressed : hasSelection ? SelectionState.Selected : isPointerInside ? SelectionState.Highlighted : SelectionState.Normal;
+        public virtual bool IsInteractable() => m_Interactable && CanvasGroup.AllowsInteraction(transform);
+        protected override void OnEnable() { s_all.Add(this); DoStateTransition(currentSelectionState, true); }
+        protected override void OnDisable() { s_all.Remove(this); isPointerDown = isPointerInside = hasSelection = false; }
+        protected virtual void DoStateTransition(SelectionState state, bool instant)
+        {
+            if (!gameObject.activeInHierarchy) return;
+            switch (transition)
+            {
+                case Transition.ColorTint:
+                    if (targetGraphic == null) return;
+                    var c = state switch { SelectionState.Highlighted => colors.highlightedColor, SelectionState.Pressed => colors.pressedColor, SelectionState.Selected => colors.selectedColor, SelectionState.Disabled => colors.disabledColor, _ => colors.normalColor };
+                    targetGraphic.CrossFadeColor(c * colors.colorMultiplier, instant ? 0 : colors.fadeDuration, true, true); break;
+                case Transition.SpriteSwap:
+                    if (image == null) return;
+                    image.overrideSprite = state switch { SelectionState.Highlighted => spriteState.highlightedSprite, SelectionState.Pressed => spriteState.pressedSprite, SelectionState.Selected => spriteState.selectedSprite, SelectionState.Disabled => spriteState.disabledSprite, _ => null }; break;
+                case Transition.Animation:
+                    var an = animator; if (an == null || !an.isActiveAndEnabled) return;
+                    var tr = state switch { SelectionState.Highlighted => animationTriggers.highlightedTrigger, SelectionState.Pressed => animationTriggers.pressedTrigger, SelectionState.Selected => animationTriggers.selectedTrigger, SelectionState.Disabled => animationTriggers.disabledTrigger, _ => animationTriggers.normalTrigger };
+                    an.SetTrigger(tr); break;
+            }
+        }
+        public virtual void Select() { if (EventSystem.current && !EventSystem.current.alreadySelecting) EventSystem.current.SetSelectedGameObject(gameObject); }
+        public virtual void OnPointerDown(PointerEventData e) { if (e.button != PointerEventData.InputButton.Left) return; if (IsInteractable() && navigation.mode != Navigation.Mode.None && EventSystem.current) EventSystem.current.SetSelectedGameObject(gameObject, e); isPointerDown = true; DoStateTransition(currentSelectionState, false); }
+        public virtual void OnPointerUp(PointerEventData e) { if (e.button != PointerEventData.InputButton.Left) return; isPointerDown = false; DoStateTransition(currentSelectionState, false); }
+        public virtual void OnPointerEnter(PointerEventData e) { isPointerInside = true; DoStateTransition(currentSelectionState, false); }
+        public virtual void OnPointerExit(PointerEventData e) { isPointerInside = false; DoStateTransition(currentSelectionState, false); }
+        public virtual void OnSelect(BaseEventData e) { hasSelection = true; DoStateTransition(currentSelectionState, false); }
+        public virtual void OnDeselect(BaseEventData e) { hasSelection = false; DoStateTransition(currentSelectionState, false); }
+        public virtual void OnMove(AxisEventData e) { }
+        public Selectable FindSelectableOnLeft() => navigation.selectOnLeft;
+        public Selectable FindSelectableOnRight() => navigation.selectOnRight;
+        public Selectable FindSelectableOnUp() => navigation.selectOnUp;
+        public Selectable FindSelectableOnDown() => navigation.selectOnDown;
+    }
+
+    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        [Serializable] public class ButtonClickedEvent : UnityEvent { }
+        [SerializeField] ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick { get => m_OnClick; set => m_OnClick = value; }
+        void Press() { if (IsActive() && IsInteractable()) m_OnClick.Invoke(); }
+        public virtual void OnPointerClick(PointerEventData e) { if (e.button == PointerEventData.InputButton.Left) Press(); }
+        public virtual void OnSubmit(BaseEventData e) => Press();
+    }
+
+    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    {
+        public enum ToggleTransition { None, Fade }
+        [Serializable] public class ToggleEvent : UnityEvent<bool> { }
+        public ToggleTransition toggleTransition = ToggleTransition.Fade;
+        public Graphic graphic;
+        public ToggleEvent onValueChanged = new ToggleEvent();
+        [SerializeField] ToggleGroup m_Group;
+        [SerializeField] bool m_IsOn;
+        public ToggleGroup group { get => m_Group; set { if (m_Group) m_Group.UnregisterToggle(this); m_Group = value; if (value && IsActive()) { value.RegisterToggle(this); if (m_IsOn) value.NotifyToggleOn(this); } } }
+        public bool isOn { get => m_IsOn; set => Set(value, true); }
+        public void SetIsOnWithoutNotify(bool value) => Set(value, false);
+        void Set(bool value, bool notify)
+        {
+            if (m_IsOn == value) return;
+            m_IsOn = value;
+            if (m_Group != null && IsActive() && m_Group.isActiveAndEnabled)
+            {
+                if (m_IsOn || (!m_Group.AnyTogglesOn() && !m_Group.allowSwitchOff)) { m_IsOn = true; m_Group.NotifyToggleOn(this, notify); }
+            }
+            if (graphic != null) graphic.CrossFadeAlpha(m_IsOn ? 1 : 0, toggleTransition == ToggleTransition.None ? 0 : 0.1f, true);
+            if (notify) onValueChanged.Invoke(m_IsOn);
+        }
+        protected override void OnEnable() { base.OnEnable(); if (m_Group) { m_Group.RegisterToggle(this); if (m_IsOn) m_Group.NotifyToggleOn(this); } }
+        protected override void OnDisable() { base.OnDisable(); if (m_Group) m_Group.UnregisterToggle(this); }
+        void InternalToggle() { if (IsActive() && IsInteractable()) isOn = !isOn; }
+        public virtual void OnPointerClick(PointerEventData e) { if (e.button == PointerEventData.InputButton.Left) InternalToggle(); }
+        public virtual void OnSubmit(BaseEventData e) => InternalToggle();
+    }
+
+    [DisallowMultipleComponent]
+    public class ToggleGroup : UIBehaviour
+    {
+        public bool allowSwitchOff;
+        protected readonly List<Toggle> m_Toggles = new List<Toggle>();
+        public void RegisterToggle(Toggle t) { if (!m_Toggles.Contains(t)) m_Toggles.Add(t); }
+        public void UnregisterToggle(Toggle t) => m_Toggles.Remove(t);
+        public void NotifyToggleOn(Toggle t, bool sendCallback = true)
+        {
+            foreach (var o in m_Toggles.ToArray()) if (o != t) { if (sendCallback) o.isOn = false; else o.SetIsOnWithoutNotify(false); }
+        }
+        public bool AnyTogglesOn() => m_Toggles.Exists(t => t.isOn);
+        public IEnumerable<Toggle> ActiveToggles() => m_Toggles.FindAll(t => t.isOn);
+        public Toggle GetFirstActiveToggle() => m_Toggles.Find(t => t.isOn);
+        public void SetAllTogglesOff(bool sendCallback = true)
+        {
+            var old = allowSwitchOff; allowSwitchOff = true;
+            foreach (var t in m_Toggles.ToArray()) if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
+            allowSwitchOff = old;
+        }
+        public void EnsureValidState() { if (!allowSwitchOff && !AnyTogglesOn() && m_Toggles.Count != 0) m_Toggles[0].isOn = true; }
+        protected override void Start() => EnsureValidState();
+    }
+
+    public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
+    {
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        [Serializable] public class SliderEvent : UnityEvent<float> { }
+        public RectTransform fillRect, handleRect;
+        public Direction direction;
+        [SerializeField] float m_MinValue, m_MaxValue = 1, m_Value;
+        [SerializeField] bool m_WholeNumbers;
+        public SliderEvent onValueChanged = new SliderEvent();
+        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
+        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
+        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
+        public virtual float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
+        public float normalizedValue { get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0 : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
+        public virtual void SetValueWithoutNotify(float v) => Set(v, false);
+        protected virtual void Set(float input, bool send)
+        {
+            var v = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
+            if (m_WholeNumbers) v = Mathf.Round(v);
+            if (m_Value == v) return;
+            m_Value = v;
+            if (send) onValueChanged.Invoke(v);
+        }
+        public virtual void OnDrag(PointerEventData e) { }
+        public virtual void OnInitializePotentialDrag(PointerEventData e) => e.useDragThreshold = false;
+        public void SetDirection(Direction d, bool includeRectLayouts) => direction = d;
+    }
+
+    public class Scrollbar : Selectable, IBeginDragHandler, IDragHandler, IInitializePotentialDragHandler
+    {
+        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
+        [Serializable] public class ScrollEvent : UnityEvent<float> { }
+        public RectTransform handleRect;
+        public Direction direction;
+        [SerializeField] float m_Value, m_Size = 0.2f;
+        [SerializeField] int m_NumberOfSteps;
+        public ScrollEvent onValueChanged = new ScrollEvent();
+        public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
+        public int numberOfSteps { get => m_NumberOfSteps; set { m_NumberOfSteps = value; Set(m_Value, true); } }
+        public float value { get { var v = m_Value; if (m_NumberOfSteps > 1) v = Mathf.Round(v * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1); return v; } set => Set(value, true); }
+        public virtual void SetValueWithoutNotify(float v) => Set(v, false);
+        void Set(float input, bool send)
+        {
+            var old = value; m_Value = Mathf.Clamp01(input);
+            if (send && old != value) onValueChanged.Invoke(value);
+        }
+        public virtual void OnBeginDrag(PointerEventData e) { }
+        public virtual void OnDrag(PointerEventData e) { }
+        public virtual void OnInitializePotentialDrag(PointerEventData e) => e.useDragThreshold = false;
+        public void SetDirection(Direction d, bool includeRectLayouts) => direction = d;
+    }
+
+    [DisallowMultipleComponent, RequireComponent(typeof(RectTransform))]
+    public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler, IScrollHandler
+    {
+        public enum MovementType { Unrestricted, Elastic, Clamped }
+        public enum ScrollbarVisibility { Permanent, AutoHide, AutoHideAndExpandViewport }
+        [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
+        public RectTransform content, viewport;
+        public bool horizontal = true, vertical = true, inertia = true;
+        public MovementType movementType = MovementType.Elastic;
+        public float elasticity = 0.1f, decelerationRate = 0.135f, scrollSensitivity = 1, horizontalScrollbarSpacing, verticalScrollbarSpacing;
+        public ScrollbarVisibility horizontalScrollbarVisibility, verticalScrollbarVisibility;
+        Scrollbar m_H, m_V;
+        public Scrollbar horizontalScrollbar { get => m_H; set { if (m_H) m_H.onValueChanged.RemoveListener(SetH); m_H = value; if (m_H) m_H.onValueChanged.AddListener(SetH); } }
+        public Scrollbar verticalScrollbar { get => m_V; set { if (m_V) m_V.onValueChanged.RemoveListener(SetV); m_V = value; if (m_V) m_V.onValueChanged.AddListener(SetV); } }
+        void SetH(float v) => SetNormalizedPosition(v, 0);
+        void SetV(float v) => SetNormalizedPosition(v, 1);
+        public ScrollRectEvent onValueChanged = new ScrollRectEvent();
+        public Vector2 velocity { get; set; }
+        bool dragging;
+        Vector2 dragStartContent, dragStartPointer;
+        Vector2 lastPos;
+        protected RectTransform viewRect => viewport != null ? viewport : transform as RectTransform;
+        // Content bounds relative to the view: how far content can move in each axis (content larger than view).
+        Vector2 Range() { if (content == null || viewRect == null) return Vector2.zero; var c = content.rect.size; var v = viewRect.rect.size; return new Vector2(Mathf.Max(0, c.x - v.x), Mathf.Max(0, c.y - v.y)); }
+        // Position of content (anchoredPosition) for normalized n: 0 = left/bottom edge shown, 1 = right/top edge shown.
+        // Content pinned at its top-left (x = 0 shows left, y = 0 shows top, as a top-anchored content lays out).
+        float PosFor(int axis, float n) { var r = Range(); return axis == 0 ? -r.x * n : r.y * (1 - n); }
+        float NormFor(int axis, float p) { var r = Range(); if (axis == 0) return r.x == 0 ? 0 : -p / r.x; return r.y == 0 ? 0 : 1 - p / r.y; }
+        Vector2 m_Norm;
+        public Vector2 normalizedPosition { get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); set { SetNormalizedPosition(value.x, 0); SetNormalizedPosition(value.y, 1); } }
+        public float horizontalNormalizedPosition { get => Get(0); set => SetNormalizedPosition(value, 0); }
+        public float verticalNormalizedPosition { get => Get(1); set => SetNormalizedPosition(value, 1); }
+        float Get(int axis) => content != null && Range()[axis] > 0 ? NormFor(axis, content.anchoredPosition[axis]) : m_Norm[axis];
+        protected virtual void SetNormalizedPosition(float value, int axis)
+        {
+            var old = m_Norm; m_Norm[axis] = value;
+            if (content != null && Range()[axis] > 0) { var p = content.anchoredPosition; var np = PosFor(axis, value); if (p[axis] != np) { p[axis] = np; content.anchoredPosition = p; } }
+            if (m_Norm != old) Changed();
+        }
+        void Changed()
+        {
+            var n = normalizedPosition;
+            if (m_H) m_H.SetValueWithoutNotify(n.x);
+            if (m_V) m_V.SetValueWithoutNotify(n.y);
+            onValueChanged.Invoke(n);
+        }
+        void MoveContent(Vector2 pos)
+        {
+            if (content == null) return;
+            var r = Range(); var p = content.anchoredPosition;
+            if (!horizontal) pos.x = p.x; if (!vertical) pos.y = p.y;
+            if (movementType != MovementType.Unrestricted) { pos.x = Mathf.Clamp(pos.x, -r.x, 0); pos.y = Mathf.Clamp(pos.y, 0, r.y); }
+            if (pos == p) return;
+            content.anchoredPosition = pos;
+            if (r.x > 0) m_Norm.x = NormFor(0, pos.x); if (r.y > 0) m_Norm.y = NormFor(1, pos.y);
+            Changed();
+        }
+        public virtual void StopMovement() => velocity = Vector2.zero;
+        public virtual void OnInitializePotentialDrag(PointerEventData e) { if (e.button == PointerEventData.InputButton.Left) velocity = Vector2.zero; }
+        public virtual void OnBeginDrag(PointerEventData e) { if (e.button != PointerEventData.InputButton.Left || !IsActive()) return; dragging = true; dragStartPointer = e.position; dragStartContent = content ? content.anchoredPosition : Vector2.zero; lastPos = dragStartContent; }
+        public virtual void OnDrag(PointerEventData e)
+        {
+            if (!dragging || e.button != PointerEventData.InputButton.Left || !IsActive()) return;
+            MoveContent(dragStartContent + (e.position - dragStartPointer));
+            var now = content ? content.anchoredPosition : Vector2.zero; var dt = Time.unscaledDeltaTime;
+            if (inertia && dt > 0) velocity = (now - lastPos) / dt; lastPos = now;
+        }
+        public virtual void OnEndDrag(PointerEventData e) { if (e.button == PointerEventData.InputButton.Left) dragging = false; }
+        public virtual void OnScroll(PointerEventData e)
+        {
+            if (!IsActive()) return;
+            var d = e.scrollDelta; d.y *= -1;
+            if (vertical && !horizontal) { if (Mathf.Abs(d.x) > Mathf.Abs(d.y)) d.y = d.x; d.x = 0; }
+            if (horizontal && !vertical) { if (Mathf.Abs(d.y) > Mathf.Abs(d.x)) d.x = d.y; d.y = 0; }
+            if (content) MoveContent(content.anchoredPosition + d * scrollSensitivity);
+        }
+        protected virtual void LateUpdate()
+        {
+            if (dragging || content == null || velocity == Vector2.zero) return;
+            var dt = Time.unscaledDeltaTime;
+            if (!inertia) { velocity = Vector2.zero; return; }
+            MoveContent(content.anchoredPosition + velocity * dt);
+            velocity *= Mathf.Pow(decelerationRate, dt);
+            if (velocity.magnitude < 1) velocity = Vector2.zero;
+        }
+        public virtual void Rebuild(int executing) { }
+        public virtual void CalculateLayoutInputHorizontal() { }
+        public virtual void CalculateLayoutInputVertical() { }
+    }
+
+    public class InputField : Selectable, IPointerClickHandler, ISubmitHandler, IUpdateSelectedHandler
+    {
+        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
+        public enum InputType { Standard, AutoCorrect, Password }
+        public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
+        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
+        [Serializable] public class SubmitEvent : UnityEvent<string> { }
+        [Serializable] public class EndEditEvent : UnityEvent<string> { }
+        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
+        public delegate char OnValidateInput(string text, int charIndex, char addedChar);
+        [SerializeField] protected string m_Text = "";
+        public Text textComponent;
+        public Graphic placeholder;
+        public ContentType contentType;
+        public InputType inputType;
+        public LineType lineType;
+        public CharacterValidation characterValidation;
+        public TouchScreenKeyboardType keyboardType;
+        public int characterLimit, caretPosition, selectionAnchorPosition, selectionFocusPosition;
+        public char asteriskChar = '*';
+        public bool readOnly, shouldHideMobileInput;
+        public Color caretColor = Color.white, selectionColor = new Color(0.66f, 0.8f, 1, 0.75f);
+        public float caretBlinkRate = 0.85f;
+        public SubmitEvent onEndEdit = new SubmitEvent();
+        public OnChangeEvent onValueChanged = new OnChangeEvent();
+        public OnValidateInput onValidateInput;
+        public bool isFocused { get; private set; }
+        public bool multiLine => lineType != LineType.SingleLine;
+        public string text { get => m_Text; set => SetText(value, true); }
+        public void SetTextWithoutNotify(string v) => SetText(v, false);
+        void SetText(string v, bool send)
+        {
+            v ??= "";
+            if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
+            if (m_Text == v) return;
+            m_Text = v;
+            if (textComponent != null) textComponent.text = contentType == ContentType.Password || inputType == InputType.Password ? new string(asteriskChar, v.Length) : v;
+            if (placeholder != null) placeholder.enabled = v.Length == 0;
+            if (send) onValueChanged.Invoke(v);
+        }
+        public void ActivateInputField() { if (IsActive() && IsInteractable()) isFocused = true; }
+        public void DeactivateInputField() { if (!isFocused) return; isFocused = false; onEndEdit.Invoke(m_Text); }
+        /// <summary>Stand-in: types s at the end as a player would (validation, limit, onValueChanged per char).</summary>
+        public void HostType(string s)
+        {
+            if (readOnly) return;
+            foreach (var ch in s)
+            {
+                var c = onValidateInput != null ? onValidateInput(m_Text, m_Text.Length, ch) : ch;
+                if (c == 0 || (characterLimit > 0 && m_Text.Length >= characterLimit)) continue;
+                if (characterValidation == CharacterValidation.Integer && !(char.IsDigit(c) || (c == '-' && m_Text.Length == 0))) continue;
+                if (characterValidation == CharacterValidation.Decimal && !(char.IsDigit(c) || c == '.' || (c == '-' && m_Text.Length == 0))) continue;
+                if (characterValidation == CharacterValidation.Alphanumeric && !char.IsLetterOrDigit(c)) continue;
+                text = m_Text + c;
+            }
+        }
+        public virtual void OnPointerClick(PointerEventData e) => ActivateInputField();
+        public virtual void OnSubmit(BaseEventData e) { if (isFocused) DeactivateInputField(); else ActivateInputField(); }
+        public virtual void OnUpdateSelected(BaseEventData e) { }
+        public override void OnDeselect(BaseEventData e) { DeactivateInputField(); base.OnDeselect(e); }
+        public void ForceLabelUpdate() { }
+        public void MoveTextEnd(bool shift) => caretPosition = m_Text.Length;
+        public void MoveTextStart(bool shift) => caretPosition = 0;
+    }
+    public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
+
+    public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
+    {
+        [Serializable] public class OptionData { public string text; public Sprite image; public OptionData() { } public OptionData(string text) { this.text = text; } public OptionData(Sprite image) { this.image = image; } public OptionData(string text, Sprite image) { this.text = text; this.image = image; } }
+        [Serializable] public class DropdownEvent : UnityEvent<int> { }
+        public RectTransform template;
+        public Text captionText, itemText;
+        public Image captionImage, itemImage;
+        public List<OptionData> options = new List<OptionData>();
+        public DropdownEvent onValueChanged = new DropdownEvent();
+        [SerializeField] int m_Value;
+        public int value { get => m_Value; set => Set(value, true); }
+        public void SetValueWithoutNotify(int v) => Set(v, false);
+        void Set(int v, bool send)
+        {
+            if (options.Count > 0) v = Mathf.Clamp(v, 0, options.Count - 1);
+            if (m_Value == v && options.Count > 0) { RefreshShownValue(); return; }
+            m_Value = v; RefreshShownValue();
+            if (send) onValueChanged.Invoke(m_Value);
+        }
+        public void RefreshShownValue()
+        {
+            var d = m_Value >= 0 && m_Value < options.Count ? options[m_Value] : null;
+            if (captionText) captionText.text = d?.text ?? "";
+            if (captionImage) { captionImage.sprite = d?.image; captionImage.enabled = d?.image != null; }
+        }
+        public void AddOptions(List<OptionData> o) { options.AddRange(o); RefreshShownValue(); }
+        public void AddOptions(List<string> o) { foreach (var s in o) options.Add(new OptionData(s)); RefreshShownValue(); }
+        public void AddOptions(List<Sprite> o) { foreach (var s in o) options.Add(new OptionData(s)); RefreshShownValue(); }
+        public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
+        public void Show() { }
+        public void Hide() { }
+        public virtual void OnPointerClick(PointerEventData e) => Show();
+        public virtual void OnSubmit(BaseEventData e) => Show();
+        public virtual void OnCancel(BaseEventData e) => Hide();
+    }
+}

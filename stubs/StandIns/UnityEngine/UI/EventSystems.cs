@@ -1,0 +1,198 @@
+// Stand-in for Unity's UnityEngine.EventSystems: EventSystem, event data, the handler interfaces, ExecuteEvents
+// (sends an event to the enabled handler components of a GameObject) and EventTrigger (runs the entries of the
+// matching type). Nothing raycasts: the host sends pointer events to objects with ExecuteEvents or StandIn.UIHost.
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+namespace UnityEngine.EventSystems
+{
+    public abstract class UIBehaviour : MonoBehaviour
+    {
+        protected virtual void Awake() { }
+        protected virtual void OnEnable() { }
+        protected virtual void Start() { }
+        protected virtual void OnDisable() { }
+        protected virtual void OnDestroy() { }
+        public virtual bool IsActive() => this && isActiveAndEnabled;
+        public bool IsDestroyed() => !this;
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        static readonly List<EventSystem> systems = new List<EventSystem>();
+        public static EventSystem current { get => systems.Count > 0 ? systems[0] : null; set { if (value == null) return; systems.Remove(value); systems.Insert(0, value); } }
+        public GameObject firstSelectedGameObject;
+        public bool sendNavigationEvents = true;
+        public int pixelDragThreshold = 10;
+        public GameObject currentSelectedGameObject { get; private set; }
+        public bool alreadySelecting { get; private set; }
+        public BaseInputModule currentInputModule => GetComponent<BaseInputModule>();
+        public void SetSelectedGameObject(GameObject go) => SetSelectedGameObject(go, new BaseEventData(this));
+        public void SetSelectedGameObject(GameObject go, BaseEventData data)
+        {
+            if (alreadySelecting || go == currentSelectedGameObject) return;
+            alreadySelecting = true;
+            ExecuteEvents.Execute(currentSelectedGameObject, data, ExecuteEvents.deselectHandler);
+            currentSelectedGameObject = go;
+            ExecuteEvents.Execute(go, data, ExecuteEvents.selectHandler);
+            alreadySelecting = false;
+        }
+        /// <summary>Stand-in: the pointer is over a UI object when the host says so (StandIn.UIHost.pointerOverUI).</summary>
+        public bool IsPointerOverGameObject() => StandIn.UIHost.pointerOverUI;
+        public bool IsPointerOverGameObject(int pointerId) => StandIn.UIHost.pointerOverUI;
+        public void RaycastAll(PointerEventData data, List<RaycastResult> results) { }
+        protected override void OnEnable() { systems.Add(this); }
+        protected override void OnDisable() { systems.Remove(this); }
+        protected override void Start() { if (firstSelectedGameObject) SetSelectedGameObject(firstSelectedGameObject); }
+    }
+    public abstract class BaseInputModule : UIBehaviour { }
+    public class StandaloneInputModule : BaseInputModule { public string horizontalAxis = "Horizontal", verticalAxis = "Vertical", submitButton = "Submit", cancelButton = "Cancel"; }
+    public abstract class BaseRaycaster : UIBehaviour { }
+    public class PhysicsRaycaster : BaseRaycaster { }
+    public class Physics2DRaycaster : PhysicsRaycaster { }
+
+    public abstract class AbstractEventData
+    {
+        protected bool m_Used;
+        public virtual void Reset() => m_Used = false;
+        public virtual void Use() => m_Used = true;
+        public virtual bool used => m_Used;
+    }
+    public class BaseEventData : AbstractEventData
+    {
+        readonly EventSystem es;
+        public BaseEventData(EventSystem eventSystem) { es = eventSystem; }
+        public BaseInputModule currentInputModule => es ? es.currentInputModule : null;
+        public GameObject selectedObject { get => es ? es.currentSelectedGameObject : null; set { if (es) es.SetSelectedGameObject(value, this); } }
+    }
+    public struct RaycastResult
+    {
+        public GameObject gameObject; public BaseRaycaster module; public float distance, index; public int depth, sortingLayer, sortingOrder;
+        public Vector3 worldPosition, worldNormal; public Vector2 screenPosition;
+        public bool isValid => gameObject != null;
+        public void Clear() => this = default;
+    }
+    public class PointerEventData : BaseEventData
+    {
+        public enum InputButton { Left, Right, Middle }
+        public enum FramePressState { Pressed, Released, PressedAndReleased, NotChanged }
+        public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+        public GameObject pointerEnter, lastPress, rawPointerPress, pointerDrag;
+        GameObject m_press;
+        public GameObject pointerPress { get => m_press; set { if (m_press != value) { lastPress = m_press; m_press = value; } } }
+        public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
+        public List<GameObject> hovered = new List<GameObject>();
+        public bool eligibleForClick, dragging, useDragThreshold = true;
+        public int pointerId, clickCount;
+        public float clickTime;
+        public Vector2 position, delta, pressPosition, scrollDelta;
+        public InputButton button;
+        public Camera enterEventCamera => null;
+        public Camera pressEventCamera => null;
+        public bool IsPointerMoving() => delta.sqrMagnitude > 0;
+        public bool IsScrolling() => scrollDelta.sqrMagnitude > 0;
+        public override string ToString() => $"<b>Position</b>: {position}\n<b>delta</b>: {delta}\n<b>button</b>: {button}\n<b>pointerPress</b>: {pointerPress}";
+    }
+    public class AxisEventData : BaseEventData { public AxisEventData(EventSystem es) : base(es) { } public Vector2 moveVector; public MoveDirection moveDir; }
+    public enum MoveDirection { Left, Up, Right, Down, None }
+
+    public interface IEventSystemHandler { }
+    public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+    public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IInitializePotentialDragHandler : IEventSystemHandler { void OnInitializePotentialDrag(PointerEventData eventData); }
+    public interface IBeginDragHandler : IEventSystemHandler { void OnBeginDrag(PointerEventData eventData); }
+    public interface IDragHandler : IEventSystemHandler { void OnDrag(PointerEventData eventData); }
+    public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
+    public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
+    public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
+    public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
+    public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
+    public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
+    public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
+    public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
+    public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
+
+    public static class ExecuteEvents
+    {
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
+        public static T ValidateEventData<T>(BaseEventData data) where T : class => data as T ?? throw new ArgumentException($"Invalid type: {data?.GetType()} passed to event expecting {typeof(T)}");
+        public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, d) => h.OnPointerEnter(ValidateEventData<PointerEventData>(d));
+        public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, d) => h.OnPointerExit(ValidateEventData<PointerEventData>(d));
+        public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown(ValidateEventData<PointerEventData>(d));
+        public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp(ValidateEventData<PointerEventData>(d));
+        public static EventFunction<IPointerClickHandler> pointerClickHandler { get; } = (h, d) => h.OnPointerClick(ValidateEventData<PointerEventData>(d));
+        public static EventFunction<IInitializePotentialDragHandler> initializePotentialDrag { get; } = (h, d) => h.OnInitializePotentialDrag(ValidateEventData<PointerEventData>(d));
+        public static EventFunction<IBeginDragHandler> beginDragHandler { get; } = (h, d) => h.OnBeginDrag(ValidateEventData<PointerEventData>(d));
+        public static EventFunction<IDragHandler> dragHandler { get; } = (h, d) => h.OnDrag(ValidateEventData<PointerEventData>(d));
+        public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, d) => h.OnEndDrag(ValidateEventData<PointerEventData>(d));
+        public static EventFunction<IDropHandler> dropHandler { get; } = (h, d) => h.OnDrop(ValidateEventData<PointerEventData>(d));
+        public static EventFunction<IScrollHandler> scrollHandler { get; } = (h, d) => h.OnScroll(ValidateEventData<PointerEventData>(d));
+        public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler { get; } = (h, d) => h.OnUpdateSelected(d);
+        public static EventFunction<ISelectHandler> selectHandler { get; } = (h, d) => h.OnSelect(d);
+        public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
+        public static EventFunction<IMoveHandler> moveHandler { get; } = (h, d) => h.OnMove(ValidateEventData<AxisEventData>(d));
+        public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
+        public static EventFunction<ICancelHandler> cancelHandler { get; } = (h, d) => h.OnCancel(d);
+
+        static List<T> Handlers<T>(GameObject go) where T : IEventSystemHandler
+        {
+            var list = new List<T>();
+            if (go == null || !go.activeInHierarchy) return list;
+            foreach (var c in go.GetComponents<Component>())
+                if (c is T h && (!(c is Behaviour b) || b.isActiveAndEnabled)) list.Add(h);
+            return list;
+        }
+        /// <summary>Calls the function on every enabled component of go that handles T; true when one did.</summary>
+        public static bool Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
+        {
+            var hs = Handlers<T>(target);
+            foreach (var h in hs) { try { functor(h, eventData); } catch (Exception e) { Debug.LogException(e); } }
+            return hs.Count > 0;
+        }
+        public static GameObject ExecuteHierarchy<T>(GameObject root, BaseEventData eventData, EventFunction<T> callbackFunction) where T : IEventSystemHandler
+        {
+            for (var t = root ? root.transform : null; t != null; t = t.parent)
+                if (Execute(t.gameObject, eventData, callbackFunction)) return t.gameObject;
+            return null;
+        }
+        public static bool CanHandleEvent<T>(GameObject go) where T : IEventSystemHandler => Handlers<T>(go).Count > 0;
+        public static GameObject GetEventHandler<T>(GameObject root) where T : IEventSystemHandler
+        {
+            for (var t = root ? root.transform : null; t != null; t = t.parent) if (CanHandleEvent<T>(t.gameObject)) return t.gameObject;
+            return null;
+        }
+    }
+
+    public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
+
+    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IDropHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler,
+        IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler, IUpdateSelectedHandler, ISelectHandler, IDeselectHandler, IMoveHandler, ISubmitHandler, ICancelHandler
+    {
+        [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
+        [Serializable] public class Entry { public EventTriggerType eventID = EventTriggerType.PointerClick; public TriggerEvent callback = new TriggerEvent(); }
+        List<Entry> m_Delegates;
+        public List<Entry> triggers { get => m_Delegates ??= new List<Entry>(); set => m_Delegates = value; }
+        [Obsolete] public List<Entry> delegates { get => triggers; set => triggers = value; }
+        void Run(EventTriggerType id, BaseEventData data) { foreach (var e in triggers.ToArray()) if (e.eventID == id && e.callback != null) e.callback.Invoke(data); }
+        public virtual void OnPointerEnter(PointerEventData d) => Run(EventTriggerType.PointerEnter, d);
+        public virtual void OnPointerExit(PointerEventData d) => Run(EventTriggerType.PointerExit, d);
+        public virtual void OnDrag(PointerEventData d) => Run(EventTriggerType.Drag, d);
+        public virtual void OnDrop(PointerEventData d) => Run(EventTriggerType.Drop, d);
+        public virtual void OnPointerDown(PointerEventData d) => Run(EventTriggerType.PointerDown, d);
+        public virtual void OnPointerUp(PointerEventData d) => Run(EventTriggerType.PointerUp, d);
+        public virtual void OnPointerClick(PointerEventData d) => Run(EventTriggerType.PointerClick, d);
+        public virtual void OnSelect(BaseEventData d) => Run(EventTriggerType.Select, d);
+        public virtual void OnDeselect(BaseEventData d) => Run(EventTriggerType.Deselect, d);
+        public virtual void OnScroll(PointerEventData d) => Run(EventTriggerType.Scroll, d);
+        public virtual void OnMove(AxisEventData d) => Run(EventTriggerType.Move, d);
+        public virtual void OnUpdateSelected(BaseEventData d) => Run(EventTriggerType.UpdateSelected, d);
+        public virtual void OnInitializePotentialDrag(PointerEventData d) => Run(EventTriggerType.InitializePotentialDrag, d);
+        public virtual void OnBeginDrag(PointerEventData d) => Run(EventTriggerType.BeginDrag, d);
+        public virtual void OnEndDrag(PointerEventData d) => Run(EventTriggerType.EndDrag, d);
+        public virtual void OnSubmit(BaseEventData d) => Run(EventTriggerType.Submit, d);
+        public virtual void OnCancel(BaseEventData d) => Run(EventTriggerType.Cancel, d);
+    }
+}

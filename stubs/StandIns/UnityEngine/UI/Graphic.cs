@@ -1,0 +1,225 @@
+// Stand-in for Unity's UI graphics: UnityEngine.UI.Graphic, MaskableGraphic, Image, RawImage, Text, Mask, RectMask2D,
+// Shadow/Outline, and UnityEngine.Canvas, CanvasGroup, CanvasRenderer, RectTransformUtility. They keep their values;
+// nothing is drawn. CrossFadeAlpha/CrossFadeColor fade the CanvasRenderer colour over frames as Unity does.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine.EventSystems;
+namespace UnityEngine
+{
+    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
+    public enum AdditionalCanvasShaderChannels { None = 0, TexCoord1 = 1, TexCoord2 = 2, TexCoord3 = 4, Normal = 8, Tangent = 16 }
+    [DisallowMultipleComponent]
+    public sealed class Canvas : Behaviour
+    {
+        public RenderMode renderMode;
+        public Camera worldCamera;
+        public float scaleFactor = 1, referencePixelsPerUnit = 100, planeDistance = 100;
+        public bool overrideSorting, pixelPerfect;
+        public int sortingOrder, sortingLayerID, renderOrder, targetDisplay;
+        public string sortingLayerName = "Default";
+        public AdditionalCanvasShaderChannels additionalShaderChannels;
+        public bool isRootCanvas { get { var p = transform.parent; return p == null || p.GetComponentInParent<Canvas>() == null; } }
+        public Canvas rootCanvas { get { var c = this; for (var p = transform.parent; p != null; p = p.parent) { var k = p.GetComponent<Canvas>(); if (k) c = k; } return c; } }
+        public Rect pixelRect => new Rect(0, 0, Screen.width, Screen.height);
+        public static void ForceUpdateCanvases() { }
+        public static event Action willRenderCanvases;
+        internal static void RaiseWillRender() => willRenderCanvases?.Invoke();
+    }
+    [DisallowMultipleComponent]
+    public sealed class CanvasGroup : Behaviour
+    {
+        public float alpha { get => m_alpha; set => m_alpha = Mathf.Clamp01(value); }
+        float m_alpha = 1;
+        public bool interactable = true, blocksRaycasts = true, ignoreParentGroups;
+        /// <summary>True when no enabled CanvasGroup on t or above makes it non-interactable.</summary>
+        internal static bool AllowsInteraction(Transform t)
+        {
+            for (; t != null; t = t.parent)
+                foreach (var g in t.GetComponents<CanvasGroup>())
+                {
+                    if (!g.enabled) continue;
+                    if (!g.interactable) return false;
+                    if (g.ignoreParentGroups) return true;
+                }
+            return true;
+        }
+    }
+    [DisallowMultipleComponent]
+    public sealed class CanvasRenderer : Component
+    {
+        Color m_color = Color.white;
+        public bool cull, cullTransparentMesh, hasMoved;
+        public int absoluteDepth => 0;
+        public int materialCount { get; set; }
+        public Color GetColor() => m_color;
+        public void SetColor(Color c) => m_color = c;
+        public float GetAlpha() => m_color.a;
+        public void SetAlpha(float a) => m_color.a = a;
+        public void Clear() { }
+    }
+    public static class RectTransformUtility
+    {
+        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
+        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
+        {
+            worldPoint = cam == null ? (Vector3)screenPoint : cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 0));
+            worldPoint.z = rect ? rect.position.z : 0; return true;
+        }
+        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
+        {
+            ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out var w);
+            localPoint = rect.InverseTransformPoint(w); return true;
+        }
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectangleContainsScreenPoint(rect, screenPoint, null);
+        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
+        {
+            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var l); return rect.rect.Contains(l);
+        }
+        public static Bounds CalculateRelativeRectTransformBounds(Transform root, Transform child)
+        {
+            var rt = child as RectTransform; if (rt == null) return new Bounds(Vector3.zero, Vector3.zero);
+            var r = rt.rect; var b = new Bounds(root.InverseTransformPoint(child.TransformPoint(r.min)), Vector3.zero);
+            b.Encapsulate(root.InverseTransformPoint(child.TransformPoint(r.max))); return b;
+        }
+        public static Bounds CalculateRelativeRectTransformBounds(Transform t) => CalculateRelativeRectTransformBounds(t, t);
+    }
+}
+namespace UnityEngine.UI
+{
+    [RequireComponent(typeof(RectTransform)), RequireComponent(typeof(CanvasRenderer))]
+    public abstract class Graphic : UIBehaviour
+    {
+        public static Material defaultGraphicMaterial => m_default ??= new Material(Shader.Find("UI/Default")) { name = "Default UI Material" };
+        static Material m_default;
+        [SerializeField] protected Color m_Color = Color.white;
+        [SerializeField] protected Material m_Material;
+        public virtual Color color { get => m_Color; set { if (m_Color != value) { m_Color = value; SetVerticesDirty(); } } }
+        public bool raycastTarget = true;
+        public Vector4 raycastPadding;
+        public virtual Material material { get => m_Material != null ? m_Material : defaultMaterial; set => m_Material = value; }
+        public virtual Material materialForRendering => material;
+        public virtual Material defaultMaterial => defaultGraphicMaterial;
+        public virtual Texture mainTexture => null;
+        public RectTransform rectTransform => transform as RectTransform;
+        public CanvasRenderer canvasRenderer { get { var c = GetComponent<CanvasRenderer>(); return c ? c : gameObject.AddComponent<CanvasRenderer>(); } }
+        public Canvas canvas => GetComponentInParent<Canvas>();
+        public int depth => 0;
+        public virtual void SetAllDirty() { SetLayoutDirty(); SetVerticesDirty(); SetMaterialDirty(); }
+        public virtual void SetLayoutDirty() { }
+        public virtual void SetVerticesDirty() { }
+        public virtual void SetMaterialDirty() { }
+        public virtual void SetNativeSize() { }
+        public virtual void Rebuild(int update) { }
+        public virtual bool Raycast(Vector2 sp, Camera eventCamera) => isActiveAndEnabled && raycastTarget;
+        public Rect GetPixelAdjustedRect() => rectTransform ? rectTransform.rect : default;
+        public Vector2 PixelAdjustPoint(Vector2 p) => p;
+        Coroutine fade;
+        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) => CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true);
+        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB)
+        {
+            var cr = canvasRenderer; if (cr == null || (!useRGB && !useAlpha)) return;
+            var from = cr.GetColor();
+            if (!useRGB) targetColor = new Color(from.r, from.g, from.b, targetColor.a);
+            if (!useAlpha) targetColor.a = from.a;
+            if (fade != null) StopCoroutine(fade);
+            if (duration <= 0 || !isActiveAndEnabled) { cr.SetColor(targetColor); return; }
+            fade = StartCoroutine(Fade(cr, from, targetColor, duration, ignoreTimeScale));
+        }
+        public virtual void CrossFadeAlpha(float alpha, float duration, bool ignoreTimeScale) => CrossFadeColor(new Color(1, 1, 1, alpha), duration, ignoreTimeScale, true, false);
+        IEnumerator Fade(CanvasRenderer cr, Color from, Color to, float duration, bool unscaled)
+        {
+            for (float t = 0; t < duration;)
+            {
+                yield return null;
+                t += unscaled ? Time.unscaledDeltaTime : Time.deltaTime;
+                if (cr) cr.SetColor(Color.Lerp(from, to, t / duration));
+            }
+            fade = null;
+        }
+    }
+    public abstract class MaskableGraphic : Graphic
+    {
+        public bool maskable = true, isMaskingGraphic;
+        public virtual void RecalculateMasking() { }
+        public virtual void RecalculateClipping() { }
+    }
+
+    public class Image : MaskableGraphic
+    {
+        public enum Type { Simple, Sliced, Tiled, Filled }
+        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
+        public enum OriginHorizontal { Left, Right }
+        public enum OriginVertical { Bottom, Top }
+        public enum Origin90 { BottomLeft, TopLeft, TopRight, BottomRight }
+        public enum Origin180 { Bottom, Left, Top, Right }
+        public enum Origin360 { Bottom, Right, Top, Left }
+        [SerializeField] Sprite m_Sprite;
+        Sprite m_OverrideSprite;
+        float m_FillAmount = 1;
+        public Sprite sprite { get => m_Sprite; set { if (m_Sprite != value) { m_Sprite = value; SetAllDirty(); } } }
+        public Sprite overrideSprite { get => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; set => m_OverrideSprite = value; }
+        public Type type = Type.Simple;
+        public FillMethod fillMethod = FillMethod.Radial360;
+        public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
+        public bool fillClockwise = true, fillCenter = true, preserveAspect, useSpriteMesh;
+        public int fillOrigin;
+        public float alphaHitTestMinimumThreshold, pixelsPerUnitMultiplier = 1;
+        public override Texture mainTexture => overrideSprite != null ? overrideSprite.texture : null;
+        public bool hasBorder => overrideSprite != null && overrideSprite.border.sqrMagnitude > 0;
+        public float pixelsPerUnit { get { float sp = overrideSprite ? overrideSprite.pixelsPerUnit : 100, rp = canvas ? canvas.referencePixelsPerUnit : 100; return sp / rp; } }
+        public float preferredWidth => overrideSprite ? overrideSprite.rect.width / pixelsPerUnit : 0;
+        public float preferredHeight => overrideSprite ? overrideSprite.rect.height / pixelsPerUnit : 0;
+        public override void SetNativeSize()
+        {
+            if (overrideSprite == null || rectTransform == null) return;
+            var rt = rectTransform; rt.anchorMax = rt.anchorMin;
+            rt.sizeDelta = new Vector2(overrideSprite.rect.width / pixelsPerUnit, overrideSprite.rect.height / pixelsPerUnit);
+            SetAllDirty();
+        }
+    }
+    public class RawImage : MaskableGraphic
+    {
+        [SerializeField] Texture m_Texture;
+        public Texture texture { get => m_Texture; set { if (m_Texture != value) { m_Texture = value; SetAllDirty(); } } }
+        public Rect uvRect = new Rect(0, 0, 1, 1);
+        public override Texture mainTexture => m_Texture;
+        public override void SetNativeSize()
+        {
+            if (m_Texture == null || rectTransform == null) return;
+            var rt = rectTransform; rt.anchorMax = rt.anchorMin;
+            rt.sizeDelta = new Vector2(m_Texture.width * uvRect.width, m_Texture.height * uvRect.height);
+        }
+    }
+    public enum HorizontalWrapMode { Wrap, Overflow }
+    public enum VerticalWrapMode { Truncate, Overflow }
+    public class Text : MaskableGraphic
+    {
+        [SerializeField] protected string m_Text = "";
+        public virtual string text { get => m_Text; set { if (m_Text != value) { m_Text = value ?? ""; SetVerticesDirty(); } } }
+        public Font font;
+        public int fontSize = 14, resizeTextMinSize = 10, resizeTextMaxSize = 40;
+        public FontStyle fontStyle;
+        public TextAnchor alignment = TextAnchor.UpperLeft;
+        public bool supportRichText = true, resizeTextForBestFit, alignByGeometry;
+        public float lineSpacing = 1;
+        public HorizontalWrapMode horizontalOverflow;
+        public VerticalWrapMode verticalOverflow;
+        public override Texture mainTexture => font != null ? font.material?.mainTexture : null;
+        /// <summary>Stand-in estimate: half the font size a character, the longest line; lines by fontSize*lineSpacing.</summary>
+        public virtual float preferredWidth { get { int m = 0; foreach (var l in (m_Text ?? "").Split('\n')) m = Math.Max(m, l.Length); return m * fontSize * 0.5f; } }
+        public virtual float preferredHeight => (m_Text ?? "").Split('\n').Length * fontSize * lineSpacing;
+        public float pixelsPerUnit => canvas ? canvas.scaleFactor : 1;
+        public void FontTextureChanged() { }
+        public TextGenerationSettings GetGenerationSettings(Vector2 extents) => new TextGenerationSettings { font = font, color = color, fontSize = fontSize, lineSpacing = lineSpacing, richText = supportRichText, scaleFactor = pixelsPerUnit, fontStyle = fontStyle, textAnchor = alignment, resizeTextForBestFit = resizeTextForBestFit, resizeTextMinSize = resizeTextMinSize, resizeTextMaxSize = resizeTextMaxSize, verticalOverflow = verticalOverflow, horizontalOverflow = horizontalOverflow, generationExtents = extents, pivot = rectTransform ? rectTransform.pivot : new Vector2(0.5f, 0.5f), generateOutOfBounds = true };
+        TextGenerator m_gen;
+        public TextGenerator cachedTextGenerator { get { m_gen ??= new TextGenerator(); m_gen.Populate(m_Text, GetGenerationSettings(rectTransform ? rectTransform.rect.size : Vector2.zero)); return m_gen; } }
+        public TextGenerator cachedTextGeneratorForLayout => cachedTextGenerator;
+    }
+    public class Mask : UIBehaviour { public bool showMaskGraphic = true; public RectTransform rectTransform => transform as RectTransform; public Graphic graphic => GetComponent<Graphic>(); public virtual bool MaskEnabled() => IsActive() && graphic != null; }
+    public class RectMask2D : UIBehaviour { public Vector4 padding; public Vector2Int softness; public RectTransform rectTransform => transform as RectTransform; public Rect canvasRect => rectTransform ? rectTransform.rect : default; }
+    public abstract class BaseMeshEffect : UIBehaviour { public Graphic graphic => GetComponent<Graphic>(); }
+    public class Shadow : BaseMeshEffect { public Color effectColor = new Color(0, 0, 0, 0.5f); public Vector2 effectDistance = new Vector2(1, -1); public bool useGraphicAlpha = true; }
+    public class Outline : Shadow { }
+    public class PositionAsUV1 : BaseMeshEffect { }
+}

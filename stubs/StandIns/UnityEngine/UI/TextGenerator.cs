@@ -1,0 +1,74 @@
+// Stand-in for Unity's UnityEngine.TextGenerator, TextGenerationSettings and UIVertex: a plain monospaced layout (each
+// character is a quad half the font size wide, lines fontSize*lineSpacing apart, from the top-left of the extents, then
+// shifted by the alignment), so vertex positions follow the text. Text.GetGenerationSettings fills the settings.
+using System.Collections.Generic;
+namespace UnityEngine
+{
+    public struct UIVertex
+    {
+        public Vector3 position, normal; public Vector4 tangent; public Color32 color; public Vector4 uv0, uv1, uv2, uv3;
+        public static UIVertex simpleVert => new UIVertex { position = Vector3.zero, normal = Vector3.back, tangent = new Vector4(1, 0, 0, -1), color = new Color32(255, 255, 255, 255) };
+    }
+    public struct UICharInfo { public Vector2 cursorPos; public float charWidth; }
+    public struct UILineInfo { public int startCharIdx, height; public float topY, leading; }
+    public struct TextGenerationSettings
+    {
+        public Font font; public Color color; public int fontSize; public float lineSpacing; public bool richText; public float scaleFactor;
+        public FontStyle fontStyle; public TextAnchor textAnchor; public bool alignByGeometry, resizeTextForBestFit; public int resizeTextMinSize, resizeTextMaxSize;
+        public bool updateBounds; public UI.VerticalWrapMode verticalOverflow; public UI.HorizontalWrapMode horizontalOverflow; public Vector2 generationExtents, pivot; public bool generateOutOfBounds;
+    }
+    public sealed class TextGenerator
+    {
+        readonly List<UIVertex> m_verts = new List<UIVertex>();
+        readonly List<UICharInfo> m_chars = new List<UICharInfo>();
+        readonly List<UILineInfo> m_lines = new List<UILineInfo>();
+        public TextGenerator() { }
+        public TextGenerator(int initialCapacity) { m_verts.Capacity = initialCapacity * 4; }
+        public IList<UIVertex> verts => m_verts;
+        public IList<UICharInfo> characters => m_chars;
+        public IList<UILineInfo> lines => m_lines;
+        public int vertexCount => m_verts.Count;
+        public int characterCount => m_chars.Count;
+        public int characterCountVisible => m_chars.Count;
+        public int lineCount => m_lines.Count;
+        public Rect rectExtents { get; private set; }
+        public int fontSizeUsedForBestFit { get; private set; }
+        public void Invalidate() { m_verts.Clear(); m_chars.Clear(); m_lines.Clear(); }
+        public bool PopulateWithErrors(string str, TextGenerationSettings settings, GameObject context) => Populate(str, settings);
+        public bool Populate(string str, TextGenerationSettings s)
+        {
+            Invalidate(); str ??= "";
+            int size = s.fontSize > 0 ? s.fontSize : 14; fontSizeUsedForBestFit = size;
+            float cw = size * 0.5f, lh = size * (s.lineSpacing == 0 ? 1 : s.lineSpacing);
+            var ext = s.generationExtents; var lineTexts = str.Split('\n');
+            float maxW = 0; foreach (var l in lineTexts) maxW = Mathf.Max(maxW, l.Length * cw);
+            float totalH = lineTexts.Length * lh;
+            int a = (int)s.textAnchor; float ax = (a % 3) * 0.5f, ay = (a / 3) * 0.5f;
+            float left = -ext.x * s.pivot.x, top = ext.y * (1 - s.pivot.y);
+            float y = top - (ext.y - totalH) * ay;
+            int idx = 0;
+            foreach (var l in lineTexts)
+            {
+                float x = left + (ext.x - l.Length * cw) * ax;
+                m_lines.Add(new UILineInfo { startCharIdx = idx, height = (int)lh, topY = y });
+                for (int i = 0; i <= l.Length; i++)
+                {
+                    if (i == l.Length && idx >= str.Length) break;
+                    float w = i < l.Length ? cw : 0;
+                    m_chars.Add(new UICharInfo { cursorPos = new Vector2(x, y), charWidth = w });
+                    var v = UIVertex.simpleVert; v.color = s.color;
+                    v.position = new Vector3(x, y, 0); m_verts.Add(v);
+                    v.position = new Vector3(x + w, y, 0); m_verts.Add(v);
+                    v.position = new Vector3(x + w, y - lh, 0); m_verts.Add(v);
+                    v.position = new Vector3(x, y - lh, 0); m_verts.Add(v);
+                    x += w; idx++;
+                }
+                y -= lh;
+            }
+            rectExtents = new Rect(left + (ext.x - maxW) * ax, top - (ext.y - totalH) * ay - totalH, maxW, totalH);
+            return true;
+        }
+        public float GetPreferredWidth(string str, TextGenerationSettings s) { float m = 0; foreach (var l in (str ?? "").Split('\n')) m = Mathf.Max(m, l.Length * (s.fontSize > 0 ? s.fontSize : 14) * 0.5f); return m; }
+        public float GetPreferredHeight(string str, TextGenerationSettings s) => (str ?? "").Split('\n').Length * (s.fontSize > 0 ? s.fontSize : 14) * (s.lineSpacing == 0 ? 1 : s.lineSpacing);
+    }
+}

@@ -1,0 +1,114 @@
+// Stand-in for Unity's UnityEngine.Rect, RectInt, Bounds and RectOffset: plain rectangle/box arithmetic.
+using System;
+namespace UnityEngine
+{
+    [Serializable]
+    public struct Rect : IEquatable<Rect>
+    {
+        float m_x, m_y, m_w, m_h;
+        public Rect(float x, float y, float width, float height) { m_x = x; m_y = y; m_w = width; m_h = height; }
+        public Rect(Vector2 position, Vector2 size) : this(position.x, position.y, size.x, size.y) { }
+        public Rect(Rect r) : this(r.m_x, r.m_y, r.m_w, r.m_h) { }
+        public static Rect zero => new Rect(0, 0, 0, 0);
+        public static Rect MinMaxRect(float xmin, float ymin, float xmax, float ymax) => new Rect(xmin, ymin, xmax - xmin, ymax - ymin);
+        public float x { get => m_x; set => m_x = value; }
+        public float y { get => m_y; set => m_y = value; }
+        public float width { get => m_w; set => m_w = value; }
+        public float height { get => m_h; set => m_h = value; }
+        public Vector2 position { get => new Vector2(m_x, m_y); set { m_x = value.x; m_y = value.y; } }
+        public Vector2 size { get => new Vector2(m_w, m_h); set { m_w = value.x; m_h = value.y; } }
+        public Vector2 center { get => new Vector2(m_x + m_w / 2, m_y + m_h / 2); set { m_x = value.x - m_w / 2; m_y = value.y - m_h / 2; } }
+        public Vector2 min { get => new Vector2(xMin, yMin); set { xMin = value.x; yMin = value.y; } }
+        public Vector2 max { get => new Vector2(xMax, yMax); set { xMax = value.x; yMax = value.y; } }
+        public float xMin { get => MathF.Min(m_x, m_x + m_w); set { var xm = xMax; m_x = value; m_w = xm - m_x; } }
+        public float yMin { get => MathF.Min(m_y, m_y + m_h); set { var ym = yMax; m_y = value; m_h = ym - m_y; } }
+        public float xMax { get => MathF.Max(m_x, m_x + m_w); set => m_w = value - m_x; }
+        public float yMax { get => MathF.Max(m_y, m_y + m_h); set => m_h = value - m_y; }
+        public void Set(float x, float y, float w, float h) { m_x = x; m_y = y; m_w = w; m_h = h; }
+        public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
+        public bool Contains(Vector3 p) => Contains((Vector2)p);
+        public bool Overlaps(Rect o) => o.xMax > xMin && o.xMin < xMax && o.yMax > yMin && o.yMin < yMax;
+        public static Vector2 NormalizedToPoint(Rect r, Vector2 n) => new Vector2(Mathf.Lerp(r.x, r.xMax, n.x), Mathf.Lerp(r.y, r.yMax, n.y));
+        public static Vector2 PointToNormalized(Rect r, Vector2 p) => new Vector2(Mathf.InverseLerp(r.x, r.xMax, p.x), Mathf.InverseLerp(r.y, r.yMax, p.y));
+        public static bool operator ==(Rect a, Rect b) => a.Equals(b);
+        public static bool operator !=(Rect a, Rect b) => !a.Equals(b);
+        public bool Equals(Rect o) => m_x == o.m_x && m_y == o.m_y && m_w == o.m_w && m_h == o.m_h;
+        public override bool Equals(object o) => o is Rect r && Equals(r);
+        public override int GetHashCode() => HashCode.Combine(m_x, m_y, m_w, m_h);
+        public override string ToString() => $"(x:{m_x:F2}, y:{m_y:F2}, width:{m_w:F2}, height:{m_h:F2})";
+    }
+
+    [Serializable]
+    public struct RectInt : IEquatable<RectInt>
+    {
+        public int x, y, width, height;
+        public RectInt(int x, int y, int width, int height) { this.x = x; this.y = y; this.width = width; this.height = height; }
+        public RectInt(Vector2Int position, Vector2Int size) : this(position.x, position.y, size.x, size.y) { }
+        public int xMin => Math.Min(x, x + width);
+        public int yMin => Math.Min(y, y + height);
+        public int xMax => Math.Max(x, x + width);
+        public int yMax => Math.Max(y, y + height);
+        public Vector2Int position { get => new Vector2Int(x, y); set { x = value.x; y = value.y; } }
+        public Vector2Int size { get => new Vector2Int(width, height); set { width = value.x; height = value.y; } }
+        public Vector2Int min => new Vector2Int(xMin, yMin);
+        public Vector2Int max => new Vector2Int(xMax, yMax);
+        public bool Contains(Vector2Int p) => p.x >= xMin && p.y >= yMin && p.x < xMax && p.y < yMax;
+        public bool Equals(RectInt o) => x == o.x && y == o.y && width == o.width && height == o.height;
+        public override bool Equals(object o) => o is RectInt r && Equals(r);
+        public override int GetHashCode() => HashCode.Combine(x, y, width, height);
+        public override string ToString() => $"(x:{x}, y:{y}, width:{width}, height:{height})";
+    }
+
+    [Serializable]
+    public struct Bounds : IEquatable<Bounds>
+    {
+        Vector3 m_center, m_extents;
+        public Bounds(Vector3 center, Vector3 size) { m_center = center; m_extents = size * 0.5f; }
+        public Vector3 center { get => m_center; set => m_center = value; }
+        public Vector3 size { get => m_extents * 2; set => m_extents = value * 0.5f; }
+        public Vector3 extents { get => m_extents; set => m_extents = value; }
+        public Vector3 min { get => m_center - m_extents; set => SetMinMax(value, max); }
+        public Vector3 max { get => m_center + m_extents; set => SetMinMax(min, value); }
+        public void SetMinMax(Vector3 mn, Vector3 mx) { m_extents = (mx - mn) * 0.5f; m_center = mn + m_extents; }
+        public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
+        public void Encapsulate(Bounds b) { Encapsulate(b.min); Encapsulate(b.max); }
+        public void Expand(float a) => m_extents += new Vector3(a, a, a) * 0.5f;
+        public void Expand(Vector3 a) => m_extents += a * 0.5f;
+        public bool Contains(Vector3 p) { Vector3 a = min, b = max; return p.x >= a.x && p.y >= a.y && p.z >= a.z && p.x <= b.x && p.y <= b.y && p.z <= b.z; }
+        public bool Intersects(Bounds o) { Vector3 a = min, b = max, c = o.min, d = o.max; return a.x <= d.x && b.x >= c.x && a.y <= d.y && b.y >= c.y && a.z <= d.z && b.z >= c.z; }
+        public Vector3 ClosestPoint(Vector3 p) => Vector3.Min(Vector3.Max(p, min), max);
+        public float SqrDistance(Vector3 p) => (ClosestPoint(p) - p).sqrMagnitude;
+        public static bool operator ==(Bounds a, Bounds b) => a.m_center == b.m_center && a.m_extents == b.m_extents;
+        public static bool operator !=(Bounds a, Bounds b) => !(a == b);
+        public bool Equals(Bounds o) => m_center.Equals(o.m_center) && m_extents.Equals(o.m_extents);
+        public override bool Equals(object o) => o is Bounds b && Equals(b);
+        public override int GetHashCode() => HashCode.Combine(m_center, m_extents);
+        public override string ToString() => $"Center: {m_center}, Extents: {m_extents}";
+    }
+
+    [Serializable]
+    public struct BoundsInt
+    {
+        public Vector3Int position, size;
+        public BoundsInt(Vector3Int position, Vector3Int size) { this.position = position; this.size = size; }
+        public BoundsInt(int x, int y, int z, int sx, int sy, int sz) : this(new Vector3Int(x, y, z), new Vector3Int(sx, sy, sz)) { }
+        public int x => position.x; public int y => position.y; public int z => position.z;
+        public Vector3Int min => position;
+        public Vector3Int max => position + size;
+        public int xMin => position.x; public int yMin => position.y; public int zMin => position.z;
+        public int xMax => position.x + size.x; public int yMax => position.y + size.y; public int zMax => position.z + size.z;
+        public bool Contains(Vector3Int p) => p.x >= xMin && p.y >= yMin && p.z >= zMin && p.x < xMax && p.y < yMax && p.z < zMax;
+        public System.Collections.Generic.IEnumerable<Vector3Int> allPositionsWithin { get { for (int z = zMin; z < zMax; z++) for (int y = yMin; y < yMax; y++) for (int x = xMin; x < xMax; x++) yield return new Vector3Int(x, y, z); } }
+        public override string ToString() => $"Position: {position}, Size: {size}";
+    }
+
+    [Serializable]
+    public class RectOffset
+    {
+        public int left, right, top, bottom;
+        public RectOffset() { }
+        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+        public int horizontal => left + right;
+        public int vertical => top + bottom;
+    }
+}
