@@ -5,7 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using StageLibrary.SmallGame;
+using static StageLibrary.SmallGame;
 /// <summary>
 /// 小遊戲打工
 /// </summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using StageLibrary;
+using static StageLibrary;
 
 public class Player : MonoBehaviour
 {

@@ -4,7 +4,7 @@
 
 using UnityEngine;
 using System.Collections.Generic;
-using StageLibrary;
+using static StageLibrary;
 
 public class SettingsOverScenes : MonoBehaviour
 {

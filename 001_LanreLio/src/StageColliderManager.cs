@@ -220,7 +220,7 @@ public class StageColliderManager : MonoBehaviour
         tempRect.sizeDelta = i_RectSize;
 
         // 按鈕圖片顯示
-        if (i_SpriteName != StageLibrary.ResourceSpriteName.none)
+        if (i_SpriteName != StageLibrary.ResourceSpriteName.無)
         {
             tempImage.sprite = AssetBundlesManager.getResourceName(i_SpriteName.ToString());
             tempImage.SetNativeSize();
@@ -343,7 +343,7 @@ public class StageColliderManager : MonoBehaviour
         l_Rect.sizeDelta = i_RectSize;
 
         // 按鈕圖片顯示
-        if (i_SpriteName != StageLibrary.ResourceSpriteName.none)
+        if (i_SpriteName != StageLibrary.ResourceSpriteName.無)
         {
             l_Image.sprite = AssetBundlesManager.getResourceName(i_SpriteName.ToString());
 

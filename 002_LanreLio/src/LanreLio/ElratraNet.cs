@@ -44,6 +44,13 @@ namespace LanreLio
 
         private WaitForSeconds waitGetTimeRetry = new WaitForSeconds(5);
         private WaitForSeconds waitGetSnTimeRetry = new WaitForSeconds(5);
+
+        #region MEMO
+        /*
+        时效为2018/11/01 零时零分 , 也就是2018/10/31 23:59:59秒后失效
+        */
+        #endregion
+
         IEnumerator waitUntilGetTimeData()
         {
             while (!bGetTimeSuccessfully)

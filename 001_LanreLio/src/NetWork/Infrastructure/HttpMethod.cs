@@ -1,0 +1,8 @@
+namespace NetWork.Infrastructure
+{
+    public enum HttpMethod
+    {
+        Get,
+        Post
+    }
+}
