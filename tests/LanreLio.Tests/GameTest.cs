@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Threading;
 using StandIn;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
@@ -16,6 +17,19 @@ public abstract class GameTest : IDisposable
         Environment.SetEnvironmentVariable("LANRELIO_PERSISTENT_DATA_PATH", DataPath);
         Engine.Reset();
         Engine.LogSink = (type, message) => Logs.Add(message);
+    }
+
+    /// Steps the engine until done() holds, bounded in real time (web replies arrive in the background).
+    protected static bool WaitFor(Func<bool> done, double realSeconds = 10)
+    {
+        var until = DateTime.UtcNow.AddSeconds(realSeconds);
+        while (!done())
+        {
+            if (DateTime.UtcNow > until) return false;
+            Engine.Step();
+            Thread.Sleep(2);
+        }
+        return true;
     }
 
     public virtual void Dispose()

@@ -50,7 +50,11 @@ namespace DG.Tweening
                 (a, b) => new Color(a.r + b.r, a.g + b.g, a.b + b.b, a.a + b.a));
         // tweens only the alpha of a colour, keeping its other channels as they are
         public static TweenerCore<float> ToAlpha(DOGetter<Color> getter, DOSetter<Color> setter, float endValue, float duration)
-            => To(() => getter().a, a => { var c = getter(); c.a = a; setter(c); }, endValue, duration);
+        {
+            var t = To(() => getter().a, a => { var c = getter(); c.a = a; setter(c); }, endValue, duration);
+            t.owner = TweenerCore<float>.OwnerOf(getter);
+            return t;
+        }
         internal static Vector3 L3(Vector3 a, Vector3 b, float t) => new Vector3(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t);
 
         public static int Kill(object targetOrId, bool complete = false) => Each(targetOrId, t => t.DoKill(complete));

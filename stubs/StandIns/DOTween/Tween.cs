@@ -12,6 +12,7 @@ namespace DG.Tweening
     public abstract class Tween
     {
         public object id, target;
+        internal UnityEngine.Object owner; // the script a DOTween.To getter belongs to: dead with it, as its getter would throw
         public TweenCallback onStart, onPlay, onUpdate, onStepComplete, onComplete, onKill;
         internal float duration, delay, delayLeft, total; // total: time position over all loops
         internal int loops = 1;
@@ -59,7 +60,7 @@ namespace DG.Tweening
 
         internal bool ApplyNow()
         {
-            if (target is UnityEngine.Object o && o == null) { KillQuietly(); return false; } // safe mode
+            if ((target ?? owner) is UnityEngine.Object o && o == null) { KillQuietly(); return false; } // safe mode
             int k; float p;
             if (total >= Full) { k = Math.Max(loops, 1) - 1; p = 1; }
             else { k = (int)(total / duration); p = (total - k * duration) / duration; }
@@ -199,7 +200,12 @@ namespace DG.Tweening.Core
         readonly Func<T, T, T> add;
 
         internal TweenerCore(DOGetter<T> getter, DOSetter<T> setter, T endValue, float duration, Func<T, T, float, T> lerp, Func<T, T, T> add) : base(duration)
-        { this.getter = getter; this.setter = setter; this.endValue = endValue; this.lerp = lerp; this.add = add; }
+        {
+            this.getter = getter; this.setter = setter; this.endValue = endValue; this.lerp = lerp; this.add = add;
+            owner = OwnerOf(getter);
+        }
+        internal static UnityEngine.Object OwnerOf(Delegate d)
+            => d.Target as UnityEngine.Object ?? d.Target?.GetType().GetField("<>4__this")?.GetValue(d.Target) as UnityEngine.Object;
 
         protected override void Startup() { startValue = getter(); if (relative) endValue = add(startValue, endValue); }
         internal T Value(float t) => t == 0 ? startValue : t == 1 ? endValue : lerp(startValue, endValue, t);

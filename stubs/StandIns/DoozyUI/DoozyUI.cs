@@ -97,7 +97,8 @@ namespace DoozyUI
             timer += dt;
             if (state == State.Shown)
             {
-                if (timer >= autoHideDelay) Hide(false);
+                if (!autoHide) state = State.Idle;
+                else if (timer >= autoHideDelay) Hide(false);
                 return;
             }
             Anim a = state == State.In ? inAnimations : outAnimations;

@@ -134,7 +134,8 @@ namespace UnityEngine
                 var f = Pick(x => x.EndsWith(".json", StringComparison.OrdinalIgnoreCase));
                 if (f == null) return null;
                 var so = ScriptableObject.Create(type);
-                JsonConvert.PopulateObject(System.IO.File.ReadAllText(Path.Combine(m_dir, f)), so, Settings);
+                try { JsonConvert.PopulateObject(System.IO.File.ReadAllText(Path.Combine(m_dir, f)), so, Settings); }
+                catch (JsonException) { return null; } // not an asset of that type
                 so.name = Path.GetFileNameWithoutExtension(f);
                 so.Message("Awake"); so.Message("OnEnable");
                 return so;
@@ -171,7 +172,7 @@ namespace UnityEngine
                 var list = new List<MemberInfo>();
                 for (var b = t; b != null && b != typeof(object) && b != typeof(Object); b = b.BaseType)
                     list.AddRange(b.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .Where(f => !(f.Attributes & FieldAttributes.NotSerialized) != 0 && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)));
+                        .Where(f => !f.IsDefined(typeof(NonSerializedAttribute)) && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null)));
                 return list;
             }
             protected override JsonProperty CreateProperty(MemberInfo member, MemberSerialization ms)

@@ -54,7 +54,7 @@ namespace StandIn
             Loaded.Clear(); Registered.Clear(); Prefabs.Clear(); AssetBundle.s_loaded.Clear(); s_deferred.Clear();
             Active = Building = null; DontDestroyScene = new SceneData("DontDestroyOnLoad", -1) { isLoaded = true };
             s_defer = s_fixedCount = 0; s_fixedAcc = 0; s_hover = s_pressed = null;
-            SceneManager.ClearEvents(); Time.Reset(); Input.Reset(); PlayerPrefs.s_prefs = null; Screen.Reset();
+            SceneManager.ClearEvents(); Physics2D.s_touching.Clear(); Time.Reset(); Input.Reset(); PlayerPrefs.s_prefs = null; Screen.Reset();
             QuitRequested = false; Exceptions.Clear();
             OnReset?.Invoke();
         }
@@ -190,6 +190,7 @@ namespace StandIn
                 if (r is IEnumerator e && c is MonoBehaviour mb) StartRoutine(mb, e);
             }
             catch (TargetInvocationException ex) { Report(ex.InnerException); }
+            catch (ArgumentException ex) { Report(ex); }
             return true;
         }
         internal static void Report(Exception ex) { Exceptions.Add(ex); Debug.LogException(ex); }
@@ -202,11 +203,17 @@ namespace StandIn
         static void RunStarts()
         {
             foreach (var b in Behaviours.ToArray())
-                if (b.m_live && !b.m_started && !b.m_destroyed) { b.m_started = true; Call(b, "Start"); }
+                if (b.m_live && !b.m_started && !b.m_destroyed && !IsDoomed(b)) { b.m_started = true; Call(b, "Start"); }
         }
 
         // ---- destroy
-        internal static void ScheduleDestroy(UnityEngine.Object o, float t) => Doomed.Add((o, Time.time + t));
+        static bool IsDoomed(Component c)
+        {
+            if (c.m_doomed) return true;
+            for (var t = c.transform; t != null; t = t.m_parent) if (t.gameObject.m_doomed) return true;
+            return false;
+        }
+        internal static void ScheduleDestroy(UnityEngine.Object o, float t) { Doomed.Add((o, Time.time + t)); if (t <= 0f) o.m_doomed = true; }
         internal static void DestroyNow(UnityEngine.Object o)
         {
             if (!o) return;

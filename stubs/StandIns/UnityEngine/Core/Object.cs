@@ -17,7 +17,7 @@ namespace UnityEngine
     {
         static int s_nextId;
         readonly int m_id = ++s_nextId;
-        internal bool m_destroyed;
+        internal bool m_destroyed, m_doomed; // doomed: Destroy called, Start is no longer run
         string m_name = "";
         public virtual string name { get => m_name; set => m_name = value; }
         public HideFlags hideFlags { get; set; }
@@ -97,6 +97,7 @@ namespace UnityEngine
                 if (parent != null) t.SetParent(parent, false);
                 if (pos.HasValue) { t.position = pos.Value; t.rotation = rot.Value; }
                 else if (worldStays) { t.position = st.position; t.rotation = st.rotation; }
+                Engine.Refresh(root);
             });
             return (Object)map[original];
         }
@@ -127,7 +128,7 @@ namespace UnityEngine
             return t.Assembly != s_own && !(n.StartsWith("System") || n.StartsWith("Microsoft") || n == "mscorlib" || n == "netstandard" || n.StartsWith("Newtonsoft") || n.StartsWith("MoonSharp"));
         }
         // Unity's rule for the game's classes: public or [SerializeField], not readonly, of a serializable type.
-        static bool Serialized(FieldInfo f) => !f.IsStatic && !(f.Attributes & FieldAttributes.NotSerialized) != 0 && !f.IsInitOnly
+        static bool Serialized(FieldInfo f) => !f.IsStatic && !f.IsDefined(typeof(NonSerializedAttribute)) && !f.IsInitOnly
             && (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) && SerializableType(f.FieldType);
         static bool SerializableType(Type t)
         {
@@ -135,7 +136,7 @@ namespace UnityEngine
             if (t.IsArray) return t.GetArrayRank() == 1 && SerializableType(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return SerializableType(t.GetGenericArguments()[0]);
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsAbstract || t.IsInterface) return false;
-            return t.Assembly == s_own || (t.Attributes & TypeAttributes.Serializable) != 0 && !(t.Namespace ?? "").StartsWith("System");
+            return t.Assembly == s_own || t.IsDefined(typeof(SerializableAttribute), false) && !(t.Namespace ?? "").StartsWith("System");
         }
 
         // Copies fields from src to dst (the game's classes: the serialized ones; stand-in and .NET classes: all fields); values are deep-copied with references into the copied tree remapped.

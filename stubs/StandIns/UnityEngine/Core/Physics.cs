@@ -96,22 +96,19 @@ namespace UnityEngine
         public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) =>
             Live(layerMask).Where(c => c.Hits(point, Vector2.zero, 0f)).ToArray();
 
-        static HashSet<(Collider2D, Collider2D)> s_touching = new HashSet<(Collider2D, Collider2D)>();
+        internal static HashSet<(Collider2D, Collider2D)> s_touching = new HashSet<(Collider2D, Collider2D)>();
         // Trigger messages, once per fixed step.
         internal static void Simulate()
         {
             var all = Live(AllLayers).ToArray();
             var now = new HashSet<(Collider2D, Collider2D)>();
-            for (int i = 0; i < all.Length; i++)
-                for (int j = i + 1; j < all.Length; j++)
-                {
-                    Collider2D a = all[i], b = all[j];
-                    if ((a.isTrigger || b.isTrigger) && (a.attachedRigidbody != null || b.attachedRigidbody != null) && a.gameObject != b.gameObject)
-                    {
-                        a.Shape(out var ca, out var ha, out var ra);
-                        if (b.Hits(ca, ha, ra)) now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
-                    }
-                }
+            foreach (var a in all.Where(c => c.attachedRigidbody != null).ToArray())
+            {
+                a.Shape(out var ca, out var ha, out var ra);
+                foreach (var b in all)
+                    if (b != a && (a.isTrigger || b.isTrigger) && a.gameObject != b.gameObject && b.Hits(ca, ha, ra))
+                        now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
+            }
             foreach (var p in now) Send(p, s_touching.Contains(p) ? "OnTriggerStay2D" : "OnTriggerEnter2D");
             foreach (var p in s_touching) if (!now.Contains(p) && p.Item1 && p.Item2) Send(p, "OnTriggerExit2D");
             s_touching = now;

@@ -74,7 +74,7 @@ namespace UnityEngine.Networking
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
         public const string kHttpVerbGET = "GET", kHttpVerbHEAD = "HEAD", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbCREATE = "CREATE", kHttpVerbDELETE = "DELETE";
-        static readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = true, UseCookies = false }) { Timeout = Timeout.InfiniteTimeSpan };
+        static readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, UseCookies = false, UseProxy = false }) { Timeout = Timeout.InfiniteTimeSpan };
         readonly Dictionary<string, string> reqHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         Dictionary<string, string> resHeaders;
         internal HttpContent multipart;
@@ -261,7 +261,7 @@ namespace UnityEngine
         public float progress => req.downloadProgress;
         public float uploadProgress => req.uploadProgress;
         public string url => req.url;
-        public string error => !isDone ? null : req.result == UnityWebRequest.Result.Success ? null : req.result == UnityWebRequest.Result.ProtocolError ? $"{req.responseCode} {((System.Net.HttpStatusCode)req.responseCode)}" : req.error;
+        public string error => !isDone || req.result == UnityWebRequest.Result.Success ? null : req.result == UnityWebRequest.Result.ProtocolError ? req.error.Replace("HTTP/1.1 ", "") : req.error;
         public string text => isDone ? req.downloadHandler.text ?? "" : "";
         public byte[] bytes => isDone ? req.downloadHandler.data ?? new byte[0] : new byte[0];
         public int bytesDownloaded => bytes.Length;
@@ -272,7 +272,7 @@ namespace UnityEngine
                 var d = new Dictionary<string, string>();
                 if (!isDone) return d;
                 var h = req.GetResponseHeaders(); if (h == null) return d;
-                d["STATUS"] = $"HTTP/1.1 {req.responseCode} {(System.Net.HttpStatusCode)req.responseCode}";
+                d["STATUS"] = req.result == UnityWebRequest.Result.ProtocolError ? req.error : "HTTP/1.1 " + req.responseCode + " OK";
                 foreach (var kv in h) d[kv.Key.ToUpperInvariant()] = kv.Value;
                 return d;
             }

@@ -209,74 +209,85 @@ namespace UnityEngine.UI
         public Scrollbar verticalScrollbar { get => m_V; set { if (m_V) m_V.onValueChanged.RemoveListener(SetV); m_V = value; if (m_V) m_V.onValueChanged.AddListener(SetV); } }
         void SetH(float v) => SetNormalizedPosition(v, 0);
         void SetV(float v) => SetNormalizedPosition(v, 1);
+        /// <summary>Raised in LateUpdate of a frame in which the content moved, as Unity does.</summary>
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         public Vector2 velocity { get; set; }
-        bool dragging;
-        Vector2 dragStartContent, dragStartPointer;
-        Vector2 lastPos;
-        protected RectTransform viewRect => viewport != null ? viewport : transform as RectTransform;
-        // Content bounds relative to the view: how far content can move in each axis (content larger than view).
-        Vector2 Range() { if (content == null || viewRect == null) return Vector2.zero; var c = content.rect.size; var v = viewRect.rect.size; return new Vector2(Mathf.Max(0, c.x - v.x), Mathf.Max(0, c.y - v.y)); }
-        // Position of content (anchoredPosition) for normalized n: 0 = left/bottom edge shown, 1 = right/top edge shown.
-        // Content pinned at its top-left (x = 0 shows left, y = 0 shows top, as a top-anchored content lays out).
-        float PosFor(int axis, float n) { var r = Range(); return axis == 0 ? -r.x * n : r.y * (1 - n); }
-        float NormFor(int axis, float p) { var r = Range(); if (axis == 0) return r.x == 0 ? 0 : -p / r.x; return r.y == 0 ? 0 : 1 - p / r.y; }
-        Vector2 m_Norm;
+        [NonSerialized] bool dragging;
+        Vector2 dragStartContent, dragStartPointer, prevPos;
+        public RectTransform viewRect => viewport != null ? viewport : transform as RectTransform;
+        // The content's and the view's rectangles in the view's local space.
+        bool Measure(out Vector2 cMin, out Vector2 cMax, out Vector2 vMin, out Vector2 vMax)
+        {
+            cMin = cMax = vMin = vMax = Vector2.zero; var vr = viewRect; if (content == null || vr == null) return false;
+            var r = content.rect; Vector2 a = vr.InverseTransformPoint(content.TransformPoint(r.min)), b = vr.InverseTransformPoint(content.TransformPoint(r.max));
+            cMin = Vector2.Min(a, b); cMax = Vector2.Max(a, b); vMin = vr.rect.min; vMax = vr.rect.max; return true;
+        }
         public Vector2 normalizedPosition { get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition); set { SetNormalizedPosition(value.x, 0); SetNormalizedPosition(value.y, 1); } }
         public float horizontalNormalizedPosition { get => Get(0); set => SetNormalizedPosition(value, 0); }
         public float verticalNormalizedPosition { get => Get(1); set => SetNormalizedPosition(value, 1); }
-        float Get(int axis) => content != null && Range()[axis] > 0 ? NormFor(axis, content.anchoredPosition[axis]) : m_Norm[axis];
+        float Get(int axis)
+        {
+            if (!Measure(out var cMin, out var cMax, out var vMin, out var vMax)) return 0;
+            float hidden = (cMax[axis] - cMin[axis]) - (vMax[axis] - vMin[axis]);
+            if (Mathf.Abs(hidden) < 0.001f) return vMin[axis] > cMin[axis] + 0.001f ? 1 : 0;
+            return (vMin[axis] - cMin[axis]) / hidden;
+        }
         protected virtual void SetNormalizedPosition(float value, int axis)
         {
-            var old = m_Norm; m_Norm[axis] = value;
-            if (content != null && Range()[axis] > 0) { var p = content.anchoredPosition; var np = PosFor(axis, value); if (p[axis] != np) { p[axis] = np; content.anchoredPosition = p; } }
-            if (m_Norm != old) Changed();
+            if (!Measure(out var cMin, out var cMax, out var vMin, out var vMax)) return;
+            float hidden = (cMax[axis] - cMin[axis]) - (vMax[axis] - vMin[axis]);
+            float delta = (vMin[axis] - value * hidden) - cMin[axis];
+            if (Mathf.Abs(delta) <= 0.01f) return;
+            var p = content.anchoredPosition; p[axis] += delta; content.anchoredPosition = p;
+            var v = velocity; v[axis] = 0; velocity = v;
         }
-        void Changed()
+        Vector2 Offset(Vector2 delta)
         {
-            var n = normalizedPosition;
-            if (m_H) m_H.SetValueWithoutNotify(n.x);
-            if (m_V) m_V.SetValueWithoutNotify(n.y);
-            onValueChanged.Invoke(n);
+            var o = Vector2.zero;
+            if (movementType == MovementType.Unrestricted || !Measure(out var cMin, out var cMax, out var vMin, out var vMax)) return o;
+            cMin += delta; cMax += delta;
+            if (horizontal) { if (cMin.x > vMin.x) o.x = vMin.x - cMin.x; else if (cMax.x < vMax.x) o.x = vMax.x - cMax.x; }
+            if (vertical) { if (cMax.y < vMax.y) o.y = vMax.y - cMax.y; else if (cMin.y > vMin.y) o.y = vMin.y - cMin.y; }
+            return o;
         }
         void MoveContent(Vector2 pos)
         {
-            if (content == null) return;
-            var r = Range(); var p = content.anchoredPosition;
+            var p = content.anchoredPosition;
             if (!horizontal) pos.x = p.x; if (!vertical) pos.y = p.y;
-            if (movementType != MovementType.Unrestricted) { pos.x = Mathf.Clamp(pos.x, -r.x, 0); pos.y = Mathf.Clamp(pos.y, 0, r.y); }
-            if (pos == p) return;
-            content.anchoredPosition = pos;
-            if (r.x > 0) m_Norm.x = NormFor(0, pos.x); if (r.y > 0) m_Norm.y = NormFor(1, pos.y);
-            Changed();
+            pos += Offset(pos - p);
+            if (pos != p) content.anchoredPosition = pos;
         }
         public virtual void StopMovement() => velocity = Vector2.zero;
         public virtual void OnInitializePotentialDrag(PointerEventData e) { if (e.button == PointerEventData.InputButton.Left) velocity = Vector2.zero; }
-        public virtual void OnBeginDrag(PointerEventData e) { if (e.button != PointerEventData.InputButton.Left || !IsActive()) return; dragging = true; dragStartPointer = e.position; dragStartContent = content ? content.anchoredPosition : Vector2.zero; lastPos = dragStartContent; }
-        public virtual void OnDrag(PointerEventData e)
-        {
-            if (!dragging || e.button != PointerEventData.InputButton.Left || !IsActive()) return;
-            MoveContent(dragStartContent + (e.position - dragStartPointer));
-            var now = content ? content.anchoredPosition : Vector2.zero; var dt = Time.unscaledDeltaTime;
-            if (inertia && dt > 0) velocity = (now - lastPos) / dt; lastPos = now;
-        }
+        public virtual void OnBeginDrag(PointerEventData e) { if (e.button != PointerEventData.InputButton.Left || !IsActive() || content == null) return; dragging = true; velocity = Vector2.zero; dragStartPointer = e.position; dragStartContent = content.anchoredPosition; }
+        public virtual void OnDrag(PointerEventData e) { if (dragging && e.button == PointerEventData.InputButton.Left && IsActive() && content != null) MoveContent(dragStartContent + (e.position - dragStartPointer)); }
         public virtual void OnEndDrag(PointerEventData e) { if (e.button == PointerEventData.InputButton.Left) dragging = false; }
         public virtual void OnScroll(PointerEventData e)
         {
-            if (!IsActive()) return;
+            if (!IsActive() || content == null) return;
             var d = e.scrollDelta; d.y *= -1;
             if (vertical && !horizontal) { if (Mathf.Abs(d.x) > Mathf.Abs(d.y)) d.y = d.x; d.x = 0; }
             if (horizontal && !vertical) { if (Mathf.Abs(d.y) > Mathf.Abs(d.x)) d.x = d.y; d.y = 0; }
-            if (content) MoveContent(content.anchoredPosition + d * scrollSensitivity);
+            MoveContent(content.anchoredPosition + d * scrollSensitivity);
         }
         protected virtual void LateUpdate()
         {
-            if (dragging || content == null || velocity == Vector2.zero) return;
+            if (content == null) return;
             var dt = Time.unscaledDeltaTime;
-            if (!inertia) { velocity = Vector2.zero; return; }
-            MoveContent(content.anchoredPosition + velocity * dt);
-            velocity *= Mathf.Pow(decelerationRate, dt);
-            if (velocity.magnitude < 1) velocity = Vector2.zero;
+            if (dragging) { if (inertia && dt > 0) velocity = Vector2.Lerp(velocity, (content.anchoredPosition - prevPos) / dt, dt * 10); }
+            else if (velocity != Vector2.zero)
+            {
+                if (inertia) { MoveContent(content.anchoredPosition + velocity * dt); velocity *= Mathf.Pow(decelerationRate, dt); if (velocity.magnitude < 1) velocity = Vector2.zero; }
+                else velocity = Vector2.zero;
+            }
+            if (content.anchoredPosition != prevPos)
+            {
+                var n = normalizedPosition;
+                if (m_H) m_H.SetValueWithoutNotify(n.x);
+                if (m_V) m_V.SetValueWithoutNotify(n.y);
+                onValueChanged.Invoke(n);
+                prevPos = content.anchoredPosition;
+            }
         }
         public virtual void Rebuild(int executing) { }
         public virtual void CalculateLayoutInputHorizontal() { }

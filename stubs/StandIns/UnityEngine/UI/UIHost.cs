@@ -1,7 +1,9 @@
 // Stand-in only (no Unity counterpart): what a host or test uses to drive the UI as a player would.
 //   UIHost.Click(go)            pointer down, up and click on go as the input module sends them (Button.onClick, Toggle,
 //                               EventTrigger entries, IPointer*Handler scripts all react).
-//   UIHost.Press(go)/Release()  the two halves of a click; Drag(go, from, to, steps) begin/drag/end; Scroll(go, delta).
+//   UIHost.Press(go)/Release()  the two halves of a click; Scroll(go, delta) the wheel.
+//   UIHost.Drag(go, from, to, steps)  begin-drag, `steps` drag moves one frame apart (Engine.Step between), end-drag.
+//   UIHost.Type(inputField, s)  click into an InputField, type s (validation, limit, onValueChanged), end edit (onEndEdit).
 //   UIHost.Enter(go)/Exit(go)   pointer enter/exit; UIHost.Submit(go) the submit key on a selected object.
 //   UIHost.pointerOverUI        what EventSystem.IsPointerOverGameObject answers.
 // Values are set straight on the components (inputField.text = "...", slider.value = 3, toggle.isOn = true), which raise
@@ -37,7 +39,7 @@ namespace StandIn
                 ExecuteEvents.Execute(d.pointerPress, d, ExecuteEvents.pointerClickHandler);
             d.eligibleForClick = false; d.pointerPress = null; d.rawPointerPress = null;
         }
-        public static void Drag(GameObject go, Vector2 from, Vector2 to, int steps = 5)
+        public static void Drag(GameObject go, Vector2 from, Vector2 to, int steps = 5, bool stepFrames = true)
         {
             var d = Press(go, from); d.eligibleForClick = false;
             ExecuteEvents.Execute(d.pointerDrag, d, ExecuteEvents.initializePotentialDrag);
@@ -46,6 +48,7 @@ namespace StandIn
             {
                 var p = Vector2.Lerp(from, to, i / (float)steps); d.delta = p - d.position; d.position = p;
                 ExecuteEvents.Execute(d.pointerDrag, d, ExecuteEvents.dragHandler);
+                if (stepFrames) Engine.Step();
             }
             ExecuteEvents.ExecuteHierarchy(go, d, ExecuteEvents.dropHandler);
             ExecuteEvents.Execute(d.pointerDrag, d, ExecuteEvents.endDragHandler); d.dragging = false;
@@ -54,6 +57,11 @@ namespace StandIn
         public static void Scroll(GameObject go, Vector2 delta) { var d = Data(go, Vector2.zero); d.scrollDelta = delta; ExecuteEvents.ExecuteHierarchy(go, d, ExecuteEvents.scrollHandler); }
         public static void Enter(GameObject go) => ExecuteEvents.ExecuteHierarchy(go, Data(go, Vector2.zero), ExecuteEvents.pointerEnterHandler);
         public static void Exit(GameObject go) => ExecuteEvents.ExecuteHierarchy(go, Data(go, Vector2.zero), ExecuteEvents.pointerExitHandler);
+        public static void Type(UnityEngine.UI.InputField f, string s, bool endEdit = true)
+        {
+            Click(f.gameObject); f.ActivateInputField(); f.HostType(s);
+            if (endEdit) f.DeactivateInputField();
+        }
         public static void Submit(GameObject go) => ExecuteEvents.Execute(go, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
     }
 }
