@@ -137,6 +137,7 @@ public class CommodityBuy : MonoBehaviour
             if (commodityItemBuyList.Count == 0)
             {
                 commodityItemBuyList = null;
+                scaleAnimation.setPublicActive(false);
                 return;
             }
 

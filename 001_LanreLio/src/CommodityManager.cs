@@ -82,7 +82,7 @@ public class CommodityManager : MonoBehaviour {
                     gameObjectCommodity.transform.SetParent(tabsContent[8].transform);
                     break;
                 default:
-                    return;
+                    continue;
             }
 
             gameObjectCommodity.transform.localScale = Vector3.one;
