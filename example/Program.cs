@@ -1,0 +1,160 @@
+// The start (not part of the game; stands in for the Unity player): it does the engine's part and no more. It registers
+// the Logo and Title scenes (their root objects, fields wired as the scenes have them), loads Logo, runs the frames in
+// real time, clicks the title screen as the player would and prints what happens. With GAME_SERVER_URL pointing at the
+// server stand-in (stubs/GameServer) the title screen also logs in (checkLogin). The big map (BigMap) is not built here.
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+using StandIn;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+
+static class Program
+{
+    static readonly Stopwatch clock = Stopwatch.StartNew();
+    static readonly List<(string what, Func<string> state, string[] last)> watch = new List<(string, Func<string>, string[])>();
+    static SceneTitle title;
+    static Button screen;
+
+    static void Main()
+    {
+        Engine.LogSink = (t, m) => Say(t == LogType.Log ? "Debug.Log: " + m : t + ": " + m.Split('\n')[0]);
+        SceneManager.sceneLoaded += (s, m) => Say("scene loaded: " + s.name + (m == LoadSceneMode.Additive ? " (additive)" : ""));
+        Engine.RegisterScene("Logo", 0, Logo);
+        Engine.RegisterScene("Title", 1, Title);
+        SceneManager.LoadScene("Logo");
+        Frames(5, () => title);
+        bool online = !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL"));
+        if (online) MemberSaveDataManager.instance.setUserKey_Only();   // the title scene asks the server for the news key
+        Frames(1);
+        Click();                                                        // during the intro: the intro completes at once
+        Frames(1.5);
+        if (online)
+        {
+            Say("checkLogin (the title's login)");
+            title.checkLogin();
+            Frames(10, () => watch.Any(w => w.what.EndsWith("dialog") && w.last[0] != "hidden"));
+            Frames(2.5);
+        }
+        else Say("GAME_SERVER_URL is not set: no login (start stubs/GameServer and set it to its address)");
+        Click();                                                        // after the intro: logo click, then a new game
+        Frames(3);
+        Say("end (the new game goes on into BigMap, the big map scene, which this start does not build)");
+    }
+
+    static void Say(string s) => Console.WriteLine($"[{Time.time,6:0.00}s] {s}");
+    static void Click() { Say("the player clicks the title screen"); UIHost.Click(screen.gameObject); }
+
+    // Steps the engine at 60 frames a second of real time, printing each watched state that changes.
+    static void Frames(double seconds, Func<bool> until = null)
+    {
+        double end = Time.time + seconds;
+        while (Time.time < end && !(until?.Invoke() ?? false))
+        {
+            Engine.Step();
+            foreach (var w in watch)
+            {
+                string s; try { s = w.state(); } catch (Exception) { s = "gone"; }
+                if (s != w.last[0]) { w.last[0] = s; Say(w.what + ": " + s); }
+            }
+            int wait = (int)(Engine.FrameCount * 1000 / 60 - clock.ElapsedMilliseconds);
+            if (wait > 0) System.Threading.Thread.Sleep(wait);
+        }
+    }
+    static void Watch(string what, Func<string> state) => watch.Add((what, state, new string[1]));
+    static string Seen(Graphic g) => g.color.a >= 0.99f ? "shown" : g.color.a <= 0.01f ? "hidden" : "fading";
+    static string At(Transform t) => t.localPosition == StaticFunctionEvbetec.s_positionHide ? "hidden" : "shown";
+
+    static GameObject Go(string n, Transform p, params Type[] t)
+    {
+        var g = new GameObject(n, new[] { typeof(RectTransform) }.Concat(t).ToArray());
+        if (p) g.transform.SetParent(p, false);
+        return g;
+    }
+    static T C<T>(string n, Transform p = null) where T : Component => Go(n, p, typeof(T)).GetComponent<T>();
+    static RectTransform R(string n, Transform p, float w, float h) { var r = C<RectTransform>(n, p); r.sizeDelta = new Vector2(w, h); return r; }
+    static void Set(object o, string f, object v) => o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, v);
+    static T Tween<T>(Graphic g, Color from, Color to, float delay, float duration, bool onAwake) where T : DOTweenBasic
+    {
+        g.color = from;
+        var t = g.gameObject.AddComponent<T>();
+        if (t is DOTweenColor c) c.valueEnd = to;
+        t.fDelay = delay; t.fDuration = duration; t.bPlayOnAwake = onAwake;
+        return t;
+    }
+
+    // Logo: the loader and the event system that live on, and SceneLogo (waits 2 s, then loads Title).
+    static void Logo()
+    {
+        new GameObject("LoadScene", typeof(LoadScene));
+        new GameObject("EventSystem", typeof(EventSystem), typeof(EventSystemSingleton));
+        new GameObject("SceneLogo", typeof(SceneLogo));
+    }
+
+    // Title: the intro (logo and name fade in, then the shining line and the leaves), the screen button, the new-game
+    // mark; the managers that live on: FadeBlackScreen, SceneManagerAVG, SettingsOverScenes, InputManager,
+    // MemberSaveDataManager with its loading cover and member dialog, and the common message dialog.
+    static void Title()
+    {
+        var cv = R("CanvasTitle", null, 1920, 1080);
+        cv.gameObject.AddComponent<Canvas>();
+        var dyn = cv.gameObject.AddComponent<CanvasDynamic>();
+        var bg = Tween<DOTweenColor>(C<Image>("Background", cv), Color.clear, Color.white, 0, 1.5f, false);
+        var group = R("DOTweenStartGroup", cv, 1920, 1080);
+        var logo = C<Image>("Logo", group);
+        Tween<DOTweenColor>(logo, Color.clear, Color.white, 0.5f, 1.5f, true);
+        var name = C<Text>("GameName", group); name.text = "LanreLio";
+        Tween<DOTweenColor>(name, Color.clear, Color.white, 1.5f, 1.5f, true).onComplete.AddListener(dyn.onDOTweenComplete);
+        Set(dyn, "gameObjectDOTweenStartGroup", group.gameObject);
+        dyn.shiningLineAnimationLogo = C<ShiningLineAnimation>("ShiningLine", logo.transform);
+        var glow = C<Image>("LogoGlow", cv);
+        dyn.dotweenColorClickLogo = Tween<DOTweenColor>(glow, Color.clear, Color.white, 0, 0.5f, false);
+        dyn.dotweenScaleClickLogo = Tween<DOTweenScale>(glow, Color.clear, Color.clear, 0, 0.5f, false);
+        dyn.dotweenScaleClickLogo.valueEnd = new Vector3(1.1f, 1.1f, 1);
+        screen = C<Button>("Screen", cv);
+        var effect = C<CanvasTitleEffect>("CanvasTitleEffect");
+        effect.particleLeafFly = C<ParticleSystem>("LeafFly", effect.transform);
+
+        title = C<SceneTitle>("SceneTitle");
+        title.cameraThis = C<Camera>("Main Camera"); title.cameraTitleEffect = C<Camera>("CameraTitleEffect");
+        title.canvasGroupAll = cv.gameObject.AddComponent<CanvasGroup>(); title.canvasDynamic = dyn; title.canvasTitleEffect = effect;
+        title.dotweenColorBg = bg; title.transformNewGame = R("NewGame", cv, 300, 80);
+        screen.onClick.AddListener(title.onClickScreen);
+
+        var fade = C<Image>("FadeBlackScreen"); var fader = fade.gameObject.AddComponent<FadeBlackScreen>();
+        Set(fader, "imageFadeBlackScreen", fade); fader.bTween = true;
+        C<SceneManagerAVG>("SceneManagerAVG"); C<SettingsOverScenes>("SettingsOverScenes"); C<InputManager>("InputManager");
+
+        var mc = R("MemberSaveDataManager", null, 1920, 1080);
+        mc.gameObject.AddComponent<MemberSaveDataManager>().memberAnimationManager = mc.gameObject.AddComponent<MemberAnimationManager>();
+        var anim = mc.GetComponent<MemberAnimationManager>();
+        anim.LoadingAnimation = Go("Loading", mc, typeof(Button), typeof(BackgroundAnimation)).GetComponent<BackgroundAnimation>();
+        anim.memberDataAnimation = C<DialogMoveAnimation>("MemberData", mc);
+        anim.memberDataAnimation.rectCanvas = mc; anim.memberDataAnimation.rectPanel = R("Panel", anim.memberDataAnimation.transform, 600, 200);
+        anim.memberDataDisplay = anim.memberDataAnimation.rectPanel.gameObject.AddComponent<MemberDataDisplay>();
+        anim.memberDataDisplay.textTitle = C<Text>("Title", anim.memberDataAnimation.rectPanel);
+        anim.memberDataDisplay.textAccountContent = C<Text>("Account", anim.memberDataAnimation.rectPanel);
+
+        var cd = C<CommonDialogAction>("CommonDialog");
+        cd.buttonConfirm = C<Button>("Confirm", cd.transform); cd.buttonClose = C<Button>("Close", cd.transform);
+        cd.rectConfirm = (RectTransform)cd.buttonConfirm.transform; cd.rectClose = (RectTransform)cd.buttonClose.transform;
+        cd.textTitle = C<Text>("Title", cd.transform); cd.textContent = C<Text>("Content", cd.transform);
+        var scale = C<ScaleEnlargeAnimation>("Dialog", cd.transform); scale.rectTransformPlane = R("Plane", scale.transform, 800, 400);
+        Set(cd, "ScaleEnlargeAnimation", scale);
+
+        Watch("logo", () => Seen(logo)); Watch("game name", () => Seen(name) + (name.color.a > 0.99f ? " \"" + name.text + "\"" : ""));
+        Watch("background", () => Seen(bg.GetComponent<Image>()));
+        Watch("leaves effect", () => effect.particleLeafFly.isPlaying ? "playing" : "stopped");
+        Watch("new-game mark", () => At(title.transformNewGame));
+        Watch("screen", () => title.canvasGroupAll.interactable ? "takes clicks" : "locked");
+        Watch("black fade", () => Seen(fade));
+        Watch("loading cover", () => At(anim.LoadingAnimation.transform));
+        Watch("member dialog", () => At(anim.memberDataAnimation.transform) == "hidden" ? "hidden"
+            : anim.memberDataDisplay.textTitle.text + " " + anim.memberDataDisplay.textAccountContent.text);
+        Watch("message dialog", () => cd.getActive() ? cd.textTitle.text + ": " + cd.textContent.text : "hidden");
+    }
+}
