@@ -11,6 +11,8 @@ public class GameManger
         {
             PlayerPrefs.SetInt("firstGame", 1);
         }
+        Money = PlayerPrefs.GetInt("money");
+        Album = PlayerPrefs.GetString("album").Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries);
     }
 
     public string GetRangeAlbum()

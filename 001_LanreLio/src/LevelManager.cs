@@ -101,6 +101,7 @@ public class LevelManager : MonoBehaviour
         resetStars();
         canvasGroupStars[level].alpha = 1;
         levelModelStanby = levelModels[level];
+        eventMoveSwitch.DoSomething(false);
 
         string message = string.Format("切換難度\n");
 

@@ -19,6 +19,8 @@ public class SceneSlidingPuzzle : MonoBehaviour
 
     private GameManger gameManger = new GameManger();
     public ExitButton exitButton;
+    public AlbumCG albumCG;
+    public CanvasAlbum canvasAlbum;
 
     private EventSenderT<FingerAndMouseMove.Direction> eventMovePuzzle = new EventSenderT<FingerAndMouseMove.Direction>();
     private bool move_flag = true;
@@ -30,7 +32,7 @@ public class SceneSlidingPuzzle : MonoBehaviour
     [Header("CG 圖包")] public Texture2D[] texture2Ds_CG;
 
     private int cgIndex;
-    private int setCgIndex;
+    private int setCgIndex = -1;
 
     private void Awake()
     {
@@ -46,6 +48,7 @@ public class SceneSlidingPuzzle : MonoBehaviour
 
         levelManager.eventMoveSwitch.Register(onMoveSwitch);
         winManger.eventMoveSwitch.Register(onMoveSwitch);
+        canvasAlbum.eventMoveSwitch.Register(onMoveSwitch);
     }
 
     // Start is called before the first frame update
@@ -58,6 +61,8 @@ public class SceneSlidingPuzzle : MonoBehaviour
 
         //消除計時器
         levelTimeManger.doAwake(gameManger);
+        albumCG.moneyManager.doAwake(gameManger);
+        albumCG.doAwake(gameManger);
 
         //打開第一層
         levelManager.openBtnSprite(0);
