@@ -260,6 +260,7 @@ public class DebugFlagListBox : MonoBehaviour
         {
             if (!SettingsOverScenes.instance.PlayerFlagDictionary.ContainsKey(i_strFlowchartID))
                 SettingsOverScenes.instance.PlayerFlagDictionary.Add(i_strFlowchartID, 0);
+            NoteManager.instance.setNoteStateDoneFromFlag(i_strFlowchartID);
             return;
         }
 
@@ -282,6 +283,12 @@ public class DebugFlagListBox : MonoBehaviour
     /// <summary>移除DEBUG按鈕</summary>
     public void removeDebugPlayerFlag(string i_strFlowchartID)
     {
+        if (!isOpenDebug || !debugFlagImage.ContainsKey(i_strFlowchartID))
+        {
+            SettingsOverScenes.instance.PlayerFlagDictionary.Remove(i_strFlowchartID);
+            return;
+        }
+
         var image = debugFlagImage[i_strFlowchartID];
 
         if (SettingsOverScenes.instance.PlayerFlagDictionary.ContainsKey(i_strFlowchartID))

@@ -19,7 +19,7 @@ namespace LanreLio
         private int only = 0;
         private void Awake()
         {
-            timeManager.transform.DOScale(1f, 0.05f).SetLoops(-1, LoopType.Yoyo).SetId(SceneManagerAVG.SceneName.LanreLio.ToString()).OnStepComplete(delegate
+            timeManager.transform.DOScale(1f, 0.05f).SetLoops(-1, LoopType.Yoyo).SetId("scoreAudio").OnStepComplete(delegate
             {
                 AudioManager.playSE(17, 1);
             }).Pause();

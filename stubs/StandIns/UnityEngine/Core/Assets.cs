@@ -140,14 +140,15 @@ namespace UnityEngine
                 so.Message("Awake"); so.Message("OnEnable");
                 return so;
             }
-            bool isPic = Placeholders.Any(p => p.ToLowerInvariant() == n || p.ToLowerInvariant() == bare) || Pick(x => x.EndsWith(".png", StringComparison.OrdinalIgnoreCase)) != null;
-            if ((type == typeof(Sprite) || type == typeof(Texture2D) || type == typeof(Texture)) && isPic) return Placeholder(type, bare);
+            string pic = Placeholders.FirstOrDefault(p => p.ToLowerInvariant() == n || p.ToLowerInvariant() == bare) ?? Path.GetFileNameWithoutExtension(Pick(x => x.EndsWith(".png", StringComparison.OrdinalIgnoreCase)));
+            bool isPic = pic != null; // the asset keeps its name as listed
+            if ((type == typeof(Sprite) || type == typeof(Texture2D) || type == typeof(Texture)) && isPic) return Placeholder(type, pic);
             if (type.IsAssignableFrom(typeof(TextAsset)))
             {
                 var f = Pick(x => !x.EndsWith(".png", StringComparison.OrdinalIgnoreCase));
                 if (f != null) return new TextAsset(System.IO.File.ReadAllBytes(Path.Combine(m_dir, f))) { name = Path.GetFileNameWithoutExtension(f) };
             }
-            if (type == typeof(Object) && isPic) return Placeholder(typeof(Texture2D), bare);
+            if (type == typeof(Object) && isPic) return Placeholder(typeof(Texture2D), pic);
             return null;
         }
 

@@ -1,15 +1,19 @@
 // Stand-in for the Unity player loop: StandIn.Engine is the host-only API (not part of Unity) that drives the scripts.
 //   Engine.Reset()                                   destroy all objects, forget scenes/prefabs/bundles, time, input, prefs cache
-//   Engine.Step(float dt = 1/60f)                    one frame: scene loads, Start, FixedUpdate (+WaitForFixedUpdate), Update,
-//                                                    Invoke, coroutines, LateUpdate, OnGUI, destroys, WaitForEndOfFrame
+//   Engine.Step(float dt = 1/60f)                    one frame: scene loads, Start, FixedUpdate (+WaitForFixedUpdate, 2D
+//                                                    triggers), OnMouse*, Update, coroutines, Invoke, LateUpdate, OnGUI,
+//                                                    destroys, WaitForEndOfFrame
 //   Engine.Run(float seconds, float dt = 1/60f)      Step until that much game time has passed
 //   Engine.RunUntil(Func<bool> done, float maxSeconds = 10f, float dt = 1/60f) -> bool   Step until done() (false on time-out)
-//   Engine.RegisterScene(string name, int buildIndex, Action build)   build makes the scene's objects (Awake after build)
+//   Engine.RegisterScene(string name, int buildIndex, Action build)   build makes the scene's objects (Awake after build);
+//        SceneManager.LoadScene/LoadSceneAsync/UnloadSceneAsync take effect at the start of the next Step
 //   Engine.RegisterPrefab(string bundleName, string assetName, GameObject prefab)   AssetBundle.LoadAsset<GameObject> returns it
-//   Engine.AsPrefab(GameObject go) -> go             make go an asset (out of the scene, never awakes; for prefab fields)
+//   Engine.AsPrefab(GameObject go) -> go             make go's root an asset (out of the scenes, never awakes; for prefab fields);
+//        build a prefab inside Defer (or with its root inactive) so that its scripts never wake before that
 //   Engine.Defer(Action build)                       build objects with Awake/OnEnable held until build returns (as a scene load)
 //   Engine.SetMousePosition(Vector3), PressMouse(int), ReleaseMouse(int), PressKey(KeyCode), ReleaseKey(KeyCode),
 //   Engine.SetAxis(string, float), SetTouches(params Touch[]), SetScroll(Vector2), SetScreen(int w, int h)
+//   Engine.CursorTexture, CursorHotspot                the last Cursor.SetCursor's texture and hotspot
 //        held states last until released; "down/up this frame", touches and scroll last one Step
 //   Engine.LogSink (Action<LogType,string>, default Console), Engine.Exceptions (thrown by scripts, also logged),
 //   Engine.QuitRequested, Engine.FrameCount, events BeforeUpdate / AfterLateUpdate (each frame), OnReset
@@ -87,6 +91,8 @@ namespace StandIn
         public static void SetTouches(params Touch[] touches) => Input.s_touches = touches;
         public static void SetScroll(Vector2 delta) => Input.s_scroll = delta;
         public static void SetScreen(int width, int height) { Screen.s_width = width; Screen.s_height = height; }
+        public static Texture2D CursorTexture => Cursor.s_texture;
+        public static Vector2 CursorHotspot => Cursor.s_hotspot;
 
         public static void Run(float seconds, float dt = 1f / 60f)
         {
@@ -119,9 +125,9 @@ namespace StandIn
             MouseEvents();
             BeforeUpdate?.Invoke();
             ForLive("Update");
-            RunInvokes();
             CheckOps();
             RunRoutines(1);
+            RunInvokes();
             ForLive("LateUpdate");
             AfterLateUpdate?.Invoke();
             ForLive("OnGUI");

@@ -58,7 +58,7 @@ namespace UnityEngine
     public struct LayerMask
     {
         // The layer table: Unity's built-in layers and the ones the game names (its scene names used as layers).
-        static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "All", "BigMap", "Flowcharts_Newbie" };
+        static readonly string[] s_names = { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "", "All", "BigMap", "Flowcharts_Newbie", "Wall", "EventTrigger" };
         int m_Mask;
         public int value { get => m_Mask; set => m_Mask = value; }
         public static implicit operator int(LayerMask mask) => mask.m_Mask;

@@ -8,8 +8,6 @@ using System.Collections.Generic;
 namespace UnityEngine
 {
     public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
-    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
     public class AnimatorControllerParameter { public string name; public AnimatorControllerParameterType type; public float defaultFloat; public int defaultInt; public bool defaultBool; public int nameHash => Animator.StringToHash(name); }
 
     public class AnimationClip : Object
@@ -18,7 +16,6 @@ namespace UnityEngine
         public WrapMode wrapMode;
         public bool legacy, isLooping;
         public bool empty => false;
-        public void SampleAnimation(GameObject go, float time) { }
     }
     public class RuntimeAnimatorController : Object
     {
@@ -38,10 +35,8 @@ namespace UnityEngine
         IEnumerable<AnimationClip> Originals => m_ctrl != null ? m_ctrl.animationClips : clips.ToArray();
         /// <summary>The clips in effect: each original clip replaced by its override when it has one.</summary>
         public override AnimationClip[] animationClips { get { var l = new List<AnimationClip>(); foreach (var c in Originals) l.Add(map.TryGetValue(c, out var o) && o != null ? o : c); return l.ToArray(); } }
-        public int overridesCount => new List<AnimationClip>(Originals).Count;
         public AnimationClip this[AnimationClip original] { get => original != null && map.TryGetValue(original, out var o) ? o : null; set { if (original != null) map[original] = value; } }
         public AnimationClip this[string name] { get { foreach (var c in Originals) if (c.name == name) return this[c]; return null; } set { foreach (var c in Originals) if (c.name == name) this[c] = value; } }
-        public void GetOverrides(List<KeyValuePair<AnimationClip, AnimationClip>> overrides) { overrides.Clear(); foreach (var c in Originals) overrides.Add(new KeyValuePair<AnimationClip, AnimationClip>(c, this[c])); }
         public void ApplyOverrides(IList<KeyValuePair<AnimationClip, AnimationClip>> overrides) { foreach (var kv in overrides) this[kv.Key] = kv.Value; }
     }
     public struct AnimatorStateInfo
@@ -53,21 +48,12 @@ namespace UnityEngine
         public float normalizedTime => len > 0 ? time / len : 0;
         public float length => len;
         public float speed => spd;
-        public float speedMultiplier => 1;
-        public int tagHash => 0;
         public bool IsName(string n) => n == name || n == "Base Layer." + name;
-        public bool IsTag(string tag) => false;
     }
-    public struct AnimatorClipInfo { public AnimationClip clip; public float weight; }
     public abstract class StateMachineBehaviour : ScriptableObject
     {
         public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
         public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMove(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateIK(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
-        public virtual void OnStateMachineEnter(Animator animator, int stateMachinePathHash) { }
-        public virtual void OnStateMachineExit(Animator animator, int stateMachinePathHash) { }
     }
 
     public class Animator : Behaviour
@@ -77,16 +63,8 @@ namespace UnityEngine
         string state = "";
         float stateStart;
         public float speed = 1, playbackTime;
-        public bool applyRootMotion, keepAnimatorControllerStateOnDisable, fireEvents = true, logWarnings = true;
-        public AnimatorUpdateMode updateMode;
-        public AnimatorCullingMode cullingMode;
-        public Avatar avatar;
         public RuntimeAnimatorController runtimeAnimatorController { get => m_ctrl; set { m_ctrl = value; Rebind(); } }
-        public bool isInitialized => m_ctrl != null;
-        public bool hasBoundPlayables => m_ctrl != null;
-        public int layerCount => 1;
         public AnimatorControllerParameter[] parameters => m_ctrl != null ? m_ctrl.parameterList.ToArray() : new AnimatorControllerParameter[0];
-        public int parameterCount => parameters.Length;
         public static int StringToHash(string name) { unchecked { int h = 0; foreach (var c in name ?? "") h = h * 31 + c; return h; } }
         string Name(int id) { foreach (var k in prm.Keys) if (StringToHash(k) == id) return k; if (m_ctrl != null) foreach (var p in m_ctrl.parameterList) if (p.nameHash == id) return p.name; return id.ToString(); }
         T Get<T>(string n) => prm.TryGetValue(n, out var v) && v is T t ? t : default;
@@ -110,7 +88,6 @@ namespace UnityEngine
         public void ResetTrigger(int id) => ResetTrigger(Name(id));
         /// <summary>Stand-in: true (and clears it) when the trigger was set.</summary>
         public bool ConsumeTrigger(string name) { var b = Get<bool>(name); prm[name] = false; return b; }
-        public bool IsParameterControlledByCurve(string name) => false;
         AnimationClip Clip(string s) { if (m_ctrl != null) foreach (var c in m_ctrl.animationClips) if (c != null && c.name == s) return c; return null; }
         AnimatorStateInfo Info()
         {
@@ -118,9 +95,6 @@ namespace UnityEngine
             return new AnimatorStateInfo { name = state, len = c != null ? c.length : 1, time = (Time.time - stateStart) * speed, spd = speed, loop = c != null && c.isLooping };
         }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info();
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) => default;
-        public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) { var c = Clip(state); return c != null ? new[] { new AnimatorClipInfo { clip = c, weight = 1 } } : new AnimatorClipInfo[0]; }
-        public bool IsInTransition(int layerIndex) => false;
         public string currentStateName => state;
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
@@ -131,19 +105,11 @@ namespace UnityEngine
             if (m_ctrl != null) foreach (var b in m_ctrl.behaviours.ToArray()) b.OnStateEnter(this, Info(), 0);
         }
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(stateNameHash.ToString(), layer, normalizedTime);
-        public void PlayInFixedTime(string stateName, int layer = -1, float fixedTime = 0) => Play(stateName, layer);
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) => Play(stateName, layer, normalizedTimeOffset);
-        public void CrossFadeInFixedTime(string stateName, float fixedTransitionDuration, int layer = -1, float fixedTimeOffset = 0) => Play(stateName, layer);
-        public bool HasState(int layerIndex, int stateID) => true;
         public void Rebind() { prm.Clear(); if (m_ctrl != null) foreach (var p in m_ctrl.parameterList) prm[p.name] = p.type == AnimatorControllerParameterType.Float ? p.defaultFloat : p.type == AnimatorControllerParameterType.Int ? (object)p.defaultInt : p.defaultBool; }
         public void Update(float deltaTime) { }
-        public void StopPlayback() { }
-        public void StartPlayback() { }
         public T GetBehaviour<T>() where T : StateMachineBehaviour { if (m_ctrl != null) foreach (var b in m_ctrl.behaviours) if (b is T t) return t; return null; }
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour { var l = new List<T>(); if (m_ctrl != null) foreach (var b in m_ctrl.behaviours) if (b is T t) l.Add(t); return l.ToArray(); }
-        public float GetLayerWeight(int layerIndex) => 1;
-        public void SetLayerWeight(int layerIndex, float weight) { }
-        public int GetLayerIndex(string layerName) => layerName == "Base Layer" ? 0 : -1;
     }
     public sealed class Avatar : Object { public bool isValid => true; public bool isHuman => false; }
 
@@ -155,14 +121,11 @@ namespace UnityEngine
         readonly List<AnimationState> states = new List<AnimationState>();
         AnimationState playing; float started;
         public AnimationClip clip;
-        public bool playAutomatically = true, animatePhysics;
         public WrapMode wrapMode;
         public AnimationState this[string name] => states.Find(s => s.name == name);
-        public int GetClipCount() => states.Count;
         public void AddClip(AnimationClip c, string newName) { RemoveClip(newName); states.Add(new AnimationState { name = newName, clip = c, wrapMode = c != null ? c.wrapMode : WrapMode.Default }); }
         public void RemoveClip(string name) => states.RemoveAll(s => s.name == name);
         public void RemoveClip(AnimationClip c) => states.RemoveAll(s => s.clip == c);
-        public AnimationClip GetClip(string name) => this[name]?.clip;
         public bool Play() => clip != null ? Play(clip.name) : false;
         public bool Play(PlayMode mode) => Play();
         public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
@@ -175,9 +138,7 @@ namespace UnityEngine
         public void Stop() { if (playing != null) playing.enabled = false; playing = null; }
         public void Stop(string name) { if (playing?.name == name) Stop(); }
         public bool isPlaying => playing != null && (playing.wrapMode == WrapMode.Loop || playing.wrapMode == WrapMode.PingPong || (Time.time - started) * playing.speed < playing.length);
-        public bool IsPlaying(string name) => isPlaying && playing.name == name;
         public void Rewind() => started = Time.time;
-        public void Sample() { }
         public IEnumerator GetEnumerator() => states.GetEnumerator();
     }
 }

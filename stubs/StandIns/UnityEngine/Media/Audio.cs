@@ -5,20 +5,13 @@ using System;
 using System.Collections.Generic;
 namespace UnityEngine
 {
-    public enum AudioClipLoadType { DecompressOnLoad, CompressedInMemory, Streaming }
     public enum AudioDataLoadState { Unloaded, Loading, Loaded, Failed }
-    public enum AudioRolloffMode { Logarithmic, Linear, Custom }
     public sealed class AudioClip : Object
     {
         public float length { get; private set; } = 1;
-        public int samples => (int)(length * frequency);
         public int channels { get; private set; } = 2;
         public int frequency { get; private set; } = 44100;
-        public AudioClipLoadType loadType => AudioClipLoadType.DecompressOnLoad;
         public AudioDataLoadState loadState => AudioDataLoadState.Loaded;
-        public bool preloadAudioData => true;
-        public bool LoadAudioData() => true;
-        public bool UnloadAudioData() => true;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name, channels = channels, frequency = frequency, length = lengthSamples / (float)frequency };
         /// <summary>Stand-in: a blank clip of the given name and length in seconds.</summary>
         public static AudioClip Placeholder(string name, float seconds = 1) => new AudioClip { name = name, length = seconds };
@@ -37,7 +30,6 @@ namespace UnityEngine
         public bool loop, mute, playOnAwake = true, bypassEffects, ignoreListenerPause, ignoreListenerVolume;
         public float spatialBlend, panStereo, reverbZoneMix = 1, dopplerLevel = 1, spread, minDistance = 1, maxDistance = 500;
         public int priority = 128;
-        public AudioRolloffMode rolloffMode;
         bool playing, paused; float startAt, pausedAt;
         /// <summary>Stand-in record of PlayOneShot calls (clip, volume scale), newest last.</summary>
         public readonly List<(AudioClip clip, float volumeScale)> oneShots = new List<(AudioClip, float)>();
@@ -48,8 +40,6 @@ namespace UnityEngine
         public int timeSamples { get => clip != null ? (int)(time * clip.frequency) : 0; set { if (clip != null) time = value / (float)clip.frequency; } }
         public void Play() { if (clip == null) return; playing = true; paused = false; startAt = Now; }
         public void Play(ulong delay) => Play();
-        public void PlayDelayed(float delay) { Play(); startAt += delay; }
-        public void PlayScheduled(double time) => Play();
         public void Stop() { playing = false; paused = false; }
         public void Pause() { if (playing && !paused) { paused = true; pausedAt = Now; } }
         public void UnPause() { if (paused) { startAt += Now - pausedAt; paused = false; } }
@@ -122,9 +112,7 @@ namespace UnityEngine
         public bool isEmitting => playing && !paused && emitting && (s.loop || Elapsed < s.startDelay.constant + s.duration);
         public bool isStopped => !isPlaying && !paused;
         public bool isPaused => paused;
-        public bool IsAlive(bool withChildren = true) => isPlaying || particleCount > 0;
         public float time { get => playing ? (s.loop && s.duration > 0 ? Elapsed % s.duration : Mathf.Min(Elapsed, s.duration)) : 0; set => startAt = Now - value; }
-        public int particleCount => isPlaying ? Mathf.Min(s.maxParticles, (s.emission ? (int)(Mathf.Min(Elapsed, Life) * s.rateOverTime.constant) : 0) + emitted) : 0;
         [Obsolete] public bool loop { get => s.loop; set => s.loop = value; }
         [Obsolete] public float duration => s.duration;
         IEnumerable<ParticleSystem> All(bool withChildren) { yield return this; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) yield return p; }
@@ -142,5 +130,4 @@ namespace UnityEngine
         public void Emit(int count) { if (!playing) { playing = true; startAt = stopAt = Now; } emitted += count; }
         void OnEnable() { if (s.playOnAwake) Play(false); }
     }
-    public sealed class ParticleSystemRenderer : Renderer { }
 }

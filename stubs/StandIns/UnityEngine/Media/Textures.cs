@@ -20,10 +20,6 @@ namespace UnityEngine
         public virtual int height { get => m_h; set => m_h = value; }
         public FilterMode filterMode = FilterMode.Bilinear;
         public TextureWrapMode wrapMode;
-        public int anisoLevel = 1, mipmapCount = 1;
-        public float mipMapBias;
-        public Vector2 texelSize => new Vector2(m_w == 0 ? 0 : 1f / m_w, m_h == 0 ? 0 : 1f / m_h);
-        public IntPtr GetNativeTexturePtr() => IntPtr.Zero;
     }
 
     public class Texture2D : Texture
@@ -36,11 +32,8 @@ namespace UnityEngine
         public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) { m_w = width; m_h = height; format = textureFormat; px = new Color[width * height]; }
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain) { }
-        public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4) { name = "white" }; t.SetPixels(Fill(16, Color.white)); return t; } }
-        public static Texture2D blackTexture { get { var t = new Texture2D(4, 4) { name = "black" }; t.SetPixels(Fill(16, Color.black)); return t; } }
         static Color[] Fill(int n, Color c) { var a = new Color[n]; Array.Fill(a, c); return a; }
         public Color GetPixel(int x, int y) => px[Mathf.Clamp(y, 0, m_h - 1) * m_w + Mathf.Clamp(x, 0, m_w - 1)];
-        public Color GetPixelBilinear(float u, float v) => GetPixel((int)(u * m_w), (int)(v * m_h));
         public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < m_w && y < m_h) px[y * m_w + x] = c; }
         public Color[] GetPixels() => (Color[])px.Clone();
         public Color[] GetPixels(int miplevel) => GetPixels();
@@ -53,19 +46,9 @@ namespace UnityEngine
         public void SetPixels(Color[] colors) { if (colors.Length != px.Length) throw new ArgumentException("Array size must be at least width*height"); Array.Copy(colors, px, px.Length); }
         public void SetPixels(Color[] colors, int miplevel) => SetPixels(colors);
         public void SetPixels(int x, int y, int bw, int bh, Color[] colors) { for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) SetPixel(x + i, y + j, colors[j * bw + i]); }
-        public Color32[] GetPixels32() { var r = new Color32[px.Length]; for (int i = 0; i < px.Length; i++) r[i] = px[i]; return r; }
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < px.Length && i < colors.Length; i++) px[i] = colors[i]; }
         public void Apply() { }
         public void Apply(bool updateMipmaps, bool makeNoLongerReadable = false) { }
         public bool Resize(int w, int h) { m_w = w; m_h = h; px = new Color[w * h]; return true; }
-        public bool Reinitialize(int w, int h) => Resize(w, h);
-        /// <summary>Reads pixels from the active RenderTexture (blank here: it keeps what that texture holds).</summary>
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
-        {
-            var src = RenderTexture.active;
-            for (int y = 0; y < (int)source.height; y++) for (int x = 0; x < (int)source.width; x++)
-                SetPixel(destX + x, destY + y, src != null ? src.GetPixel((int)source.x + x, (int)source.y + y) : Color.clear);
-        }
         /// <summary>Stand-in: the bytes are a small header (width, height) and the 8-bit RGBA pixels, not real PNG.</summary>
         public byte[] EncodeToPNG()
         {
@@ -92,8 +75,6 @@ namespace UnityEngine
             }
             return false;
         }
-        public byte[] GetRawTextureData() => raw ?? EncodeToPNG();
-        public void LoadRawTextureData(byte[] data) => raw = data;
     }
 
     public class RenderTexture : Texture
@@ -102,8 +83,6 @@ namespace UnityEngine
         public static RenderTexture active { get; set; }
         public int depth;
         public RenderTextureFormat format;
-        public bool useMipMap, autoGenerateMips, enableRandomWrite;
-        public int antiAliasing = 1;
         bool created;
         internal Color[] px;
         RenderTexture() { px = new Color[0]; }
@@ -113,8 +92,6 @@ namespace UnityEngine
         public RenderTexture(RenderTexture other) : this(other.width, other.height, other.depth, other.format) { }
         public bool Create() => created = true;
         public void Release() => created = false;
-        public bool IsCreated() => created;
-        public void DiscardContents() { }
         internal Color GetPixel(int x, int y) => x >= 0 && y >= 0 && x < m_w && y < m_h ? px[y * m_w + x] : Color.clear;
         public static RenderTexture GetTemporary(int width, int height) => GetTemporary(width, height, 0, RenderTextureFormat.Default);
         public static RenderTexture GetTemporary(int width, int height, int depthBuffer) => GetTemporary(width, height, depthBuffer, RenderTextureFormat.Default);
@@ -132,14 +109,10 @@ namespace UnityEngine
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect => rect;
-        public Vector2 textureRectOffset => Vector2.zero;
         /// <summary>Pivot in pixels from the rect's bottom-left, as Unity reports it.</summary>
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100;
         public Vector4 border { get; private set; }
-        public bool packed => false;
-        public Texture2D associatedAlphaSplitTexture => null;
         public Bounds bounds => new Bounds(new Vector3((rect.width / 2 - pivot.x) / pixelsPerUnit, (rect.height / 2 - pivot.y) / pixelsPerUnit, 0), new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0.2f));
         public Vector2[] vertices => new[] { new Vector2(-pivot.x, -pivot.y) / pixelsPerUnit, new Vector2(rect.width - pivot.x, -pivot.y) / pixelsPerUnit, new Vector2(-pivot.x, rect.height - pivot.y) / pixelsPerUnit, new Vector2(rect.width - pivot.x, rect.height - pivot.y) / pixelsPerUnit };
         public Vector2[] uv => new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(1, 1) };
@@ -161,13 +134,7 @@ namespace UnityEngine
         public Font() { }
         public Font(string name) { this.name = name; }
         public Material material { get; set; }
-        public string[] fontNames { get; set; } = new string[0];
-        public bool dynamic => true;
         public int fontSize => 0;
         public int lineHeight => 16;
-        public static Font CreateDynamicFontFromOSFont(string fontname, int size) => new Font(fontname);
-        public static string[] GetOSInstalledFontNames() => new string[0];
-        public bool HasCharacter(char c) => true;
-        public void RequestCharactersInTexture(string characters, int size = 0, FontStyle style = FontStyle.Normal) { }
     }
 }

@@ -61,7 +61,6 @@ namespace UnityEngine.Networking
         public virtual void Dispose() { }
     }
     public sealed class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { m_data = data; } }
-    public class CertificateHandler : IDisposable { public void Dispose() { } }
 
     public class UnityWebRequestAsyncOperation : AsyncOperation
     {
@@ -85,24 +84,17 @@ namespace UnityEngine.Networking
         public string method { get; set; } = kHttpVerbGET;
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
-        public CertificateHandler certificateHandler { get; set; }
         public bool disposeDownloadHandlerOnDispose { get; set; } = true;
         public bool disposeUploadHandlerOnDispose { get; set; } = true;
-        public bool disposeCertificateHandlerOnDispose { get; set; } = true;
         public int timeout { get; set; }
-        public int redirectLimit { get; set; } = 32;
-        public bool useHttpContinue { get; set; } = true;
         [Obsolete] public bool chunkedTransfer { get; set; }
         public long responseCode { get; private set; }
         public string error { get; private set; }
         public Result result { get; private set; } = Result.InProgress;
         public bool isNetworkError => result == Result.ConnectionError;
         public bool isHttpError => result == Result.ProtocolError;
-        public bool isModifiable => !sent;
         public float downloadProgress => isDone ? 1 : 0;
         public float uploadProgress => isDone ? 1 : 0;
-        public ulong downloadedBytes => (ulong)(downloadHandler?.data?.Length ?? 0);
-        public ulong uploadedBytes => (ulong)(uploadHandler?.data?.Length ?? 0);
 
         public UnityWebRequest() { }
         public UnityWebRequest(string url) { this.url = url; }
@@ -113,7 +105,6 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
         public static UnityWebRequest Get(Uri uri) => Get(uri.AbsoluteUri);
         public static UnityWebRequest Delete(string uri) => new UnityWebRequest(uri, kHttpVerbDELETE);
-        public static UnityWebRequest Head(string uri) => new UnityWebRequest(uri, kHttpVerbHEAD);
         public static UnityWebRequest Put(string uri, byte[] bodyData) => new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
         public static UnityWebRequest Put(string uri, string bodyData) => Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
         /// <summary>Like Unity: the string is URL-escaped and sent as application/x-www-form-urlencoded.</summary>
@@ -161,6 +152,14 @@ namespace UnityEngine.Networking
             string pq = Uri.TryCreate(url, UriKind.Absolute, out var u) && (u.Scheme == "http" || u.Scheme == "https") ? u.PathAndQuery : (url.StartsWith("/") ? url : "/" + url);
             return b.GetLeftPart(UriPartial.Authority) + b.AbsolutePath.TrimEnd('/') + pq;
         }
+        static readonly List<Task> inFlight = new List<Task>();
+        /// <summary>Stand-in (host): waits, in wall-clock time, until every request sent so far has its answer (false on
+        /// time-out). HTTP runs in real time while Engine.Step runs game time, so a host loop calls this between steps.</summary>
+        public static bool HostWaitAll(int timeoutMs = 10000)
+        {
+            Task[] t; lock (inFlight) { inFlight.RemoveAll(x => x.IsCompleted); t = inFlight.ToArray(); }
+            return Task.WaitAll(t, timeoutMs);
+        }
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (sent) throw new InvalidOperationException("UnityWebRequest has already been sent; cannot begin request");
@@ -192,6 +191,7 @@ namespace UnityEngine.Networking
                 finally { cts.Dispose(); }
             });
             abort = cts;
+            lock (inFlight) inFlight.Add(task);
             return new UnityWebRequestAsyncOperation { webRequest = this };
         }
         CancellationTokenSource abort;
@@ -264,7 +264,6 @@ namespace UnityEngine
         public string error => !isDone || req.result == UnityWebRequest.Result.Success ? null : req.result == UnityWebRequest.Result.ProtocolError ? req.error.Replace("HTTP/1.1 ", "") : req.error;
         public string text => isDone ? req.downloadHandler.text ?? "" : "";
         public byte[] bytes => isDone ? req.downloadHandler.data ?? new byte[0] : new byte[0];
-        public int bytesDownloaded => bytes.Length;
         public Dictionary<string, string> responseHeaders
         {
             get
@@ -278,11 +277,9 @@ namespace UnityEngine
             }
         }
         public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-        public Texture2D textureNonReadable => texture;
         public AudioClip GetAudioClip() => AudioClip.Placeholder(url);
         public AudioClip GetAudioClip(bool threeD) => GetAudioClip();
         public AudioClip GetAudioClip(bool threeD, bool stream) => GetAudioClip();
-        public void LoadImageIntoTexture(Texture2D tex) => tex.LoadImage(bytes);
         public void Dispose() => req.Dispose();
         public static string EscapeURL(string s) => EscapeURL(s, Encoding.UTF8);
         public static string EscapeURL(string s, Encoding e) => s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+");

@@ -28,8 +28,6 @@ namespace UnityEngine.UI
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
         protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
         static readonly List<Selectable> s_all = new List<Selectable>();
-        public static Selectable[] allSelectablesArray => s_all.ToArray();
-        public static List<Selectable> allSelectables => new List<Selectable>(s_all);
         [SerializeField] bool m_Interactable = true;
         public bool interactable { get => m_Interactable; set { if (m_Interactable != value) { m_Interactable = value; if (!value && EventSystem.current && EventSystem.current.currentSelectedGameObject == gameObject) EventSystem.current.SetSelectedGameObject(null); DoStateTransition(currentSelectionState, false); } } }
         public Transition transition = Transition.ColorTint;
@@ -71,10 +69,6 @@ namespace UnityEngine.UI
         public virtual void OnSelect(BaseEventData e) { hasSelection = true; DoStateTransition(currentSelectionState, false); }
         public virtual void OnDeselect(BaseEventData e) { hasSelection = false; DoStateTransition(currentSelectionState, false); }
         public virtual void OnMove(AxisEventData e) { }
-        public Selectable FindSelectableOnLeft() => navigation.selectOnLeft;
-        public Selectable FindSelectableOnRight() => navigation.selectOnRight;
-        public Selectable FindSelectableOnUp() => navigation.selectOnUp;
-        public Selectable FindSelectableOnDown() => navigation.selectOnDown;
     }
 
     public class Button : Selectable, IPointerClickHandler, ISubmitHandler
@@ -145,7 +139,6 @@ namespace UnityEngine.UI
     {
         public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
         [Serializable] public class SliderEvent : UnityEvent<float> { }
-        public RectTransform fillRect, handleRect;
         public Direction direction;
         [SerializeField] float m_MinValue, m_MaxValue = 1, m_Value;
         [SerializeField] bool m_WholeNumbers;
@@ -173,7 +166,6 @@ namespace UnityEngine.UI
     {
         public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
         [Serializable] public class ScrollEvent : UnityEvent<float> { }
-        public RectTransform handleRect;
         public Direction direction;
         [SerializeField] float m_Value, m_Size = 0.2f;
         [SerializeField] int m_NumberOfSteps;
@@ -197,13 +189,11 @@ namespace UnityEngine.UI
     public class ScrollRect : UIBehaviour, IInitializePotentialDragHandler, IBeginDragHandler, IEndDragHandler, IDragHandler, IScrollHandler
     {
         public enum MovementType { Unrestricted, Elastic, Clamped }
-        public enum ScrollbarVisibility { Permanent, AutoHide, AutoHideAndExpandViewport }
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
         public RectTransform content, viewport;
         public bool horizontal = true, vertical = true, inertia = true;
         public MovementType movementType = MovementType.Elastic;
         public float elasticity = 0.1f, decelerationRate = 0.135f, scrollSensitivity = 1, horizontalScrollbarSpacing, verticalScrollbarSpacing;
-        public ScrollbarVisibility horizontalScrollbarVisibility, verticalScrollbarVisibility;
         Scrollbar m_H, m_V;
         public Scrollbar horizontalScrollbar { get => m_H; set { if (m_H) m_H.onValueChanged.RemoveListener(SetH); m_H = value; if (m_H) m_H.onValueChanged.AddListener(SetH); } }
         public Scrollbar verticalScrollbar { get => m_V; set { if (m_V) m_V.onValueChanged.RemoveListener(SetV); m_V = value; if (m_V) m_V.onValueChanged.AddListener(SetV); } }
@@ -299,9 +289,7 @@ namespace UnityEngine.UI
         public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
         public enum InputType { Standard, AutoCorrect, Password }
         public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
-        public enum LineType { SingleLine, MultiLineSubmit, MultiLineNewline }
         [Serializable] public class SubmitEvent : UnityEvent<string> { }
-        [Serializable] public class EndEditEvent : UnityEvent<string> { }
         [Serializable] public class OnChangeEvent : UnityEvent<string> { }
         public delegate char OnValidateInput(string text, int charIndex, char addedChar);
         [SerializeField] protected string m_Text = "";
@@ -309,19 +297,14 @@ namespace UnityEngine.UI
         public Graphic placeholder;
         public ContentType contentType;
         public InputType inputType;
-        public LineType lineType;
         public CharacterValidation characterValidation;
-        public TouchScreenKeyboardType keyboardType;
         public int characterLimit, caretPosition, selectionAnchorPosition, selectionFocusPosition;
         public char asteriskChar = '*';
         public bool readOnly, shouldHideMobileInput;
-        public Color caretColor = Color.white, selectionColor = new Color(0.66f, 0.8f, 1, 0.75f);
-        public float caretBlinkRate = 0.85f;
         public SubmitEvent onEndEdit = new SubmitEvent();
         public OnChangeEvent onValueChanged = new OnChangeEvent();
         public OnValidateInput onValidateInput;
         public bool isFocused { get; private set; }
-        public bool multiLine => lineType != LineType.SingleLine;
         public string text { get => m_Text; set => SetText(value, true); }
         public void SetTextWithoutNotify(string v) => SetText(v, false);
         void SetText(string v, bool send)
@@ -354,17 +337,12 @@ namespace UnityEngine.UI
         public virtual void OnSubmit(BaseEventData e) { if (isFocused) DeactivateInputField(); else ActivateInputField(); }
         public virtual void OnUpdateSelected(BaseEventData e) { }
         public override void OnDeselect(BaseEventData e) { DeactivateInputField(); base.OnDeselect(e); }
-        public void ForceLabelUpdate() { }
-        public void MoveTextEnd(bool shift) => caretPosition = m_Text.Length;
-        public void MoveTextStart(bool shift) => caretPosition = 0;
     }
-    public enum TouchScreenKeyboardType { Default, ASCIICapable, NumbersAndPunctuation, URL, NumberPad, PhonePad, NamePhonePad, EmailAddress }
 
     public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
     {
         [Serializable] public class OptionData { public string text; public Sprite image; public OptionData() { } public OptionData(string text) { this.text = text; } public OptionData(Sprite image) { this.image = image; } public OptionData(string text, Sprite image) { this.text = text; this.image = image; } }
         [Serializable] public class DropdownEvent : UnityEvent<int> { }
-        public RectTransform template;
         public Text captionText, itemText;
         public Image captionImage, itemImage;
         public List<OptionData> options = new List<OptionData>();
@@ -388,7 +366,6 @@ namespace UnityEngine.UI
         public void AddOptions(List<OptionData> o) { options.AddRange(o); RefreshShownValue(); }
         public void AddOptions(List<string> o) { foreach (var s in o) options.Add(new OptionData(s)); RefreshShownValue(); }
         public void AddOptions(List<Sprite> o) { foreach (var s in o) options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void ClearOptions() { options.Clear(); m_Value = 0; RefreshShownValue(); }
         public void Show() { }
         public void Hide() { }
         public virtual void OnPointerClick(PointerEventData e) => Show();

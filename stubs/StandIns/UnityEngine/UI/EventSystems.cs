@@ -14,7 +14,6 @@ namespace UnityEngine.EventSystems
         protected virtual void OnDisable() { }
         protected virtual void OnDestroy() { }
         public virtual bool IsActive() => this && isActiveAndEnabled;
-        public bool IsDestroyed() => !this;
     }
 
     public class EventSystem : UIBehaviour
@@ -22,8 +21,6 @@ namespace UnityEngine.EventSystems
         static readonly List<EventSystem> systems = new List<EventSystem>();
         public static EventSystem current { get => systems.Count > 0 ? systems[0] : null; set { if (value == null) return; systems.Remove(value); systems.Insert(0, value); } }
         public GameObject firstSelectedGameObject;
-        public bool sendNavigationEvents = true;
-        public int pixelDragThreshold = 10;
         public GameObject currentSelectedGameObject { get; private set; }
         public bool alreadySelecting { get; private set; }
         public BaseInputModule currentInputModule => GetComponent<BaseInputModule>();
@@ -40,7 +37,6 @@ namespace UnityEngine.EventSystems
         /// <summary>Stand-in: the pointer is over a UI object when the host says so (StandIn.UIHost.pointerOverUI).</summary>
         public bool IsPointerOverGameObject() => StandIn.UIHost.pointerOverUI;
         public bool IsPointerOverGameObject(int pointerId) => StandIn.UIHost.pointerOverUI;
-        public void RaycastAll(PointerEventData data, List<RaycastResult> results) { }
         protected override void OnEnable() { systems.Add(this); }
         protected override void OnDisable() { systems.Remove(this); }
         protected override void Start() { if (firstSelectedGameObject) SetSelectedGameObject(firstSelectedGameObject); }
@@ -48,8 +44,6 @@ namespace UnityEngine.EventSystems
     public abstract class BaseInputModule : UIBehaviour { }
     public class StandaloneInputModule : BaseInputModule { public string horizontalAxis = "Horizontal", verticalAxis = "Vertical", submitButton = "Submit", cancelButton = "Cancel"; }
     public abstract class BaseRaycaster : UIBehaviour { }
-    public class PhysicsRaycaster : BaseRaycaster { }
-    public class Physics2DRaycaster : PhysicsRaycaster { }
 
     public abstract class AbstractEventData
     {
@@ -63,7 +57,6 @@ namespace UnityEngine.EventSystems
         readonly EventSystem es;
         public BaseEventData(EventSystem eventSystem) { es = eventSystem; }
         public BaseInputModule currentInputModule => es ? es.currentInputModule : null;
-        public GameObject selectedObject { get => es ? es.currentSelectedGameObject : null; set { if (es) es.SetSelectedGameObject(value, this); } }
     }
     public struct RaycastResult
     {
@@ -75,22 +68,16 @@ namespace UnityEngine.EventSystems
     public class PointerEventData : BaseEventData
     {
         public enum InputButton { Left, Right, Middle }
-        public enum FramePressState { Pressed, Released, PressedAndReleased, NotChanged }
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
         public GameObject pointerEnter, lastPress, rawPointerPress, pointerDrag;
         GameObject m_press;
         public GameObject pointerPress { get => m_press; set { if (m_press != value) { lastPress = m_press; m_press = value; } } }
         public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
-        public List<GameObject> hovered = new List<GameObject>();
         public bool eligibleForClick, dragging, useDragThreshold = true;
         public int pointerId, clickCount;
         public float clickTime;
         public Vector2 position, delta, pressPosition, scrollDelta;
         public InputButton button;
-        public Camera enterEventCamera => null;
-        public Camera pressEventCamera => null;
-        public bool IsPointerMoving() => delta.sqrMagnitude > 0;
-        public bool IsScrolling() => scrollDelta.sqrMagnitude > 0;
         public override string ToString() => $"<b>Position</b>: {position}\n<b>delta</b>: {delta}\n<b>button</b>: {button}\n<b>pointerPress</b>: {pointerPress}";
     }
     public class AxisEventData : BaseEventData { public AxisEventData(EventSystem es) : base(es) { } public Vector2 moveVector; public MoveDirection moveDir; }
@@ -130,12 +117,9 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IEndDragHandler> endDragHandler { get; } = (h, d) => h.OnEndDrag(ValidateEventData<PointerEventData>(d));
         public static EventFunction<IDropHandler> dropHandler { get; } = (h, d) => h.OnDrop(ValidateEventData<PointerEventData>(d));
         public static EventFunction<IScrollHandler> scrollHandler { get; } = (h, d) => h.OnScroll(ValidateEventData<PointerEventData>(d));
-        public static EventFunction<IUpdateSelectedHandler> updateSelectedHandler { get; } = (h, d) => h.OnUpdateSelected(d);
         public static EventFunction<ISelectHandler> selectHandler { get; } = (h, d) => h.OnSelect(d);
         public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
-        public static EventFunction<IMoveHandler> moveHandler { get; } = (h, d) => h.OnMove(ValidateEventData<AxisEventData>(d));
         public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
-        public static EventFunction<ICancelHandler> cancelHandler { get; } = (h, d) => h.OnCancel(d);
 
         static List<T> Handlers<T>(GameObject go) where T : IEventSystemHandler
         {

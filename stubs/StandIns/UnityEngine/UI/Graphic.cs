@@ -8,7 +8,6 @@ using UnityEngine.EventSystems;
 namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-    public enum AdditionalCanvasShaderChannels { None = 0, TexCoord1 = 1, TexCoord2 = 2, TexCoord3 = 4, Normal = 8, Tangent = 16 }
     [DisallowMultipleComponent, RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
@@ -18,11 +17,7 @@ namespace UnityEngine
         public bool overrideSorting, pixelPerfect;
         public int sortingOrder, sortingLayerID, renderOrder, targetDisplay;
         public string sortingLayerName = "Default";
-        public AdditionalCanvasShaderChannels additionalShaderChannels;
-        public bool isRootCanvas { get { var p = transform.parent; return p == null || p.GetComponentInParent<Canvas>() == null; } }
         public Canvas rootCanvas { get { var c = this; for (var p = transform.parent; p != null; p = p.parent) { var k = p.GetComponent<Canvas>(); if (k) c = k; } return c; } }
-        public Rect pixelRect => new Rect(0, 0, Screen.width, Screen.height);
-        public static void ForceUpdateCanvases() { }
         public static event Action willRenderCanvases;
         internal static void RaiseWillRender() => willRenderCanvases?.Invoke();
     }
@@ -49,9 +44,6 @@ namespace UnityEngine
     public sealed class CanvasRenderer : Component
     {
         Color m_color = Color.white;
-        public bool cull, cullTransparentMesh, hasMoved;
-        public int absoluteDepth => 0;
-        public int materialCount { get; set; }
         public Color GetColor() => m_color;
         public void SetColor(Color c) => m_color = c;
         public float GetAlpha() => m_color.a;
@@ -96,9 +88,7 @@ namespace UnityEngine.UI
         [SerializeField] protected Material m_Material;
         public virtual Color color { get => m_Color; set { if (m_Color != value) { m_Color = value; SetVerticesDirty(); } } }
         public bool raycastTarget = true;
-        public Vector4 raycastPadding;
         public virtual Material material { get => m_Material != null ? m_Material : defaultMaterial; set => m_Material = value; }
-        public virtual Material materialForRendering => material;
         public virtual Material defaultMaterial => defaultGraphicMaterial;
         public virtual Texture mainTexture => null;
         public RectTransform rectTransform => transform as RectTransform;
@@ -112,8 +102,6 @@ namespace UnityEngine.UI
         public virtual void SetNativeSize() { }
         public virtual void Rebuild(int update) { }
         public virtual bool Raycast(Vector2 sp, Camera eventCamera) => isActiveAndEnabled && raycastTarget;
-        public Rect GetPixelAdjustedRect() => rectTransform ? rectTransform.rect : default;
-        public Vector2 PixelAdjustPoint(Vector2 p) => p;
         [NonSerialized] Coroutine fade;
         public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) => CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true);
         public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB)
@@ -141,19 +129,12 @@ namespace UnityEngine.UI
     public abstract class MaskableGraphic : Graphic
     {
         public bool maskable = true, isMaskingGraphic;
-        public virtual void RecalculateMasking() { }
-        public virtual void RecalculateClipping() { }
     }
 
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
         public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-        public enum OriginHorizontal { Left, Right }
-        public enum OriginVertical { Bottom, Top }
-        public enum Origin90 { BottomLeft, TopLeft, TopRight, BottomRight }
-        public enum Origin180 { Bottom, Left, Top, Right }
-        public enum Origin360 { Bottom, Right, Top, Left }
         [SerializeField] Sprite m_Sprite;
         Sprite m_OverrideSprite;
         float m_FillAmount = 1;
@@ -164,9 +145,7 @@ namespace UnityEngine.UI
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
         public bool fillClockwise = true, fillCenter = true, preserveAspect, useSpriteMesh;
         public int fillOrigin;
-        public float alphaHitTestMinimumThreshold, pixelsPerUnitMultiplier = 1;
         public override Texture mainTexture => overrideSprite != null ? overrideSprite.texture : null;
-        public bool hasBorder => overrideSprite != null && overrideSprite.border.sqrMagnitude > 0;
         public float pixelsPerUnit { get { float sp = overrideSprite ? overrideSprite.pixelsPerUnit : 100, rp = canvas ? canvas.referencePixelsPerUnit : 100; return sp / rp; } }
         public float preferredWidth => overrideSprite ? overrideSprite.rect.width / pixelsPerUnit : 0;
         public float preferredHeight => overrideSprite ? overrideSprite.rect.height / pixelsPerUnit : 0;
@@ -210,16 +189,12 @@ namespace UnityEngine.UI
         public virtual float preferredWidth { get { int m = 0; foreach (var l in (m_Text ?? "").Split('\n')) m = Math.Max(m, l.Length); return m * fontSize * 0.5f; } }
         public virtual float preferredHeight => (m_Text ?? "").Split('\n').Length * fontSize * lineSpacing;
         public float pixelsPerUnit => canvas ? canvas.scaleFactor : 1;
-        public void FontTextureChanged() { }
         public TextGenerationSettings GetGenerationSettings(Vector2 extents) => new TextGenerationSettings { font = font, color = color, fontSize = fontSize, lineSpacing = lineSpacing, richText = supportRichText, scaleFactor = pixelsPerUnit, fontStyle = fontStyle, textAnchor = alignment, resizeTextForBestFit = resizeTextForBestFit, resizeTextMinSize = resizeTextMinSize, resizeTextMaxSize = resizeTextMaxSize, verticalOverflow = verticalOverflow, horizontalOverflow = horizontalOverflow, generationExtents = extents, pivot = rectTransform ? rectTransform.pivot : new Vector2(0.5f, 0.5f), generateOutOfBounds = true };
         TextGenerator m_gen;
-        public TextGenerator cachedTextGenerator { get { m_gen ??= new TextGenerator(); m_gen.Populate(m_Text, GetGenerationSettings(rectTransform ? rectTransform.rect.size : Vector2.zero)); return m_gen; } }
-        public TextGenerator cachedTextGeneratorForLayout => cachedTextGenerator;
     }
     public class Mask : UIBehaviour { public bool showMaskGraphic = true; public RectTransform rectTransform => transform as RectTransform; public Graphic graphic => GetComponent<Graphic>(); public virtual bool MaskEnabled() => IsActive() && graphic != null; }
     public class RectMask2D : UIBehaviour { public Vector4 padding; public Vector2Int softness; public RectTransform rectTransform => transform as RectTransform; public Rect canvasRect => rectTransform ? rectTransform.rect : default; }
     public abstract class BaseMeshEffect : UIBehaviour { public Graphic graphic => GetComponent<Graphic>(); }
     public class Shadow : BaseMeshEffect { public Color effectColor = new Color(0, 0, 0, 0.5f); public Vector2 effectDistance = new Vector2(1, -1); public bool useGraphicAlpha = true; }
     public class Outline : Shadow { }
-    public class PositionAsUV1 : BaseMeshEffect { }
 }

@@ -150,7 +150,6 @@ namespace UnityEngine.UI
     {
         public static float GetPreferredWidth(RectTransform rt) => Pref(rt, 0);
         public static float GetPreferredHeight(RectTransform rt) => Pref(rt, 1);
-        public static float GetPreferredSize(RectTransform rt, int axis) => Pref(rt, axis);
         static float Pref(RectTransform rt, int axis)
         {
             var g = rt.GetComponent<LayoutGroup>(); if (g != null) { g.CalculateLayoutInputHorizontal(); return axis == 0 ? g.preferredWidth : g.preferredHeight; }
@@ -178,12 +177,10 @@ namespace UnityEngine.UI
     {
         public enum ScaleMode { ConstantPixelSize, ScaleWithScreenSize, ConstantPhysicalSize }
         public enum ScreenMatchMode { MatchWidthOrHeight, Expand, Shrink }
-        public enum Unit { Centimeters, Millimeters, Inches, Points, Picas }
         public ScaleMode uiScaleMode;
         public ScreenMatchMode screenMatchMode;
         public Vector2 referenceResolution = new Vector2(800, 600);
         public float matchWidthOrHeight, scaleFactor = 1, referencePixelsPerUnit = 100, fallbackScreenDPI = 96, defaultSpriteDPI = 96, dynamicPixelsPerUnit = 1;
-        public Unit physicalUnit = Unit.Points;
         /// <summary>The canvas scale factor Unity would compute for the current Screen size.</summary>
         protected virtual void Update()
         {
@@ -204,10 +201,6 @@ namespace UnityEngine.UI
     [RequireComponent(typeof(Canvas))]
     public class GraphicRaycaster : BaseRaycaster
     {
-        public enum BlockingObjects { None, TwoD, ThreeD, All }
-        public bool ignoreReversedGraphics = true;
-        public BlockingObjects blockingObjects;
-        public LayerMask blockingMask;
         public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { }
     }
 }

@@ -15,7 +15,7 @@ namespace UnityEngine
     {
         public Font font; public Color color; public int fontSize; public float lineSpacing; public bool richText; public float scaleFactor;
         public FontStyle fontStyle; public TextAnchor textAnchor; public bool alignByGeometry, resizeTextForBestFit; public int resizeTextMinSize, resizeTextMaxSize;
-        public bool updateBounds; public UI.VerticalWrapMode verticalOverflow; public UI.HorizontalWrapMode horizontalOverflow; public Vector2 generationExtents, pivot; public bool generateOutOfBounds;
+        public UI.VerticalWrapMode verticalOverflow; public UI.HorizontalWrapMode horizontalOverflow; public Vector2 generationExtents, pivot; public bool generateOutOfBounds;
     }
     public sealed class TextGenerator
     {
@@ -28,13 +28,9 @@ namespace UnityEngine
         public IList<UICharInfo> characters => m_chars;
         public IList<UILineInfo> lines => m_lines;
         public int vertexCount => m_verts.Count;
-        public int characterCount => m_chars.Count;
-        public int characterCountVisible => m_chars.Count;
-        public int lineCount => m_lines.Count;
         public Rect rectExtents { get; private set; }
         public int fontSizeUsedForBestFit { get; private set; }
         public void Invalidate() { m_verts.Clear(); m_chars.Clear(); m_lines.Clear(); }
-        public bool PopulateWithErrors(string str, TextGenerationSettings settings, GameObject context) => Populate(str, settings);
         public bool Populate(string str, TextGenerationSettings s)
         {
             Invalidate(); str ??= "";
