@@ -160,9 +160,10 @@ public class WebServicesTests : GameTest
         net.getTimeAndSN();
         avg.getTimeAndSN();
         Assert.True(WaitFor(() => heard.Count >= 2));
+        int timeAsks = asked.Count(l => l.Contains("/active/get_time")); // 2, or more when a slow reply let a retry go out
         Engine.Run(12); // past two retry waits: the time was had, nothing more is asked
         Assert.Equal(new[] { ("AVG", false), ("LanreLio", false) }, heard.OrderBy(h => h.who));
-        Assert.Equal(2, asked.Count(l => l.Contains("/active/get_time")));
+        Assert.Equal(timeAsks, asked.Count(l => l.Contains("/active/get_time")));
         Assert.DoesNotContain(asked, l => l.Contains("/active/get_0001"));
         Assert.Empty(Engine.Exceptions);
     }
