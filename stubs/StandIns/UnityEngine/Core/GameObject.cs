@@ -152,8 +152,20 @@ namespace UnityEngine
         public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
         public static GameObject FindGameObjectWithTag(string tag) => Engine.Objects.FirstOrDefault(g => g.activeInHierarchy && g.tag == tag);
         public static GameObject[] FindGameObjectsWithTag(string tag) => Engine.Objects.Where(g => g.activeInHierarchy && g.tag == tag).ToArray();
-        public static GameObject CreatePrimitive(PrimitiveType type) => new GameObject(type.ToString(), typeof(MeshFilter), typeof(MeshRenderer),
-            type == PrimitiveType.Cube ? typeof(BoxCollider) : typeof(MeshCollider));
+        public static GameObject CreatePrimitive(PrimitiveType type)
+        {
+            var go = new GameObject(type.ToString(), typeof(MeshFilter), typeof(MeshRenderer), type == PrimitiveType.Cube ? typeof(BoxCollider) : typeof(MeshCollider));
+            if (type == PrimitiveType.Plane) go.GetComponent<MeshCollider>().sharedMesh = go.GetComponent<MeshFilter>().sharedMesh = PlaneMesh();
+            return go;
+        }
+        /// <summary>The plane primitive: 10 by 10 units in x-z, 11 by 11 vertices, uv 0..1 along +x and +z.</summary>
+        static Mesh PlaneMesh()
+        {
+            var v = new Vector3[121]; var uv = new Vector2[121]; var t = new int[600];
+            for (int i = 0; i < 121; i++) { v[i] = new Vector3(i % 11 - 5, 0, i / 11 - 5); uv[i] = new Vector2(i % 11 / 10f, i / 11 / 10f); }
+            for (int q = 0, k = 0; q < 100; q++) foreach (var d in new[] { 0, 11, 1, 1, 11, 12 }) t[k++] = q / 10 * 11 + q % 10 + d;
+            return new Mesh { name = "Plane", vertices = v, uv = uv, triangles = t };
+        }
     }
 
     public class Component : Object

@@ -23,7 +23,7 @@ namespace UnityEngine
         internal virtual Vector3 GetLP() => m_lp;
         internal virtual void SetLP(Vector3 v) => m_lp = v;
         public Vector3 localPosition { get => GetLP(); set { SetLP(value); hasChanged = true; } }
-        public Quaternion localRotation { get => m_lr; set { m_lr = value; hasChanged = true; } }
+        public Quaternion localRotation { get => m_lr; set { m_lr = Mathf.Abs(Quaternion.Dot(value, value) - 1f) > 1e-4f ? value.normalized : value; hasChanged = true; } }
         public Vector3 localScale { get => m_ls; set { m_ls = value; hasChanged = true; } }
         public Vector3 localEulerAngles { get => m_lr.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 position

@@ -1,20 +1,16 @@
 // Stand-in for Unity's animation objects: UnityEngine.Animator (parameters kept by name, Play/CrossFade set the current
 // state and run the controller's StateMachineBehaviours' OnStateExit/OnStateEnter), RuntimeAnimatorController (its clips
 // and behaviours are engine data the host fills), AnimatorOverrideController (clip overrides), AnimationClip,
-// AnimatorStateInfo, StateMachineBehaviour and the legacy Animation component. No curves are sampled.
+// AnimatorStateInfo and StateMachineBehaviour. No curves are sampled.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 namespace UnityEngine
 {
-    public enum AnimatorControllerParameterType { Float = 1, Int = 3, Bool = 4, Trigger = 9 }
-    public class AnimatorControllerParameter { public string name; public AnimatorControllerParameterType type; public float defaultFloat; public int defaultInt; public bool defaultBool; public int nameHash => Animator.StringToHash(name); }
 
     public class AnimationClip : Object
     {
         public float length = 1, frameRate = 60;
-        public WrapMode wrapMode;
-        public bool legacy, isLooping;
         public bool empty => false;
     }
     public class RuntimeAnimatorController : Object
@@ -22,7 +18,6 @@ namespace UnityEngine
         /// <summary>Stand-in data: the controller's clips and state behaviours (the host fills them as the asset holds).</summary>
         public List<AnimationClip> clips = new List<AnimationClip>();
         public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
-        public List<AnimatorControllerParameter> parameterList = new List<AnimatorControllerParameter>();
         public virtual AnimationClip[] animationClips => clips.ToArray();
     }
     public class AnimatorOverrideController : RuntimeAnimatorController
@@ -31,7 +26,7 @@ namespace UnityEngine
         readonly Dictionary<AnimationClip, AnimationClip> map = new Dictionary<AnimationClip, AnimationClip>();
         public AnimatorOverrideController() { }
         public AnimatorOverrideController(RuntimeAnimatorController controller) { runtimeAnimatorController = controller; }
-        public RuntimeAnimatorController runtimeAnimatorController { get => m_ctrl; set { m_ctrl = value; map.Clear(); if (value != null) { behaviours = value.behaviours; parameterList = value.parameterList; } } }
+        public RuntimeAnimatorController runtimeAnimatorController { get => m_ctrl; set { m_ctrl = value; map.Clear(); if (value != null) behaviours = value.behaviours; } }
         IEnumerable<AnimationClip> Originals => m_ctrl != null ? m_ctrl.animationClips : clips.ToArray();
         /// <summary>The clips in effect: each original clip replaced by its override when it has one.</summary>
         public override AnimationClip[] animationClips { get { var l = new List<AnimationClip>(); foreach (var c in Originals) l.Add(map.TryGetValue(c, out var o) && o != null ? o : c); return l.ToArray(); } }
@@ -41,10 +36,8 @@ namespace UnityEngine
     }
     public struct AnimatorStateInfo
     {
-        internal string name; internal float len, time, spd; internal bool loop;
-        public int fullPathHash => Animator.StringToHash("Base Layer." + name);
+        internal string name; internal float len, time, spd;
         public int shortNameHash => Animator.StringToHash(name);
-        [Obsolete] public int nameHash => fullPathHash;
         public float normalizedTime => len > 0 ? time / len : 0;
         public float length => len;
         public float speed => spd;
@@ -64,9 +57,8 @@ namespace UnityEngine
         float stateStart;
         public float speed = 1, playbackTime;
         public RuntimeAnimatorController runtimeAnimatorController { get => m_ctrl; set { m_ctrl = value; Rebind(); } }
-        public AnimatorControllerParameter[] parameters => m_ctrl != null ? m_ctrl.parameterList.ToArray() : new AnimatorControllerParameter[0];
         public static int StringToHash(string name) { unchecked { int h = 0; foreach (var c in name ?? "") h = h * 31 + c; return h; } }
-        string Name(int id) { foreach (var k in prm.Keys) if (StringToHash(k) == id) return k; if (m_ctrl != null) foreach (var p in m_ctrl.parameterList) if (p.nameHash == id) return p.name; return id.ToString(); }
+        string Name(int id) { foreach (var k in prm.Keys) if (StringToHash(k) == id) return k; return id.ToString(); }
         T Get<T>(string n) => prm.TryGetValue(n, out var v) && v is T t ? t : default;
         public void SetBool(string name, bool value) => prm[name] = value;
         public void SetBool(int id, bool value) => SetBool(Name(id), value);
@@ -92,7 +84,7 @@ namespace UnityEngine
         AnimatorStateInfo Info()
         {
             var c = Clip(state);
-            return new AnimatorStateInfo { name = state, len = c != null ? c.length : 1, time = (Time.time - stateStart) * speed, spd = speed, loop = c != null && c.isLooping };
+            return new AnimatorStateInfo { name = state, len = c != null ? c.length : 1, time = (Time.time - stateStart) * speed, spd = speed };
         }
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info();
         public string currentStateName => state;
@@ -106,39 +98,10 @@ namespace UnityEngine
         }
         public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(stateNameHash.ToString(), layer, normalizedTime);
         public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) => Play(stateName, layer, normalizedTimeOffset);
-        public void Rebind() { prm.Clear(); if (m_ctrl != null) foreach (var p in m_ctrl.parameterList) prm[p.name] = p.type == AnimatorControllerParameterType.Float ? p.defaultFloat : p.type == AnimatorControllerParameterType.Int ? (object)p.defaultInt : p.defaultBool; }
+        public void Rebind() => prm.Clear();
         public void Update(float deltaTime) { }
         public T GetBehaviour<T>() where T : StateMachineBehaviour { if (m_ctrl != null) foreach (var b in m_ctrl.behaviours) if (b is T t) return t; return null; }
         public T[] GetBehaviours<T>() where T : StateMachineBehaviour { var l = new List<T>(); if (m_ctrl != null) foreach (var b in m_ctrl.behaviours) if (b is T t) l.Add(t); return l.ToArray(); }
     }
-    public sealed class Avatar : Object { public bool isValid => true; public bool isHuman => false; }
 
-    public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-    public sealed class AnimationState { public string name; public AnimationClip clip; public float speed = 1, time, weight = 1; public bool enabled; public WrapMode wrapMode; public float length => clip != null ? clip.length : 0; public float normalizedTime { get => length > 0 ? time / length : 0; set => time = value * length; } }
-    /// <summary>Legacy Animation: clips by name; isPlaying while a played clip's length has not yet passed (or it loops).</summary>
-    public sealed class Animation : Behaviour, IEnumerable
-    {
-        readonly List<AnimationState> states = new List<AnimationState>();
-        AnimationState playing; float started;
-        public AnimationClip clip;
-        public WrapMode wrapMode;
-        public AnimationState this[string name] => states.Find(s => s.name == name);
-        public void AddClip(AnimationClip c, string newName) { RemoveClip(newName); states.Add(new AnimationState { name = newName, clip = c, wrapMode = c != null ? c.wrapMode : WrapMode.Default }); }
-        public void RemoveClip(string name) => states.RemoveAll(s => s.name == name);
-        public void RemoveClip(AnimationClip c) => states.RemoveAll(s => s.clip == c);
-        public bool Play() => clip != null ? Play(clip.name) : false;
-        public bool Play(PlayMode mode) => Play();
-        public bool Play(string animation, PlayMode mode = PlayMode.StopSameLayer)
-        {
-            var s = this[animation]; if (s == null && clip != null && clip.name == animation) { AddClip(clip, animation); s = this[animation]; }
-            if (s == null) return false;
-            playing = s; s.enabled = true; s.time = 0; started = Time.time; return true;
-        }
-        public void CrossFade(string animation, float fadeLength = 0.3f, PlayMode mode = PlayMode.StopSameLayer) => Play(animation, mode);
-        public void Stop() { if (playing != null) playing.enabled = false; playing = null; }
-        public void Stop(string name) { if (playing?.name == name) Stop(); }
-        public bool isPlaying => playing != null && (playing.wrapMode == WrapMode.Loop || playing.wrapMode == WrapMode.PingPong || (Time.time - started) * playing.speed < playing.length);
-        public void Rewind() => started = Time.time;
-        public IEnumerator GetEnumerator() => states.GetEnumerator();
-    }
 }

@@ -47,7 +47,6 @@ namespace UnityEngine
         public int fontSize;
         public FontStyle fontStyle;
         public TextAnchor alignment;
-        public bool wordWrap, richText = true;
         public static GUIStyle none => new GUIStyle { name = "none" };
     }
     [Serializable]
@@ -56,7 +55,6 @@ namespace UnityEngine
         public Font font;
         public GUIStyle box = new GUIStyle { name = "box" }, button = new GUIStyle { name = "button" }, label = new GUIStyle { name = "label" },
             textField = new GUIStyle { name = "textfield" }, textArea = new GUIStyle { name = "textarea" }, scrollView = new GUIStyle { name = "scrollview" };
-        public GUIStyle[] customStyles = new GUIStyle[0];
     }
     public sealed class GUILayoutOption { internal readonly float value; internal GUILayoutOption(float v) { value = v; } }
 

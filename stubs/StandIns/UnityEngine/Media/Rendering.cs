@@ -1,6 +1,6 @@
 // Stand-in for Unity's rendering objects: UnityEngine.Material (named properties kept in dictionaries), Shader (Find by
-// name, global properties), Mesh (vertices/uv/triangles with bounds), MeshFilter, Renderer, SpriteRenderer, MeshRenderer,
-// LineRenderer, TrailRenderer, TextMesh and Graphics.Blit (copies pixels between textures). Nothing is drawn.
+// name, global properties), Mesh (vertices/uv/triangles with bounds), MeshFilter, Renderer, MeshRenderer,
+// LineRenderer, TextMesh and Graphics.Blit (copies pixels between textures). Nothing is drawn.
 using System;
 using System.Collections.Generic;
 namespace UnityEngine
@@ -113,7 +113,6 @@ namespace UnityEngine
         public bool enabled { get => m_enabled; set => m_enabled = value; }
         public bool isVisible => m_enabled && gameObject.activeInHierarchy;
         public int sortingOrder, sortingLayerID, rendererPriority;
-        public string sortingLayerName = "Default";
         public Material sharedMaterial { get => m_shared.Length > 0 ? m_shared[0] : null; set { if (m_shared.Length == 0) { m_shared = new Material[1]; m_own = new bool[1]; } m_shared[0] = value; m_own[0] = false; } }
         public Material[] sharedMaterials { get => (Material[])m_shared.Clone(); set { m_shared = (Material[])value.Clone(); m_own = new bool[value.Length]; } }
         /// <summary>Like Unity: reading makes this renderer's own copy of the shared material (once).</summary>
@@ -142,49 +141,24 @@ namespace UnityEngine
         public Bounds localBounds => LocalBounds();
     }
     public class MeshRenderer : Renderer { public Mesh additionalVertexStreams; }
-    public enum SpriteMaskInteraction { None, VisibleInsideMask, VisibleOutsideMask }
-    public sealed class SpriteRenderer : Renderer
-    {
-        public Sprite sprite;
-        public Color color = Color.white;
-        public Vector2 size = Vector2.one;
-        public SpriteMaskInteraction maskInteraction;
-        protected override Bounds LocalBounds() => sprite != null ? sprite.bounds : default;
-    }
-    public enum LineAlignment { View, TransformZ }
     public sealed class LineRenderer : Renderer
     {
         Vector3[] pts = new Vector3[2];
         public int positionCount { get => pts.Length; set => Array.Resize(ref pts, Math.Max(0, value)); }
         public bool useWorldSpace = true, loop;
-        public float startWidth = 1, endWidth = 1, widthMultiplier = 1;
         public Color startColor = Color.white, endColor = Color.white;
-        public LineAlignment alignment;
-        public Gradient colorGradient = new Gradient();
         public void SetPosition(int index, Vector3 position) { if (index < 0 || index >= pts.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; } pts[index] = position; }
         public Vector3 GetPosition(int index) => index >= 0 && index < pts.Length ? pts[index] : Vector3.zero;
         public void SetPositions(Vector3[] positions) { for (int i = 0; i < positions.Length && i < pts.Length; i++) pts[i] = positions[i]; }
         public int GetPositions(Vector3[] positions) { int n = Math.Min(positions.Length, pts.Length); Array.Copy(pts, positions, n); return n; }
         public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
     }
-    public sealed class TrailRenderer : Renderer
-    {
-        public float time = 5, startWidth = 1, endWidth = 1, widthMultiplier = 1, minVertexDistance = 0.1f;
-        public bool emitting = true, autodestruct;
-        public Color startColor = Color.white, endColor = Color.white;
-        public Gradient colorGradient = new Gradient();
-        public int positionCount => 0;
-        public void Clear() { }
-    }
-    public enum TextAlignment { Left, Center, Right }
     public sealed class TextMesh : Component
     {
         public string text = "";
         public Font font;
         public int fontSize;
         public FontStyle fontStyle;
-        public TextAlignment alignment;
-        public bool richText = true;
         public Color color = Color.white;
     }
     public static class Graphics

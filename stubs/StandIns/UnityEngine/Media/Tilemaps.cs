@@ -26,14 +26,9 @@ namespace UnityEngine
 }
 namespace UnityEngine.Tilemaps
 {
-    public enum TileFlags { None = 0, LockColor = 1, LockTransform = 2, InstantiateGameObjectRuntimeOnly = 4, LockAll = 3 }
-    public struct TileData { public Sprite sprite; public Color color; public Matrix4x4 transform; public GameObject gameObject; public TileFlags flags; public Tile.ColliderType colliderType; }
     public abstract class TileBase : ScriptableObject
     {
-        public virtual void RefreshTile(Vector3Int position, ITilemap tilemap) { }
-        public virtual void GetTileData(Vector3Int position, ITilemap tilemap, ref TileData tileData) { }
     }
-    public class ITilemap { }
     public class Tile : TileBase
     {
         public enum ColliderType { None, Sprite, Grid }
@@ -41,9 +36,7 @@ namespace UnityEngine.Tilemaps
         public Color color = Color.white;
         public Matrix4x4 transform = Matrix4x4.identity;
         public GameObject gameObject;
-        public TileFlags flags = TileFlags.LockColor;
         public ColliderType colliderType = ColliderType.Sprite;
-        public override void GetTileData(Vector3Int position, ITilemap tilemap, ref TileData d) { d.sprite = sprite; d.color = color; d.transform = transform; d.gameObject = gameObject; d.flags = flags; d.colliderType = colliderType; }
     }
     public sealed class Tilemap : GridLayout
     {
@@ -87,7 +80,6 @@ namespace UnityEngine.Tilemaps
         public void SetColor(Vector3Int position, Color c) { if (HasTile(position)) colors[position] = c; }
         public Vector3 GetCellCenterLocal(Vector3Int position) => CellToLocal(position) + Vector3.Scale(tileAnchor, cellSize);
         public Vector3 GetCellCenterWorld(Vector3Int position) => LocalToWorld(GetCellCenterLocal(position));
-        public void RefreshTile(Vector3Int position) { }
         /// <summary>Stand-in: every cell that holds a tile.</summary>
         public IEnumerable<Vector3Int> HostCells => tiles.Keys;
     }
@@ -95,6 +87,5 @@ namespace UnityEngine.Tilemaps
     {
         public enum Mode { Chunk, Individual }
         public Mode mode;
-        public SpriteMaskInteraction maskInteraction;
     }
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's HTTP: UnityEngine.Networking.UnityWebRequest (+AsyncOperation, DownloadHandler(Buffer),
-// UploadHandler(Raw), IMultipartFormSection, MultipartFormDataSection, MultipartFormFileSection) and UnityEngine.WWW,
-// WWWForm. Requests are real HTTP with System.Net.Http, run in the background; results are taken up on the main thread
+// UploadHandler(Raw), IMultipartFormSection, MultipartFormDataSection) and UnityEngine.WWW.
+// Requests are real HTTP with System.Net.Http, run in the background; results are taken up on the main thread
 // when isDone is read. Setting: env GAME_SERVER_URL (e.g. http://127.0.0.1:5080): when set, every request goes to that
 // base, keeping the request's own path and query.
 using System;
@@ -27,15 +27,6 @@ namespace UnityEngine.Networking
         public MultipartFormDataSection(string data) : this(null, data) { }
         public string sectionName => name; public byte[] sectionData => data; public string fileName => null; public string contentType => type;
     }
-    public class MultipartFormFileSection : IMultipartFormSection
-    {
-        readonly string name, file, type; readonly byte[] data;
-        public MultipartFormFileSection(string name, byte[] data, string fileName, string contentType) { this.name = name ?? "file"; this.data = data; file = fileName ?? "file.dat"; type = contentType ?? "application/octet-stream"; }
-        public MultipartFormFileSection(byte[] data) : this(null, data, null, null) { }
-        public MultipartFormFileSection(string fileName, byte[] data) : this(null, data, fileName, null) { }
-        public MultipartFormFileSection(string name, string data, Encoding encoding, string fileName) : this(name, (encoding ?? Encoding.UTF8).GetBytes(data ?? ""), fileName, "text/plain; charset=" + (encoding ?? Encoding.UTF8).WebName) { }
-        public string sectionName => name; public byte[] sectionData => data; public string fileName => file; public string contentType => type;
-    }
 
     public class DownloadHandler : IDisposable
     {
@@ -48,12 +39,6 @@ namespace UnityEngine.Networking
         protected internal virtual void Received(byte[] bytes) { m_data = bytes; m_done = true; }
     }
     public sealed class DownloadHandlerBuffer : DownloadHandler { public static string GetContent(UnityWebRequest www) => www.downloadHandler?.text; }
-    public sealed class DownloadHandlerTexture : DownloadHandler
-    {
-        Texture2D tex; public DownloadHandlerTexture() { } public DownloadHandlerTexture(bool readable) { }
-        public Texture2D texture { get { if (tex == null && m_data != null) { tex = new Texture2D(2, 2); tex.LoadImage(m_data); } return tex; } }
-        public static Texture2D GetContent(UnityWebRequest www) => (www.downloadHandler as DownloadHandlerTexture)?.texture;
-    }
     public class UploadHandler : IDisposable
     {
         internal byte[] m_data; public byte[] data => m_data; public string contentType { get; set; }
@@ -109,8 +94,6 @@ namespace UnityEngine.Networking
         public static UnityWebRequest Put(string uri, string bodyData) => Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
         /// <summary>Like Unity: the string is URL-escaped and sent as application/x-www-form-urlencoded.</summary>
         public static UnityWebRequest Post(string uri, string postData) => Raw(uri, Encoding.UTF8.GetBytes(Uri.EscapeDataString(postData ?? "")), "application/x-www-form-urlencoded");
-        public static UnityWebRequest Post(string uri, WWWForm formData) { var r = Raw(uri, formData.data, null); foreach (var h in formData.headers) r.SetRequestHeader(h.Key, h.Value); return r; }
-        public static UnityWebRequest Post(string uri, Dictionary<string, string> formFields) { var f = new WWWForm(); foreach (var kv in formFields) f.AddField(kv.Key, kv.Value); return Post(uri, f); }
         public static UnityWebRequest Post(string uri, List<IMultipartFormSection> multipartFormSections) => Post(uri, multipartFormSections, GenerateBoundary());
         public static UnityWebRequest Post(string uri, List<IMultipartFormSection> multipartFormSections, byte[] boundary)
         {
@@ -216,39 +199,12 @@ namespace UnityEngine.Networking
 }
 namespace UnityEngine
 {
-    /// <summary>Fields for a POST: url-encoded unless binary data was added (then multipart, as Unity does).</summary>
-    public class WWWForm
-    {
-        readonly List<(string name, byte[] data, string file, string type)> fields = new List<(string, byte[], string, string)>();
-        bool binary; byte[] boundary = UnityWebRequest.GenerateBoundary();
-        public void AddField(string fieldName, string value) => AddField(fieldName, value, Encoding.UTF8);
-        public void AddField(string fieldName, string value, Encoding e) => fields.Add((fieldName, e.GetBytes(value ?? ""), null, "text/plain; charset=\"" + e.WebName + "\""));
-        public void AddField(string fieldName, int i) => AddField(fieldName, i.ToString());
-        public void AddBinaryData(string fieldName, byte[] contents) => AddBinaryData(fieldName, contents, null, null);
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName) => AddBinaryData(fieldName, contents, fileName, null);
-        public void AddBinaryData(string fieldName, byte[] contents, string fileName, string mimeType) { binary = true; fields.Add((fieldName, contents, fileName ?? fieldName + ".dat", mimeType ?? "application/octet-stream")); }
-        public Dictionary<string, string> headers => new Dictionary<string, string> { ["Content-Type"] = binary ? "multipart/form-data; boundary=\"" + Encoding.ASCII.GetString(boundary) + "\"" : "application/x-www-form-urlencoded" };
-        public byte[] data
-        {
-            get
-            {
-                if (binary)
-                {
-                    var l = new List<IMultipartFormSection>();
-                    foreach (var f in fields) l.Add(f.file != null ? new MultipartFormFileSection(f.name, f.data, f.file, f.type) : (IMultipartFormSection)new MultipartFormDataSection(f.name, f.data, f.type));
-                    return UnityWebRequest.SerializeFormSections(l, boundary);
-                }
-                return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => WWW.EscapeURL(f.name) + "=" + WWW.EscapeURL(Encoding.UTF8.GetString(f.data)))));
-            }
-        }
-    }
 
     /// <summary>Legacy WWW over UnityWebRequest; responseHeaders keys are upper-case and include "STATUS", as Unity's.</summary>
     public class WWW : CustomYieldInstruction, IDisposable
     {
         readonly UnityWebRequest req;
         public WWW(string url) { req = UnityWebRequest.Get(url); req.SendWebRequest(); }
-        public WWW(string url, WWWForm form) { req = UnityWebRequest.Post(url, form); req.SendWebRequest(); }
         public WWW(string url, byte[] postData) : this(url, postData, new Dictionary<string, string>()) { }
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UI controls (UnityEngine.UI): Selectable, Button, Toggle, ToggleGroup, Slider, Scrollbar,
-// ScrollRect, InputField, Dropdown. They keep their values and raise their events as Unity does: a pointer click
+// ScrollRect, InputField. They keep their values and raise their events as Unity does: a pointer click
 // (see StandIn.UIHost) presses a Button or flips a Toggle when active and interactable (CanvasGroups included);
 // setting value/isOn/text raises onValueChanged when it changes. ScrollRect moves its content by drags, scroll,
 // velocity (inertia, decelerationRate) and normalizedPosition over the content/viewport rects.
@@ -9,66 +9,32 @@ using UnityEngine.Events;
 using UnityEngine.EventSystems;
 namespace UnityEngine.UI
 {
-    [Serializable] public struct ColorBlock
-    {
-        public Color normalColor, highlightedColor, pressedColor, selectedColor, disabledColor; public float colorMultiplier, fadeDuration;
-        public static ColorBlock defaultColorBlock => new ColorBlock { normalColor = Color.white, highlightedColor = new Color(0.96f, 0.96f, 0.96f), pressedColor = new Color(0.78f, 0.78f, 0.78f), selectedColor = new Color(0.96f, 0.96f, 0.96f), disabledColor = new Color(0.78f, 0.78f, 0.78f, 0.5f), colorMultiplier = 1, fadeDuration = 0.1f };
-    }
     [Serializable] public struct SpriteState { public Sprite highlightedSprite, pressedSprite, selectedSprite, disabledSprite; }
-    [Serializable] public class AnimationTriggers { public string normalTrigger = "Normal", highlightedTrigger = "Highlighted", pressedTrigger = "Pressed", selectedTrigger = "Selected", disabledTrigger = "Disabled"; }
-    [Serializable] public struct Navigation
-    {
-        [Flags] public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
-        public Mode mode; public bool wrapAround; public Selectable selectOnUp, selectOnDown, selectOnLeft, selectOnRight;
-        public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
-    }
-
-    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler, IMoveHandler
+    /// <summary>Keeps interactable and the pointer/selection state; SpriteSwap shows spriteState's sprite for the state.</summary>
+    public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
-        protected enum SelectionState { Normal, Highlighted, Pressed, Selected, Disabled }
-        static readonly List<Selectable> s_all = new List<Selectable>();
         [SerializeField] bool m_Interactable = true;
-        public bool interactable { get => m_Interactable; set { if (m_Interactable != value) { m_Interactable = value; if (!value && EventSystem.current && EventSystem.current.currentSelectedGameObject == gameObject) EventSystem.current.SetSelectedGameObject(null); DoStateTransition(currentSelectionState, false); } } }
+        public bool interactable { get => m_Interactable; set { if (m_Interactable != value) { m_Interactable = value; if (!value && EventSystem.current && EventSystem.current.currentSelectedGameObject == gameObject) EventSystem.current.SetSelectedGameObject(null); Swap(); } } }
         public Transition transition = Transition.ColorTint;
-        public ColorBlock colors = ColorBlock.defaultColorBlock;
         public SpriteState spriteState;
-        public AnimationTriggers animationTriggers = new AnimationTriggers();
-        public Navigation navigation = Navigation.defaultNavigation;
         public Graphic targetGraphic;
         public Image image { get => targetGraphic as Image; set => targetGraphic = value; }
-        public Animator animator => GetComponent<Animator>();
-        protected bool isPointerInside, isPointerDown, hasSelection;
-        protected SelectionState currentSelectionState => !IsInteractable() ? SelectionState.Disabled : isPointerDown ? SelectionState.Pressed : hasSelection ? SelectionState.Selected : isPointerInside ? SelectionState.Highlighted : SelectionState.Normal;
+        [NonSerialized] protected bool isPointerInside, isPointerDown, hasSelection;
         public virtual bool IsInteractable() => m_Interactable && CanvasGroup.AllowsInteraction(transform);
-        protected override void OnEnable() { s_all.Add(this); DoStateTransition(currentSelectionState, true); }
-        protected override void OnDisable() { s_all.Remove(this); isPointerDown = isPointerInside = hasSelection = false; }
-        protected virtual void DoStateTransition(SelectionState state, bool instant)
+        protected override void OnDisable() { isPointerDown = isPointerInside = hasSelection = false; Swap(); }
+        void Swap()
         {
-            if (!gameObject.activeInHierarchy) return;
-            switch (transition)
-            {
-                case Transition.ColorTint:
-                    if (targetGraphic == null) return;
-                    var c = state switch { SelectionState.Highlighted => colors.highlightedColor, SelectionState.Pressed => colors.pressedColor, SelectionState.Selected => colors.selectedColor, SelectionState.Disabled => colors.disabledColor, _ => colors.normalColor };
-                    targetGraphic.CrossFadeColor(c * colors.colorMultiplier, instant ? 0 : colors.fadeDuration, true, true); break;
-                case Transition.SpriteSwap:
-                    if (image == null) return;
-                    image.overrideSprite = state switch { SelectionState.Highlighted => spriteState.highlightedSprite, SelectionState.Pressed => spriteState.pressedSprite, SelectionState.Selected => spriteState.selectedSprite, SelectionState.Disabled => spriteState.disabledSprite, _ => null }; break;
-                case Transition.Animation:
-                    var an = animator; if (an == null || !an.isActiveAndEnabled) return;
-                    var tr = state switch { SelectionState.Highlighted => animationTriggers.highlightedTrigger, SelectionState.Pressed => animationTriggers.pressedTrigger, SelectionState.Selected => animationTriggers.selectedTrigger, SelectionState.Disabled => animationTriggers.disabledTrigger, _ => animationTriggers.normalTrigger };
-                    an.SetTrigger(tr); break;
-            }
+            if (transition != Transition.SpriteSwap || image == null) return;
+            image.overrideSprite = !IsInteractable() ? spriteState.disabledSprite : isPointerDown ? spriteState.pressedSprite : hasSelection ? spriteState.selectedSprite : isPointerInside ? spriteState.highlightedSprite : null;
         }
         public virtual void Select() { if (EventSystem.current && !EventSystem.current.alreadySelecting) EventSystem.current.SetSelectedGameObject(gameObject); }
-        public virtual void OnPointerDown(PointerEventData e) { if (e.button != PointerEventData.InputButton.Left) return; if (IsInteractable() && navigation.mode != Navigation.Mode.None && EventSystem.current) EventSystem.current.SetSelectedGameObject(gameObject, e); isPointerDown = true; DoStateTransition(currentSelectionState, false); }
-        public virtual void OnPointerUp(PointerEventData e) { if (e.button != PointerEventData.InputButton.Left) return; isPointerDown = false; DoStateTransition(currentSelectionState, false); }
-        public virtual void OnPointerEnter(PointerEventData e) { isPointerInside = true; DoStateTransition(currentSelectionState, false); }
-        public virtual void OnPointerExit(PointerEventData e) { isPointerInside = false; DoStateTransition(currentSelectionState, false); }
-        public virtual void OnSelect(BaseEventData e) { hasSelection = true; DoStateTransition(currentSelectionState, false); }
-        public virtual void OnDeselect(BaseEventData e) { hasSelection = false; DoStateTransition(currentSelectionState, false); }
-        public virtual void OnMove(AxisEventData e) { }
+        public virtual void OnPointerDown(PointerEventData e) { if (e.button != PointerEventData.InputButton.Left) return; if (IsInteractable() && EventSystem.current) EventSystem.current.SetSelectedGameObject(gameObject, e); isPointerDown = true; Swap(); }
+        public virtual void OnPointerUp(PointerEventData e) { if (e.button != PointerEventData.InputButton.Left) return; isPointerDown = false; Swap(); }
+        public virtual void OnPointerEnter(PointerEventData e) { isPointerInside = true; Swap(); }
+        public virtual void OnPointerExit(PointerEventData e) { isPointerInside = false; Swap(); }
+        public virtual void OnSelect(BaseEventData e) { hasSelection = true; Swap(); }
+        public virtual void OnDeselect(BaseEventData e) { hasSelection = false; Swap(); }
     }
 
     public class Button : Selectable, IPointerClickHandler, ISubmitHandler
@@ -104,7 +70,7 @@ namespace UnityEngine.UI
             if (graphic != null) graphic.CrossFadeAlpha(m_IsOn ? 1 : 0, toggleTransition == ToggleTransition.None ? 0 : 0.1f, true);
             if (notify) onValueChanged.Invoke(m_IsOn);
         }
-        protected override void OnEnable() { base.OnEnable(); if (m_Group) { m_Group.RegisterToggle(this); if (m_IsOn) m_Group.NotifyToggleOn(this); } }
+        protected override void OnEnable() { if (m_Group) { m_Group.RegisterToggle(this); if (m_IsOn) m_Group.NotifyToggleOn(this); } }
         protected override void OnDisable() { base.OnDisable(); if (m_Group) m_Group.UnregisterToggle(this); }
         void InternalToggle() { if (IsActive() && IsInteractable()) isOn = !isOn; }
         public virtual void OnPointerClick(PointerEventData e) { if (e.button == PointerEventData.InputButton.Left) InternalToggle(); }
@@ -195,8 +161,6 @@ namespace UnityEngine.UI
         public MovementType movementType = MovementType.Elastic;
         public float elasticity = 0.1f, decelerationRate = 0.135f, scrollSensitivity = 1, horizontalScrollbarSpacing, verticalScrollbarSpacing;
         Scrollbar m_H, m_V;
-        public Scrollbar horizontalScrollbar { get => m_H; set { if (m_H) m_H.onValueChanged.RemoveListener(SetH); m_H = value; if (m_H) m_H.onValueChanged.AddListener(SetH); } }
-        public Scrollbar verticalScrollbar { get => m_V; set { if (m_V) m_V.onValueChanged.RemoveListener(SetV); m_V = value; if (m_V) m_V.onValueChanged.AddListener(SetV); } }
         void SetH(float v) => SetNormalizedPosition(v, 0);
         void SetV(float v) => SetNormalizedPosition(v, 1);
         /// <summary>Raised in LateUpdate of a frame in which the content moved, as Unity does.</summary>
@@ -284,92 +248,5 @@ namespace UnityEngine.UI
         public virtual void CalculateLayoutInputVertical() { }
     }
 
-    public class InputField : Selectable, IPointerClickHandler, ISubmitHandler, IUpdateSelectedHandler
-    {
-        public enum ContentType { Standard, Autocorrected, IntegerNumber, DecimalNumber, Alphanumeric, Name, EmailAddress, Password, Pin, Custom }
-        public enum InputType { Standard, AutoCorrect, Password }
-        public enum CharacterValidation { None, Integer, Decimal, Alphanumeric, Name, EmailAddress }
-        [Serializable] public class SubmitEvent : UnityEvent<string> { }
-        [Serializable] public class OnChangeEvent : UnityEvent<string> { }
-        public delegate char OnValidateInput(string text, int charIndex, char addedChar);
-        [SerializeField] protected string m_Text = "";
-        public Text textComponent;
-        public Graphic placeholder;
-        public ContentType contentType;
-        public InputType inputType;
-        public CharacterValidation characterValidation;
-        public int characterLimit, caretPosition, selectionAnchorPosition, selectionFocusPosition;
-        public char asteriskChar = '*';
-        public bool readOnly, shouldHideMobileInput;
-        public SubmitEvent onEndEdit = new SubmitEvent();
-        public OnChangeEvent onValueChanged = new OnChangeEvent();
-        public OnValidateInput onValidateInput;
-        public bool isFocused { get; private set; }
-        public string text { get => m_Text; set => SetText(value, true); }
-        public void SetTextWithoutNotify(string v) => SetText(v, false);
-        void SetText(string v, bool send)
-        {
-            v ??= "";
-            if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
-            if (m_Text == v) return;
-            m_Text = v;
-            if (textComponent != null) textComponent.text = contentType == ContentType.Password || inputType == InputType.Password ? new string(asteriskChar, v.Length) : v;
-            if (placeholder != null) placeholder.enabled = v.Length == 0;
-            if (send) onValueChanged.Invoke(v);
-        }
-        public void ActivateInputField() { if (IsActive() && IsInteractable()) isFocused = true; }
-        public void DeactivateInputField() { if (!isFocused) return; isFocused = false; onEndEdit.Invoke(m_Text); }
-        /// <summary>Stand-in: types s at the end as a player would (validation, limit, onValueChanged per char).</summary>
-        public void HostType(string s)
-        {
-            if (readOnly) return;
-            foreach (var ch in s)
-            {
-                var c = onValidateInput != null ? onValidateInput(m_Text, m_Text.Length, ch) : ch;
-                if (c == 0 || (characterLimit > 0 && m_Text.Length >= characterLimit)) continue;
-                if (characterValidation == CharacterValidation.Integer && !(char.IsDigit(c) || (c == '-' && m_Text.Length == 0))) continue;
-                if (characterValidation == CharacterValidation.Decimal && !(char.IsDigit(c) || c == '.' || (c == '-' && m_Text.Length == 0))) continue;
-                if (characterValidation == CharacterValidation.Alphanumeric && !char.IsLetterOrDigit(c)) continue;
-                text = m_Text + c;
-            }
-        }
-        public virtual void OnPointerClick(PointerEventData e) => ActivateInputField();
-        public virtual void OnSubmit(BaseEventData e) { if (isFocused) DeactivateInputField(); else ActivateInputField(); }
-        public virtual void OnUpdateSelected(BaseEventData e) { }
-        public override void OnDeselect(BaseEventData e) { DeactivateInputField(); base.OnDeselect(e); }
-    }
 
-    public class Dropdown : Selectable, IPointerClickHandler, ISubmitHandler, ICancelHandler
-    {
-        [Serializable] public class OptionData { public string text; public Sprite image; public OptionData() { } public OptionData(string text) { this.text = text; } public OptionData(Sprite image) { this.image = image; } public OptionData(string text, Sprite image) { this.text = text; this.image = image; } }
-        [Serializable] public class DropdownEvent : UnityEvent<int> { }
-        public Text captionText, itemText;
-        public Image captionImage, itemImage;
-        public List<OptionData> options = new List<OptionData>();
-        public DropdownEvent onValueChanged = new DropdownEvent();
-        [SerializeField] int m_Value;
-        public int value { get => m_Value; set => Set(value, true); }
-        public void SetValueWithoutNotify(int v) => Set(v, false);
-        void Set(int v, bool send)
-        {
-            if (options.Count > 0) v = Mathf.Clamp(v, 0, options.Count - 1);
-            if (m_Value == v && options.Count > 0) { RefreshShownValue(); return; }
-            m_Value = v; RefreshShownValue();
-            if (send) onValueChanged.Invoke(m_Value);
-        }
-        public void RefreshShownValue()
-        {
-            var d = m_Value >= 0 && m_Value < options.Count ? options[m_Value] : null;
-            if (captionText) captionText.text = d?.text ?? "";
-            if (captionImage) { captionImage.sprite = d?.image; captionImage.enabled = d?.image != null; }
-        }
-        public void AddOptions(List<OptionData> o) { options.AddRange(o); RefreshShownValue(); }
-        public void AddOptions(List<string> o) { foreach (var s in o) options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void AddOptions(List<Sprite> o) { foreach (var s in o) options.Add(new OptionData(s)); RefreshShownValue(); }
-        public void Show() { }
-        public void Hide() { }
-        public virtual void OnPointerClick(PointerEventData e) => Show();
-        public virtual void OnSubmit(BaseEventData e) => Show();
-        public virtual void OnCancel(BaseEventData e) => Hide();
-    }
 }

@@ -42,8 +42,6 @@ namespace UnityEngine.EventSystems
         protected override void Start() { if (firstSelectedGameObject) SetSelectedGameObject(firstSelectedGameObject); }
     }
     public abstract class BaseInputModule : UIBehaviour { }
-    public class StandaloneInputModule : BaseInputModule { public string horizontalAxis = "Horizontal", verticalAxis = "Vertical", submitButton = "Submit", cancelButton = "Cancel"; }
-    public abstract class BaseRaycaster : UIBehaviour { }
 
     public abstract class AbstractEventData
     {
@@ -60,9 +58,8 @@ namespace UnityEngine.EventSystems
     }
     public struct RaycastResult
     {
-        public GameObject gameObject; public BaseRaycaster module; public float distance, index; public int depth, sortingLayer, sortingOrder;
+        public GameObject gameObject; public float distance, index; public int depth, sortingLayer, sortingOrder;
         public Vector3 worldPosition, worldNormal; public Vector2 screenPosition;
-        public bool isValid => gameObject != null;
         public void Clear() => this = default;
     }
     public class PointerEventData : BaseEventData
@@ -80,8 +77,6 @@ namespace UnityEngine.EventSystems
         public InputButton button;
         public override string ToString() => $"<b>Position</b>: {position}\n<b>delta</b>: {delta}\n<b>button</b>: {button}\n<b>pointerPress</b>: {pointerPress}";
     }
-    public class AxisEventData : BaseEventData { public AxisEventData(EventSystem es) : base(es) { } public Vector2 moveVector; public MoveDirection moveDir; }
-    public enum MoveDirection { Left, Up, Right, Down, None }
 
     public interface IEventSystemHandler { }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
@@ -95,12 +90,9 @@ namespace UnityEngine.EventSystems
     public interface IEndDragHandler : IEventSystemHandler { void OnEndDrag(PointerEventData eventData); }
     public interface IDropHandler : IEventSystemHandler { void OnDrop(PointerEventData eventData); }
     public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
-    public interface IUpdateSelectedHandler : IEventSystemHandler { void OnUpdateSelected(BaseEventData eventData); }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
     public interface IDeselectHandler : IEventSystemHandler { void OnDeselect(BaseEventData eventData); }
-    public interface IMoveHandler : IEventSystemHandler { void OnMove(AxisEventData eventData); }
     public interface ISubmitHandler : IEventSystemHandler { void OnSubmit(BaseEventData eventData); }
-    public interface ICancelHandler : IEventSystemHandler { void OnCancel(BaseEventData eventData); }
 
     public static class ExecuteEvents
     {
@@ -153,7 +145,7 @@ namespace UnityEngine.EventSystems
     public enum EventTriggerType { PointerEnter, PointerExit, PointerDown, PointerUp, PointerClick, Drag, Drop, Scroll, UpdateSelected, Select, Deselect, Move, InitializePotentialDrag, BeginDrag, EndDrag, Submit, Cancel }
 
     public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IDropHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler,
-        IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler, IUpdateSelectedHandler, ISelectHandler, IDeselectHandler, IMoveHandler, ISubmitHandler, ICancelHandler
+        IInitializePotentialDragHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler, ISelectHandler, IDeselectHandler, ISubmitHandler
     {
         [Serializable] public class TriggerEvent : UnityEvent<BaseEventData> { }
         [Serializable] public class Entry { public EventTriggerType eventID = EventTriggerType.PointerClick; public TriggerEvent callback = new TriggerEvent(); }
@@ -171,12 +163,9 @@ namespace UnityEngine.EventSystems
         public virtual void OnSelect(BaseEventData d) => Run(EventTriggerType.Select, d);
         public virtual void OnDeselect(BaseEventData d) => Run(EventTriggerType.Deselect, d);
         public virtual void OnScroll(PointerEventData d) => Run(EventTriggerType.Scroll, d);
-        public virtual void OnMove(AxisEventData d) => Run(EventTriggerType.Move, d);
-        public virtual void OnUpdateSelected(BaseEventData d) => Run(EventTriggerType.UpdateSelected, d);
         public virtual void OnInitializePotentialDrag(PointerEventData d) => Run(EventTriggerType.InitializePotentialDrag, d);
         public virtual void OnBeginDrag(PointerEventData d) => Run(EventTriggerType.BeginDrag, d);
         public virtual void OnEndDrag(PointerEventData d) => Run(EventTriggerType.EndDrag, d);
         public virtual void OnSubmit(BaseEventData d) => Run(EventTriggerType.Submit, d);
-        public virtual void OnCancel(BaseEventData d) => Run(EventTriggerType.Cancel, d);
     }
 }

@@ -1,5 +1,5 @@
-// Stand-in for Unity's UI graphics: UnityEngine.UI.Graphic, MaskableGraphic, Image, RawImage, Text, Mask, RectMask2D,
-// Shadow/Outline, and UnityEngine.Canvas, CanvasGroup, CanvasRenderer, RectTransformUtility. They keep their values;
+// Stand-in for Unity's UI graphics: UnityEngine.UI.Graphic, MaskableGraphic, Image, RawImage, Text, Mask,
+// and UnityEngine.Canvas, CanvasGroup, CanvasRenderer, RectTransformUtility. They keep their values;
 // nothing is drawn. CrossFadeAlpha/CrossFadeColor fade the CanvasRenderer colour over frames as Unity does.
 using System;
 using System.Collections;
@@ -7,16 +7,10 @@ using System.Collections.Generic;
 using UnityEngine.EventSystems;
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
     [DisallowMultipleComponent, RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public RenderMode renderMode;
-        public Camera worldCamera;
         public float scaleFactor = 1, referencePixelsPerUnit = 100, planeDistance = 100;
-        public bool overrideSorting, pixelPerfect;
-        public int sortingOrder, sortingLayerID, renderOrder, targetDisplay;
-        public string sortingLayerName = "Default";
         public Canvas rootCanvas { get { var c = this; for (var p = transform.parent; p != null; p = p.parent) { var k = p.GetComponent<Canvas>(); if (k) c = k; } return c; } }
         public static event Action willRenderCanvases;
         internal static void RaiseWillRender() => willRenderCanvases?.Invoke();
@@ -134,17 +128,14 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
         [SerializeField] Sprite m_Sprite;
         Sprite m_OverrideSprite;
         float m_FillAmount = 1;
         public Sprite sprite { get => m_Sprite; set { if (m_Sprite != value) { m_Sprite = value; SetAllDirty(); } } }
         public Sprite overrideSprite { get => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; set => m_OverrideSprite = value; }
         public Type type = Type.Simple;
-        public FillMethod fillMethod = FillMethod.Radial360;
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
-        public bool fillClockwise = true, fillCenter = true, preserveAspect, useSpriteMesh;
-        public int fillOrigin;
+        public bool preserveAspect;
         public override Texture mainTexture => overrideSprite != null ? overrideSprite.texture : null;
         public float pixelsPerUnit { get { float sp = overrideSprite ? overrideSprite.pixelsPerUnit : 100, rp = canvas ? canvas.referencePixelsPerUnit : 100; return sp / rp; } }
         public float preferredWidth => overrideSprite ? overrideSprite.rect.width / pixelsPerUnit : 0;
@@ -170,31 +161,21 @@ namespace UnityEngine.UI
             rt.sizeDelta = new Vector2(m_Texture.width * uvRect.width, m_Texture.height * uvRect.height);
         }
     }
-    public enum HorizontalWrapMode { Wrap, Overflow }
-    public enum VerticalWrapMode { Truncate, Overflow }
     public class Text : MaskableGraphic
     {
         [SerializeField] protected string m_Text = "";
         public virtual string text { get => m_Text; set { if (m_Text != value) { m_Text = value ?? ""; SetVerticesDirty(); } } }
         public Font font;
-        public int fontSize = 14, resizeTextMinSize = 10, resizeTextMaxSize = 40;
-        public FontStyle fontStyle;
+        public int fontSize = 14;
         public TextAnchor alignment = TextAnchor.UpperLeft;
-        public bool supportRichText = true, resizeTextForBestFit, alignByGeometry;
         public float lineSpacing = 1;
-        public HorizontalWrapMode horizontalOverflow;
-        public VerticalWrapMode verticalOverflow;
         public override Texture mainTexture => font != null ? font.material?.mainTexture : null;
         /// <summary>Stand-in estimate: half the font size a character, the longest line; lines by fontSize*lineSpacing.</summary>
         public virtual float preferredWidth { get { int m = 0; foreach (var l in (m_Text ?? "").Split('\n')) m = Math.Max(m, l.Length); return m * fontSize * 0.5f; } }
         public virtual float preferredHeight => (m_Text ?? "").Split('\n').Length * fontSize * lineSpacing;
         public float pixelsPerUnit => canvas ? canvas.scaleFactor : 1;
-        public TextGenerationSettings GetGenerationSettings(Vector2 extents) => new TextGenerationSettings { font = font, color = color, fontSize = fontSize, lineSpacing = lineSpacing, richText = supportRichText, scaleFactor = pixelsPerUnit, fontStyle = fontStyle, textAnchor = alignment, resizeTextForBestFit = resizeTextForBestFit, resizeTextMinSize = resizeTextMinSize, resizeTextMaxSize = resizeTextMaxSize, verticalOverflow = verticalOverflow, horizontalOverflow = horizontalOverflow, generationExtents = extents, pivot = rectTransform ? rectTransform.pivot : new Vector2(0.5f, 0.5f), generateOutOfBounds = true };
+        public TextGenerationSettings GetGenerationSettings(Vector2 extents) => new TextGenerationSettings { font = font, color = color, fontSize = fontSize, lineSpacing = lineSpacing, textAnchor = alignment, generationExtents = extents, pivot = rectTransform ? rectTransform.pivot : new Vector2(0.5f, 0.5f) };
         TextGenerator m_gen;
     }
     public class Mask : UIBehaviour { public bool showMaskGraphic = true; public RectTransform rectTransform => transform as RectTransform; public Graphic graphic => GetComponent<Graphic>(); public virtual bool MaskEnabled() => IsActive() && graphic != null; }
-    public class RectMask2D : UIBehaviour { public Vector4 padding; public Vector2Int softness; public RectTransform rectTransform => transform as RectTransform; public Rect canvasRect => rectTransform ? rectTransform.rect : default; }
-    public abstract class BaseMeshEffect : UIBehaviour { public Graphic graphic => GetComponent<Graphic>(); }
-    public class Shadow : BaseMeshEffect { public Color effectColor = new Color(0, 0, 0, 0.5f); public Vector2 effectDistance = new Vector2(1, -1); public bool useGraphicAlpha = true; }
-    public class Outline : Shadow { }
 }

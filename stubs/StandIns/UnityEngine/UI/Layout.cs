@@ -1,5 +1,5 @@
 // Stand-in for Unity's UI layout and canvas helpers (UnityEngine.UI): LayoutGroup, Horizontal/VerticalLayoutGroup,
-// GridLayoutGroup, ContentSizeFitter, LayoutElement, LayoutRebuilder, LayoutUtility, CanvasScaler, GraphicRaycaster.
+// GridLayoutGroup, ContentSizeFitter, LayoutRebuilder, LayoutUtility, CanvasScaler.
 // Groups hold their settings; grid and line groups place their active children when rebuilt (MarkLayoutForRebuild,
 // ForceRebuildLayoutImmediate, or once a frame in LateUpdate) and size-fitters set preferred sizes.
 using System.Collections.Generic;
@@ -10,14 +10,9 @@ namespace UnityEngine
 }
 namespace UnityEngine.UI
 {
-    public interface ILayoutElement { float minWidth { get; } float preferredWidth { get; } float flexibleWidth { get; } float minHeight { get; } float preferredHeight { get; } float flexibleHeight { get; } int layoutPriority { get; } }
-    public interface ILayoutController { }
-    public interface ILayoutGroup : ILayoutController { }
-    public interface ILayoutSelfController : ILayoutController { }
-    public interface ILayoutIgnorer { bool ignoreLayout { get; } }
 
     [DisallowMultipleComponent, RequireComponent(typeof(RectTransform))]
-    public abstract class LayoutGroup : UIBehaviour, ILayoutGroup
+    public abstract class LayoutGroup : UIBehaviour
     {
         public RectOffset padding = new RectOffset();
         public TextAnchor childAlignment = TextAnchor.UpperLeft;
@@ -28,7 +23,7 @@ namespace UnityEngine.UI
             {
                 var l = new List<RectTransform>();
                 foreach (Transform t in transform)
-                    if (t.gameObject.activeSelf && t is RectTransform rt) { var e = t.GetComponent<LayoutElement>(); if (e == null || !e.ignoreLayout) l.Add(rt); }
+                    if (t.gameObject.activeSelf && t is RectTransform rt) l.Add(rt);
                 return l;
             }
         }
@@ -59,7 +54,7 @@ namespace UnityEngine.UI
             var size = rectTransform ? rectTransform.rect.size : Vector2.zero;
             float inner = axis == 0 ? size.x - padding.horizontal : size.y - padding.vertical, cross = axis == 0 ? size.y - padding.vertical : size.x - padding.horizontal;
             float total = 0; var sz = new List<Vector2>();
-            foreach (var k in kids) { var s = k.rect.size; var e = k.GetComponent<LayoutElement>(); if (e != null) { if (e.preferredWidth >= 0 && (axis == 0 ? childControlWidth : childControlWidth)) s.x = e.preferredWidth; if (e.preferredHeight >= 0 && childControlHeight) s.y = e.preferredHeight; } sz.Add(s); total += s[axis]; }
+            foreach (var k in kids) { var s = k.rect.size; sz.Add(s); total += s[axis]; }
             total += spacing * Mathf.Max(0, kids.Count - 1);
             bool expand = axis == 0 ? childForceExpandWidth && childControlWidth : childForceExpandHeight && childControlHeight;
             float extra = kids.Count > 0 && expand && inner > total ? (inner - total) / kids.Count : 0;
@@ -77,7 +72,6 @@ namespace UnityEngine.UI
             if (axis == 0) preferredWidth = pref; else preferredHeight = pref;
         }
     }
-    public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { protected override void Arrange() => Line(0); }
     public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { protected override void Arrange() => Line(1); }
     public class GridLayoutGroup : LayoutGroup
     {
@@ -119,7 +113,7 @@ namespace UnityEngine.UI
     }
 
     [DisallowMultipleComponent, RequireComponent(typeof(RectTransform))]
-    public class ContentSizeFitter : UIBehaviour, ILayoutSelfController
+    public class ContentSizeFitter : UIBehaviour
     {
         public enum FitMode { Unconstrained, MinSize, PreferredSize }
         public FitMode horizontalFit, verticalFit;
@@ -135,17 +129,6 @@ namespace UnityEngine.UI
         }
         protected virtual void LateUpdate() => Fit();
     }
-    public class LayoutElement : UIBehaviour, ILayoutElement, ILayoutIgnorer
-    {
-        public bool ignoreLayout { get; set; }
-        public float minWidth { get; set; } = -1;
-        public float minHeight { get; set; } = -1;
-        public float preferredWidth { get; set; } = -1;
-        public float preferredHeight { get; set; } = -1;
-        public float flexibleWidth { get; set; } = -1;
-        public float flexibleHeight { get; set; } = -1;
-        public int layoutPriority { get; set; } = 1;
-    }
     public static class LayoutUtility
     {
         public static float GetPreferredWidth(RectTransform rt) => Pref(rt, 0);
@@ -153,7 +136,6 @@ namespace UnityEngine.UI
         static float Pref(RectTransform rt, int axis)
         {
             var g = rt.GetComponent<LayoutGroup>(); if (g != null) { g.CalculateLayoutInputHorizontal(); return axis == 0 ? g.preferredWidth : g.preferredHeight; }
-            var e = rt.GetComponent<LayoutElement>(); if (e != null && (axis == 0 ? e.preferredWidth : e.preferredHeight) >= 0) return axis == 0 ? e.preferredWidth : e.preferredHeight;
             var t = rt.GetComponent<Text>(); if (t != null) return axis == 0 ? t.preferredWidth : t.preferredHeight;
             var i = rt.GetComponent<Image>(); if (i != null) return axis == 0 ? i.preferredWidth : i.preferredHeight;
             return 0;
@@ -197,10 +179,5 @@ namespace UnityEngine.UI
             }
             var c = GetComponent<Canvas>(); if (c != null) { c.scaleFactor = f; c.referencePixelsPerUnit = referencePixelsPerUnit; }
         }
-    }
-    [RequireComponent(typeof(Canvas))]
-    public class GraphicRaycaster : BaseRaycaster
-    {
-        public void Raycast(PointerEventData eventData, List<RaycastResult> resultAppendList) { }
     }
 }

@@ -9,28 +9,20 @@ namespace UnityEngine
         public Vector3 position, normal; public Vector4 tangent; public Color32 color; public Vector4 uv0, uv1, uv2, uv3;
         public static UIVertex simpleVert => new UIVertex { position = Vector3.zero, normal = Vector3.back, tangent = new Vector4(1, 0, 0, -1), color = new Color32(255, 255, 255, 255) };
     }
-    public struct UICharInfo { public Vector2 cursorPos; public float charWidth; }
-    public struct UILineInfo { public int startCharIdx, height; public float topY, leading; }
     public struct TextGenerationSettings
     {
-        public Font font; public Color color; public int fontSize; public float lineSpacing; public bool richText; public float scaleFactor;
-        public FontStyle fontStyle; public TextAnchor textAnchor; public bool alignByGeometry, resizeTextForBestFit; public int resizeTextMinSize, resizeTextMaxSize;
-        public UI.VerticalWrapMode verticalOverflow; public UI.HorizontalWrapMode horizontalOverflow; public Vector2 generationExtents, pivot; public bool generateOutOfBounds;
+        public Font font; public Color color; public int fontSize; public float lineSpacing; public TextAnchor textAnchor; public Vector2 generationExtents, pivot;
     }
     public sealed class TextGenerator
     {
         readonly List<UIVertex> m_verts = new List<UIVertex>();
-        readonly List<UICharInfo> m_chars = new List<UICharInfo>();
-        readonly List<UILineInfo> m_lines = new List<UILineInfo>();
         public TextGenerator() { }
         public TextGenerator(int initialCapacity) { m_verts.Capacity = initialCapacity * 4; }
         public IList<UIVertex> verts => m_verts;
-        public IList<UICharInfo> characters => m_chars;
-        public IList<UILineInfo> lines => m_lines;
         public int vertexCount => m_verts.Count;
         public Rect rectExtents { get; private set; }
         public int fontSizeUsedForBestFit { get; private set; }
-        public void Invalidate() { m_verts.Clear(); m_chars.Clear(); m_lines.Clear(); }
+        public void Invalidate() => m_verts.Clear();
         public bool Populate(string str, TextGenerationSettings s)
         {
             Invalidate(); str ??= "";
@@ -46,12 +38,10 @@ namespace UnityEngine
             foreach (var l in lineTexts)
             {
                 float x = left + (ext.x - l.Length * cw) * ax;
-                m_lines.Add(new UILineInfo { startCharIdx = idx, height = (int)lh, topY = y });
                 for (int i = 0; i <= l.Length; i++)
                 {
                     if (i == l.Length && idx >= str.Length) break;
                     float w = i < l.Length ? cw : 0;
-                    m_chars.Add(new UICharInfo { cursorPos = new Vector2(x, y), charWidth = w });
                     var v = UIVertex.simpleVert; v.color = s.color;
                     v.position = new Vector3(x, y, 0); m_verts.Add(v);
                     v.position = new Vector3(x + w, y, 0); m_verts.Add(v);

@@ -3,11 +3,10 @@
 //                               EventTrigger entries, IPointer*Handler scripts all react).
 //   UIHost.Press(go)/Release()  the two halves of a click; Scroll(go, delta) the wheel.
 //   UIHost.Drag(go, from, to, steps)  begin-drag, `steps` drag moves one frame apart (Engine.Step between), end-drag.
-//   UIHost.Type(inputField, s)  click into an InputField, type s (validation, limit, onValueChanged), end edit (onEndEdit).
 //   UIHost.Enter(go)/Exit(go)   pointer enter/exit; UIHost.Submit(go) the submit key on a selected object.
 //   UIHost.pointerOverUI        what EventSystem.IsPointerOverGameObject answers.
-// Values are set straight on the components (inputField.text = "...", slider.value = 3, toggle.isOn = true), which raise
-// their events as in Unity. IMGUI (GUI.TextField etc.) is driven through GUI.HostType / GUI.HostClick and Event.current.
+// Values are set straight on the components (slider.value = 3, toggle.isOn = true), which raise their events as in
+// Unity. The game's text entry is IMGUI (GUI.TextField ...): see GUI.HostType / GUI.HostClick and Event.current.
 using UnityEngine;
 using UnityEngine.EventSystems;
 namespace StandIn
@@ -57,11 +56,6 @@ namespace StandIn
         public static void Scroll(GameObject go, Vector2 delta) { var d = Data(go, Vector2.zero); d.scrollDelta = delta; ExecuteEvents.ExecuteHierarchy(go, d, ExecuteEvents.scrollHandler); }
         public static void Enter(GameObject go) => ExecuteEvents.ExecuteHierarchy(go, Data(go, Vector2.zero), ExecuteEvents.pointerEnterHandler);
         public static void Exit(GameObject go) => ExecuteEvents.ExecuteHierarchy(go, Data(go, Vector2.zero), ExecuteEvents.pointerExitHandler);
-        public static void Type(UnityEngine.UI.InputField f, string s, bool endEdit = true)
-        {
-            Click(f.gameObject); f.ActivateInputField(); f.HostType(s);
-            if (endEdit) f.DeactivateInputField();
-        }
         public static void Submit(GameObject go) => ExecuteEvents.Execute(go, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
     }
 }

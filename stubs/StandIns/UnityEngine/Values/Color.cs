@@ -1,5 +1,5 @@
-// Stand-in for Unity's UnityEngine.Color, Color32, ColorUtility, Gradient, AnimationCurve, Keyframe: plain colour values
-// (named colours, Lerp, operators, 0..1 <-> 0..255 conversions) and curves evaluated by linear/Hermite interpolation.
+// Stand-in for Unity's UnityEngine.Color and Color32: plain colour values (named colours, Lerp, operators,
+// 0..1 <-> 0..255 conversions).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -52,62 +52,6 @@ namespace UnityEngine
         public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
     }
 
-    [Serializable] public struct GradientColorKey { public Color color; public float time; public GradientColorKey(Color c, float t) { color = c; time = t; } }
-    [Serializable] public struct GradientAlphaKey { public float alpha, time; public GradientAlphaKey(float a, float t) { alpha = a; time = t; } }
-    [Serializable]
-    public class Gradient
-    {
-        public GradientColorKey[] colorKeys = { new GradientColorKey(Color.white, 0), new GradientColorKey(Color.white, 1) };
-        public GradientAlphaKey[] alphaKeys = { new GradientAlphaKey(1, 0), new GradientAlphaKey(1, 1) };
-        public Color Evaluate(float t)
-        {
-            Color c = Color.white; float al = 1;
-            for (int i = 0; i < colorKeys.Length; i++)
-            {
-                if (i == 0 && t <= colorKeys[0].time || i == colorKeys.Length - 1) { c = colorKeys[i].color; if (i == 0 || t >= colorKeys[i].time) break; }
-                if (i + 1 < colorKeys.Length && t <= colorKeys[i + 1].time) { var k0 = colorKeys[i]; var k1 = colorKeys[i + 1]; c = Color.Lerp(k0.color, k1.color, Mathf.InverseLerp(k0.time, k1.time, t)); break; }
-            }
-            for (int i = 0; i < alphaKeys.Length; i++)
-            {
-                if (i == 0 && t <= alphaKeys[0].time || i == alphaKeys.Length - 1) { al = alphaKeys[i].alpha; if (i == 0 || t >= alphaKeys[i].time) break; }
-                if (i + 1 < alphaKeys.Length && t <= alphaKeys[i + 1].time) { var k0 = alphaKeys[i]; var k1 = alphaKeys[i + 1]; al = Mathf.Lerp(k0.alpha, k1.alpha, Mathf.InverseLerp(k0.time, k1.time, t)); break; }
-            }
-            c.a = al; return c;
-        }
-    }
 
-    [Serializable]
-    public struct Keyframe
-    {
-        public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value) { this.time = time; this.value = value; inTangent = outTangent = 0; }
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
-    }
-    public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
 
-    [Serializable]
-    public class AnimationCurve
-    {
-        public List<Keyframe> list = new List<Keyframe>();
-        public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
-        public Keyframe[] keys { get => list.ToArray(); set { list = new List<Keyframe>(value ?? new Keyframe[0]); list.Sort((p, q) => p.time.CompareTo(q.time)); } }
-        public int length => list.Count;
-        public Keyframe this[int i] => list[i];
-        public int AddKey(float time, float value) => AddKey(new Keyframe(time, value));
-        public int AddKey(Keyframe k) { int i = 0; while (i < list.Count && list[i].time < k.time) i++; list.Insert(i, k); return i; }
-        public float Evaluate(float t)
-        {
-            if (list.Count == 0) return 0;
-            if (t <= list[0].time) return list[0].value;
-            for (int i = 0; i + 1 < list.Count; i++)
-            {
-                var a = list[i]; var b = list[i + 1];
-                if (t > b.time) continue;
-                float dt = b.time - a.time, s = dt == 0 ? 0 : (t - a.time) / dt, s2 = s * s, s3 = s2 * s;
-                return (2 * s3 - 3 * s2 + 1) * a.value + (s3 - 2 * s2 + s) * dt * a.outTangent + (-2 * s3 + 3 * s2) * b.value + (s3 - s2) * dt * b.inTangent;
-            }
-            return list[list.Count - 1].value;
-        }
-        public static AnimationCurve Linear(float t0, float v0, float t1, float v1) { var k = (v1 - v0) / (t1 - t0); return new AnimationCurve(new Keyframe(t0, v0, 0, k), new Keyframe(t1, v1, k, 0)); }
-    }
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's UnityEngine.Rect, RectInt, Bounds and RectOffset: plain rectangle/box arithmetic.
+// Stand-in for Unity's UnityEngine.Rect, Bounds, BoundsInt and RectOffset: plain rectangle/box arithmetic.
 using System;
 namespace UnityEngine
 {
@@ -34,26 +34,6 @@ namespace UnityEngine
         public override string ToString() => $"(x:{m_x:F2}, y:{m_y:F2}, width:{m_w:F2}, height:{m_h:F2})";
     }
 
-    [Serializable]
-    public struct RectInt : IEquatable<RectInt>
-    {
-        public int x, y, width, height;
-        public RectInt(int x, int y, int width, int height) { this.x = x; this.y = y; this.width = width; this.height = height; }
-        public RectInt(Vector2Int position, Vector2Int size) : this(position.x, position.y, size.x, size.y) { }
-        public int xMin => Math.Min(x, x + width);
-        public int yMin => Math.Min(y, y + height);
-        public int xMax => Math.Max(x, x + width);
-        public int yMax => Math.Max(y, y + height);
-        public Vector2Int position { get => new Vector2Int(x, y); set { x = value.x; y = value.y; } }
-        public Vector2Int size { get => new Vector2Int(width, height); set { width = value.x; height = value.y; } }
-        public Vector2Int min => new Vector2Int(xMin, yMin);
-        public Vector2Int max => new Vector2Int(xMax, yMax);
-        public bool Contains(Vector2Int p) => p.x >= xMin && p.y >= yMin && p.x < xMax && p.y < yMax;
-        public bool Equals(RectInt o) => x == o.x && y == o.y && width == o.width && height == o.height;
-        public override bool Equals(object o) => o is RectInt r && Equals(r);
-        public override int GetHashCode() => HashCode.Combine(x, y, width, height);
-        public override string ToString() => $"(x:{x}, y:{y}, width:{width}, height:{height})";
-    }
 
     [Serializable]
     public struct Bounds : IEquatable<Bounds>
