@@ -590,7 +590,8 @@ public class FungusManager : MonoBehaviour
         {
             if (l_PlayID != ((int)FlowchartsSpecialId.Nothing).ToString())//不是-2，是真的有找到適當的流程圖                                       
             {
-                SelectFlowchartData l_FlowchartData = l_FlowchartDataList.Where(x => x.id.Equals(l_PlayID)).FirstOrDefault();
+                SelectFlowchartData l_FlowchartData = l_FlowchartDataList.Where(x => x.id.Equals(l_PlayID)).FirstOrDefault()
+                    ?? l_FlowchartDataList.Where(x => new[] { x.term_if_else, x.term_if_not_else, x.term_mulit_else }.Contains(l_PlayID)).FirstOrDefault();//else的編號不是資料列時，用指定它的那一列
                 if (l_FlowchartData == null)
                 {
                     return;
