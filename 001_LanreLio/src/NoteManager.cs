@@ -197,6 +197,7 @@ public class NoteManager : MonoBehaviour
     void initialize()
     {
         List<string> tmpNoteDataNameList = SettingsOverScenes.instance.NoteDataNameList;
+        SettingsOverScenes.instance.NoteDataNameList = new List<string>();
         for (int iIndex = 0, iLength = tmpNoteDataNameList.Count; iIndex < iLength; ++iIndex)
         {
             addNote(tmpNoteDataNameList[iIndex]);
@@ -231,6 +232,7 @@ public class NoteManager : MonoBehaviour
         }
 
         noteDataList.Add(tmpNoteData);
+        iPageCount = Mathf.CeilToInt((float)noteDataList.Count / noteItemAr.Length);
         noteNotification.show(spriteTargetIconAr[(int)tmpNoteData.target]);
     }
 

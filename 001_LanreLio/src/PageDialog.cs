@@ -152,6 +152,6 @@ public abstract class PageDialog : MonoBehaviour
             // disabled, and iPageNow keeps the caller's value.
             textPage.transform.parent.localPosition = StaticFunctionEvbetec.s_positionHide;
         }
-        scrollRectTweenCenter.setPageX(iPageNow, i_bTween);
+        scrollRectTweenCenter.setPageX(i_iPage, i_bTween);
     }
 }
