@@ -96,7 +96,7 @@ public class DialogMoveAnimation : MonoBehaviour
         if (killThis)
         {
             movePlane.SetId(StaticFunctionEvbetec.s_strTweenIdAutoKillOnChangeScene);
-            hidePlane.SetId(StaticFunctionEvbetec.s_strTweenIdAutoKillOnChangeScene);
+            if (!b_PlayBackwards) { hidePlane.SetId(StaticFunctionEvbetec.s_strTweenIdAutoKillOnChangeScene); }
         }
     }
 

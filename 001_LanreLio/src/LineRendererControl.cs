@@ -17,6 +17,7 @@ public class LineRendererControl : MonoBehaviour
 
     void setLineRendererPosition(Vector3[] i_vec3Ar)
     {
+        lineRenderer.positionCount = i_vec3Ar.Length;
         for (int i = 0; i < i_vec3Ar.Length; i++)
         {
             lineRenderer.SetPosition(i, i_vec3Ar[i]);

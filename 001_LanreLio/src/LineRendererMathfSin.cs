@@ -9,6 +9,7 @@ public class LineRendererMathfSin : MonoBehaviour
     void Awake()
     {
         lineRenderer = GetComponent<LineRenderer>();
+        lineRenderer.positionCount = lengthOfLineRenderer;
     }
 
     void Update()

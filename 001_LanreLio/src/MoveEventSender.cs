@@ -15,6 +15,11 @@ public class MoveEventSender : MonoBehaviour
 
     public EventSenderT<Direction> eventDirection = new EventSenderT<Direction>();
 
+    private void Awake()
+    {
+        doAwake();
+    }
+
     public void doAwake()
     {
         for (int i = 0; i < repeatMoveArrowAr.Length; i++)

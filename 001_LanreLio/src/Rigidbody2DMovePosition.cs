@@ -23,6 +23,9 @@ public class Rigidbody2DMovePosition : MonoBehaviour {
 
         loadRigidbody();
 
+        MoveEventSender l_moveEventSender = GetComponent<MoveEventSender>();
+        if (l_moveEventSender != null) { l_moveEventSender.eventDirection.Register(onMove); }
+
     }
 
     private void loadRigidbody()
@@ -61,7 +64,7 @@ public class Rigidbody2DMovePosition : MonoBehaviour {
 
         }
         
-        this.onMove(vector2Multi);
+        if (bRigidbodyIs2D) { this.onMove(vector2Multi); } else { this.onMove((Vector3)vector2Multi); }
 
     }
 

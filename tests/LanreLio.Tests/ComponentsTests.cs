@@ -1,0 +1,189 @@
+// Scene components (issue 17): tweens and show/hide, layout, movement, the IMGUI text field. Each component is put on an
+// object built as a scene has it (fields set before Awake, inside Engine.Defer); the tests then drive input or call what
+// the scene's buttons and EventTriggers call.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using DG.Tweening;
+using StandIn;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class ComponentsTests : GameTest
+{
+    public override void Dispose() { var ex = string.Join("\n", Engine.Exceptions); base.Dispose(); Assert.Equal("", ex); }
+
+    static GameObject Go(string n, Transform p, params Type[] t)
+    {
+        var g = new GameObject(n, new[] { typeof(RectTransform) }.Concat(t).ToArray());
+        if (p) g.transform.SetParent(p, false);
+        return g;
+    }
+    static T C<T>(string n, Transform p = null) where T : Component => Go(n, p, typeof(T)).GetComponent<T>();
+    static T Build<T>(Func<T> build) { T r = default; Engine.Defer(() => r = build()); return r; }
+
+    [Fact]
+    public void TweenRunsItsLoopsAndRaisesItsEventsInOrder()
+    {
+        var log = new List<string>();
+        var move = Build(() =>
+        {
+            var m = C<DOTweenMove>("Balloon");
+            m.valueEnd = new Vector3(100, 0, 0); m.fDelay = 0.5f; m.iLoop = 2; m.loopType = LoopType.Yoyo;
+            m.onStart.AddListener(() => log.Add("start")); m.onStepStart.AddListener(() => log.Add("step"));
+            m.onStepComplete.AddListener(() => log.Add("stepDone")); m.onComplete.AddListener(() => log.Add("done"));
+            return m;
+        });
+        Engine.Step();
+        move.Restart();                                               // as the scene's button does
+        Engine.Run(0.4f);
+        Assert.Empty(log);                                            // still in its delay
+        Engine.Run(0.2f);
+        Assert.Equal(new[] { "start", "step" }, log);
+        Assert.InRange(move.transform.localPosition.x, 5, 15);
+        Engine.Run(1f);
+        Assert.Equal(new[] { "start", "step", "stepDone", "step" }, log);
+        Assert.InRange(move.transform.localPosition.x, 85, 95);       // yoyo: on its way back
+        Engine.Run(1f);
+        Assert.Equal(new[] { "start", "step", "stepDone", "step", "stepDone", "done" }, log);
+        Assert.Equal(Vector3.zero, move.transform.localPosition);
+    }
+
+    [Fact]
+    public void DialogThatRewindsToHideSlidesInAndOut()
+    {
+        var dlg = Build(() =>
+        {
+            var cv = C<RectTransform>("Canvas"); cv.sizeDelta = new Vector2(1920, 1080);
+            var d = C<DialogMoveAnimation>("Dialog", cv);
+            d.rectCanvas = cv; d.rectPanel = C<RectTransform>("Panel", d.transform); d.rectPanel.sizeDelta = new Vector2(400, 300);
+            d.b_PlayBackwards = true;
+            return d;
+        });
+        Engine.Step();
+        Assert.Equal(1920f, dlg.rectPanel.localPosition.x, 2);        // waits off the right edge
+        dlg.setActive(true);
+        Engine.Run(0.5f);
+        Assert.Equal(Vector3.zero, dlg.transform.localPosition);
+        Assert.Equal(Vector2.zero, dlg.rectPanel.anchoredPosition);
+        dlg.setActive(false);
+        Engine.Run(0.5f);
+        Assert.Equal(1920f, dlg.rectPanel.localPosition.x, 2);
+        Assert.Equal(StaticFunctionEvbetec.s_positionHide, dlg.transform.localPosition);
+    }
+
+    [Fact]
+    public void LineRenderersSetAllTheirPoints()
+    {
+        LineRenderer fixedLine = null, wave = null;
+        Engine.Defer(() =>
+        {
+            fixedLine = Go("Line", null, typeof(LineRenderer), typeof(LineRendererControl)).GetComponent<LineRenderer>();
+            wave = Go("Wave", null, typeof(LineRenderer), typeof(LineRendererMathfSin)).GetComponent<LineRenderer>();
+        });
+        Engine.Step();
+        Assert.Equal(6, fixedLine.positionCount);
+        Assert.Equal(new Vector3(100, -100, 0), fixedLine.GetPosition(5));
+        Assert.Equal(20, wave.positionCount);
+        Assert.Equal(Mathf.Sin(19 + Time.time), wave.GetPosition(19).y, 4);
+        Assert.DoesNotContain(Logs, l => l.Contains("out of bounds"));
+    }
+
+    [Fact]
+    public void NativeSizeImageGetsAFittingColliderAndWorldCanvasFitsTheScreen()
+    {
+        Engine.SetScreen(1280, 1080);
+        var sprite = Sprite.Create(new Texture2D(64, 32), new Rect(0, 0, 64, 32), Vector2.zero);
+        var (world, img) = Build(() =>
+        {
+            var w = Go("WorldCanvas", null, typeof(WorldSpaceCanvasScaler)).transform;
+            var i = C<Image>("Button"); i.sprite = sprite;
+            i.gameObject.AddComponent<ImageSetNativeSizeAuto>(); i.gameObject.AddComponent<BoxCollider2D>();
+            i.gameObject.AddComponent<AutoAdjustRectTransformCollider>();
+            return (w, i);
+        });
+        Engine.Step();
+        Assert.Equal(1280 / 1920f, world.localScale.x, 4);            // Inside: the smaller ratio
+        Assert.Equal(new Vector2(64, 32), img.rectTransform.sizeDelta);
+        Assert.Equal(new Vector2(64, 32), img.GetComponent<BoxCollider2D>().size);
+    }
+
+    [Fact]
+    public void HoldingTheArrowsWalksThePlayerToItsTarget()
+    {
+        RepeatPressEventTrigger[] arrows = null; PlayerMoveArrow walk = null;
+        var player = Build(() =>
+        {
+            var cv = C<RectTransform>("CanvasArrows");
+            arrows = new[] { "Up", "Down", "Left", "Right" }.Select(s => { var a = C<RepeatPressEventTrigger>(s, cv); a.strParameter = s; a.gameObject.AddComponent<Image>(); return a; }).ToArray();
+            walk = cv.gameObject.AddComponent<PlayerMoveArrow>();
+            var p = Go("Player", null, typeof(Rigidbody2D), typeof(Rigidbody2DMovePosition), typeof(MoveEventSender), typeof(Animator)).transform;
+            p.GetComponent<MoveEventSender>().repeatMoveArrowAr = arrows; walk.animatorPlayer = p.GetComponent<Animator>();
+            return p;
+        });
+        Engine.Step();
+        void Hold(int i, int dir, int frames)
+        {
+            UIHost.Press(arrows[i].gameObject); walk.onPointerDown(dir);   // the arrow's EventTrigger
+            for (int f = 0; f < frames; f++) Engine.Step();
+            UIHost.Release(); walk.onPointerUp();
+            Engine.Step();
+        }
+        Hold(0, 8, 10);
+        Assert.Equal(new Vector3(0, 80, 0), player.position);          // 8 a frame while held, none after release
+        Assert.Equal(8, walk.animatorPlayer.GetInteger("iDirection"));
+        Hold(3, 6, 5);
+        Assert.Equal(new Vector3(40, 80, 0), player.position);
+        Assert.False(walk.animatorPlayer.GetBool("bWalking"));
+    }
+
+    [Fact]
+    public void ADirectionMovesABodyIn3D()
+    {
+        var mover = Build(() =>
+        {
+            var m = Go("Box", null, typeof(Rigidbody), typeof(Rigidbody2DMovePosition)).GetComponent<Rigidbody2DMovePosition>();
+            m.bRigidbodyIs2D = false; m.spaceType = Space.World;
+            return m;
+        });
+        mover.onMove(MoveEventSender.Direction.Left);
+        Assert.Equal(new Vector3(-8, 0, 0), mover.transform.position);
+    }
+
+    [Fact]
+    public void TextFieldScaledByAutoSizeFiltersTypingAndSendsReturn()
+    {
+        Engine.SetScreen(1600, 1200);                                  // twice the 800x600 layout
+        var skin = ScriptableObject.CreateInstance<GUISkin>(); skin.textField.fontSize = 20;
+        var focused = new List<string>(); int enters = 0;
+        var tf = Build(() =>
+        {
+            var t = C<TextFieldEvbetec>("TextField");
+            t.guiSkin = skin; t.strInxAr = new[] { "account", "code" }; t.bActiveAr = new[] { true, true }; t.strInputAr = new string[2];
+            t.strInputDefaultAr = new[] { "Account", "Code" }; t.iCountMaxAr = new[] { 12, 4 }; t.bPasswordAr = new bool[2];
+            t.bCanInputAr = new[] { true, true }; t.iCanInputModeAr = new[] { 3, 2 }; t.bCanInputEscapeAr = new bool[2];
+            t.bToLowerAr = new[] { true, false }; t.bRecoverWhenEmptyAr = new[] { true, true };
+            t.vec2PositionAr = new[] { new Vector2(100, 50), new Vector2(100, 100) }; t.vec2ScaleAr = new[] { new Vector2(200, 30), new Vector2(200, 30) };
+            var a = C<AutoSize>("AutoSize"); a.transformThisAr = new Transform[0]; a.textField = t;
+            t.evtFocused.Register(focused.Add); t.evtTextFieldEnter.Register(() => enters++);
+            return t;
+        });
+        Engine.Step();
+        Assert.Equal(40, skin.textField.fontSize);
+        Assert.Equal("Account", tf.getInput("account"));
+        GUI.HostClickAt(new Vector2(300, 120)); Engine.Step();          // inside the first field, scaled to (200,100,400,60)
+        Assert.Equal(new[] { "account" }, focused);
+        Assert.Equal("", tf.getInput("account"));                      // the default text clears on focus
+        GUI.HostType("0", "Ab3c!D"); Engine.Step();
+        Assert.Equal("abcd", tf.getInput("account"));                  // letters only, lower case
+        Event.current = new Event { type = EventType.KeyUp, keyCode = KeyCode.Return }; Engine.Step();
+        Assert.Equal(1, enters);
+        GUI.HostClickAt(new Vector2(300, 220)); Engine.Step();
+        GUI.HostType("1", "12a45"); Engine.Step();
+        Assert.Equal("124", tf.getInput("code"));                      // cut to 4, then digits only
+        Assert.Equal("abcd", tf.getInput("account"));
+        UnityEngine.Object.Destroy(tf.gameObject); Engine.Step();
+        Assert.Equal(20, skin.textField.fontSize);                     // the shared skin gets its size back
+    }
+}
