@@ -82,6 +82,8 @@ public class CanvasZoomMap : MonoBehaviour
         animatorPlayerZoom.SetBool("bWalking", true);
 
         setMap(0);
+
+        InputManager.instance.eventMouseScrollWheel.Register(onMouseScrollWheel);
         
         hide();
     }
@@ -117,17 +119,17 @@ public class CanvasZoomMap : MonoBehaviour
         }
     }
 
-    public void onMouseScrollWheel(float i_fScroll)
+    public void onMouseScrollWheel(InputMouseScrollData i_data)
     {
         if (disableControlSourceHashSet.Count > 0)
         {
             return;
         }
-        if (i_fScroll < 0 && !bShowing)
+        if (i_data.fScroll < 0 && !bShowing)
         {
             playShowAnimation(true);
         }
-        else if (i_fScroll > 0 && bShowing)
+        else if (i_data.fScroll > 0 && bShowing)
         {
             playShowAnimation(false);
         }

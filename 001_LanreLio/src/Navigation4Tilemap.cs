@@ -434,6 +434,7 @@ public class Navigation4Tilemap : MonoBehaviour
 
     void publishMoveEventWhenDisableMove(bool i_bEvent)
     {
+        setDisable(transform, false);
         checkIsNearMapBorderAndCameraFollow(player.position, i_bEvent);
         NodeItem playerNodeItem = getNodeItem(player.position);
         walkState = Navigation4Tilemap.WalkState.IdleKeep;
@@ -558,11 +559,7 @@ public class Navigation4Tilemap : MonoBehaviour
             yield return waitForSecondsStep;
             if (checkRefreshFindPath()) yield break;
         }
-        if (i_bEvent)
-        {
-            bIsMoving = false;
-            eventStartOrEnd.DoSomething(new NavigationStartData(iIndex, bIsMoving));
-        }
+        setDisable(transform, false);
     }
 
     void BlinkMovePlayer(bool i_bEvent)
@@ -584,6 +581,7 @@ public class Navigation4Tilemap : MonoBehaviour
         }
 
         if (checkRefreshFindPath()) return;
+        setDisable(transform, false);
     }
 
     void findPath(Vector2 i_posStart, Vector2 i_posEnd)
@@ -604,7 +602,7 @@ public class Navigation4Tilemap : MonoBehaviour
             //更新node
             for (int i = 1, size = openNodeList.Count; i < size; i++)
             {
-                if (openNodeList[i].costTotal <= node.costTotal && openNodeList[i].costToEnd < node.costToEnd)
+                if (openNodeList[i].costTotal < node.costTotal || openNodeList[i].costTotal == node.costTotal && openNodeList[i].costToEnd < node.costToEnd)
                 {
                     node = openNodeList[i];
                 }

@@ -52,6 +52,10 @@ public class Player : MonoBehaviour
                 SettingsOverScenes.instance.PlayerToTeleportPointIndex = 63;
                 break;
 
+            case SceneManagerAVG.SceneName.SpaewifeShop:
+            case SceneManagerAVG.SceneName.LanreLio:
+                break;
+
             case SceneManagerAVG.SceneName.Flowcharts://退回AVG場景進入流程圖，或者顯示內容於此場景
             case SceneManagerAVG.SceneName.Flowcharts_Newbie:
                 if (!int.TryParse(strGameObjectHitName, out iStageNumber))
