@@ -11,7 +11,7 @@ public class CharaterExpressionClip
 [CreateAssetMenu(fileName = "New ExpressionList", menuName = "Characters/ExpressionList")]
 public class CharacterExpressionAsset : ScriptableObject
 {
-    public CharaterExpressionClip[] animationClip;
+    public CharaterExpressionClip[] animationClip = new CharaterExpressionClip[0];
     public CharaterExpressionClip getExpressionAniamtionClip(CharacterExpression characterExpression)
     {
         if (animationClip.Length == 0)
