@@ -34,6 +34,7 @@ public class LabelBalloon : MonoBehaviour
 
     public void onShowText(string i_strText)
     {
+        gameObject.SetActive(true);
         labText.gameObject.SetActive(true);
         labText.setText(i_strText);
         objAr[0].SetActive(true);

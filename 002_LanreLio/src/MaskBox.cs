@@ -76,6 +76,7 @@ public class MaskBox : MonoBehaviour
                 }
             }
         }
+        if (vertices != null) { mesh.uv = uvAr; mesh.vertices = vertices; }
 
         if (redBound.min.z > blueBoundPlane.min.z)
         {

@@ -59,6 +59,5 @@ public class PanelBalloon : MonoBehaviour
     public void onClose()
     {
         gameObject.SetActive(false);
-        gameObject.SetActive(true);
     }
 }

@@ -17,7 +17,7 @@ public class PanelMessage : MonoBehaviour
     { 
     }
 
-    void onBtnOk()
+    public void onBtnOk()
     {
         if (strList.Count == 0)
         {

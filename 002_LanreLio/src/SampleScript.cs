@@ -75,6 +75,10 @@ public class SampleScript : MonoBehaviour {
         yield return waitAdsReady;
     }
 
+    void setDateAndTime()
+    {
+    }
+
     void testDelegate()
     {
         eventTestDelegate.Register((int i) =>

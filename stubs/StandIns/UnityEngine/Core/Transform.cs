@@ -1,4 +1,4 @@
-// Stand-in for Unity's Transform and RectTransform: local position/rotation/scale composed through the parents,
+// Stand-in for Unity's Transform and RectTransform: local position/rotation (normalized when set)/scale composed through the parents,
 // children in sibling order, SetParent (worldPositionStays), Find by path, TransformPoint, Translate, Rotate.
 // RectTransform keeps anchors, pivot, anchoredPosition and sizeDelta; its rect and localPosition follow from the
 // parent's rect by plain arithmetic (no layout pass).
