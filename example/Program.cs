@@ -1,12 +1,14 @@
 // The start (not part of the game; stands in for the Unity player): it does the engine's part and no more. It registers
 // the Logo and Title scenes (their root objects, fields wired as the scenes have them), loads Logo, runs the frames in
 // real time, clicks the title screen as the player would and prints what happens. With GAME_SERVER_URL pointing at the
-// server stand-in (stubs/GameServer) the title screen also logs in (checkLogin). The big map (BigMap) is not built here.
+// server stand-in (stubs/GameServer) the title screen also logs in (checkLogin). The new game goes through as little of
+// BigMap and Flowcharts_Newbie as it needs, to the story's first flowchart (from the `fungus` bundle's data).
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using Fungus;
 using StandIn;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -24,8 +26,11 @@ static class Program
     {
         Engine.LogSink = (t, m) => Say(t == LogType.Log ? "Debug.Log: " + m : t + ": " + m.Split('\n')[0]);
         SceneManager.sceneLoaded += (s, m) => Say("scene loaded: " + s.name + (m == LoadSceneMode.Additive ? " (additive)" : ""));
+        SceneManager.sceneUnloaded += s => { if (s.buildIndex >= 0) Say("scene unloaded: " + s.name); };
         Engine.RegisterScene("Logo", 0, Logo);
         Engine.RegisterScene("Title", 1, Title);
+        Engine.RegisterScene("BigMap", 2, BigMap);
+        Engine.RegisterScene("Flowcharts_Newbie", 3, Flowcharts);
         SceneManager.LoadScene("Logo");
         Frames(5, () => title);
         bool online = !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_SERVER_URL"));
@@ -42,8 +47,9 @@ static class Program
         }
         else Say("GAME_SERVER_URL is not set: no login (start stubs/GameServer and set it to its address)");
         Click();                                                        // after the intro: logo click, then a new game
-        Frames(3);
-        Say("end (the new game goes on into BigMap, the big map scene, which this start does not build)");
+        Frames(10, () => SceneManagerAVG.instance.SceneNameNow == SceneManagerAVG.SceneName.Flowcharts_Newbie);
+        Frames(5.5);                                                    // the story's slow fade-in (5 s)
+        Say("end (the story goes on from its first flowchart)");
     }
 
     static void Say(string s) => Console.WriteLine($"[{Time.time,6:0.00}s] {s}");
@@ -157,4 +163,85 @@ static class Program
             : anim.memberDataDisplay.textTitle.text + " " + anim.memberDataDisplay.textAccountContent.text);
         Watch("message dialog", () => cd.getActive() ? cd.textTitle.text + ": " + cd.textContent.text : "hidden");
     }
+
+    // BigMap, only what the new game passes through: the canvases that live on (the stage title with the clock, the debug
+    // flag list, the notes) and SceneBigMap with one map (no walls, routes, triggers or menu options), which loads
+    // Flowcharts_Newbie and hides until the story sends the player out.
+    static void BigMap()
+    {
+        var cv = R("CanvasStageTitle", null, 1920, 1080); var st = cv.gameObject.AddComponent<CanvasStageTitle>(); st.rectCanvas = cv;
+        st.rectTitleContent = R("TitleContent", cv, 400, 80); st.textTitle = C<Text>("Title", st.rectTitleContent); st.textContent = C<Text>("Content", st.rectTitleContent);
+        st.backButton = C<Button>("Back", cv); st.rectBackBtn = (RectTransform)st.backButton.transform; Set(st, "transformHide", cv);
+        var clock = st.canvasTimeAndWeather = C<CanvasTimeAndWeather>("TimeAndWeather", cv); st.rectTimeAndWeather = (RectTransform)clock.transform;
+        clock.textDate = C<Text>("Date", clock.transform); clock.textTime = C<Text>("Time", clock.transform);
+        var debug = C<CanvasDebug>("CanvasDebug"); debug.transformContent = R("Content", debug.transform, 600, 800);
+        debug.debugFlagListBox = C<DebugFlagListBox>("Flags", debug.transformContent);
+        var notes = C<NoteManager>("NoteManager"); notes.rectTransformOffset = (RectTransform)notes.transform;
+        notes.mainAnimation = C<DialogMoveAnimation>("Notes", notes.transform); notes.mainAnimation.gameObject.SetActive(false);
+        Set(notes, "noteAssetBundlesManager", notes.gameObject.AddComponent<NoteAssetBundlesManager>()); Set(notes, "noteItemAr", new NoteItem[0]);
+
+        var map = C<SceneBigMap>("SceneBigMap"); var m = map.transform; var ui = R("CanvasBigMap", m, 1920, 1080);
+        map.canvasGroupUI = ui.gameObject.AddComponent<CanvasGroup>(); map.canvasGroupNavigation = C<CanvasGroup>("Navigation", ui);
+        map.canvasGroupNavigationButton = C<CanvasGroup>("NavigationButtons", ui);
+        map.cameraThis = C<Camera>("CameraBigMap", m); map.flareLayer = map.cameraThis.gameObject.AddComponent<FlareLayer>();
+        map.cameraManager = map.cameraThis.gameObject.AddComponent<AVG.CameraManager>(); Set(map.cameraManager, "cameraThis", map.cameraThis);
+        map.player = C<Player>("Player", m);
+        map.tilemapRendererManager = C<TilemapRendererManager>("Tilemaps", m); map.tilemapRendererManager.materialTimeSlotAr = new Material[0];
+        map.tilemapGridBigMapAr = new Transform[] { R("Grid0", map.tilemapRendererManager.transform, 0, 0) }; map.colliderBigMapAr = new Transform[0];
+        map.navigation4TilemapPlayerAr = new[] { C<Navigation4Tilemap>("Navigation0", map.canvasGroupNavigation.transform) };
+        map.navigation4TilemapButtonManagerAr = new Navigation4TilemapButtonManager[0];
+        map.teleportPointsManager = C<TeleportPointsManager>("Teleports", m);   // points by stage: 2 (the default) and 3 (臥室) are asked for
+        map.teleportPointsManager.navigation4TilemapButtonAr = Enumerable.Repeat(C<Navigation4TilemapButton>("Point", map.teleportPointsManager.transform), 4).ToArray();
+        map.canvasMainMenuBigMap = C<CanvasMainMenuBigMap>("CanvasMainMenu", ui);
+        map.canvasMainMenuBigMap.mapNavigationAnimationManager = C<MapNavigationAnimationManager>("MapNavigation", ui);
+        map.canvasMainMenuBigMap.mapNavigationAnimationManager.navigation4TilemapButtonZoomManagerAr = new Navigation4TilemapButtonZoomManager[0];
+        map.gameObject.AddComponent<MapEventTriggerManager>().gameObjectFlowchartId_StayTheSameSceneAr = new[] { Go("WeaponTrigger", m) };
+
+        Watch("story scene", () => SceneManagerAVG.instance.SceneNameNow.ToString().Replace("Error", "none"));
+        Watch("stage title", () => st.rectTitleContent.localPosition == Vector3.zero ? "shown \"" + st.textTitle.text + "\"" : "hidden");
+        Watch("clock", () => st.rectTimeAndWeather.localPosition == Vector3.zero ? "shown " + clock.textDate.text + " " + clock.textTime.text : "hidden");
+    }
+
+    // Flowcharts_Newbie: SceneFlowcharts, which loads the story data from the `fungus` bundle, the say dialog's input and
+    // Fungus, the story's stage: FungusManager with its parts, the common flowchart and the story's flowcharts by id:
+    // -1 (played when no id matches) and 1010 (the story's first: the bedroom). Fungus is wired in the scene: the bundle's
+    // "Fungus" prefab would be made in the active scene, Title, which the new game unloads.
+    static void Flowcharts()
+    {
+        var sf = C<SceneFlowcharts>("SceneFlowcharts"); sf.assetBundlesManager = sf.gameObject.AddComponent<AssetBundlesManager>();
+        C<DialogInput>("SayDialog");
+        var fm = C<FungusManager>("Fungus"); var t = fm.transform;
+        fm.canvasGroupAll = fm.gameObject.AddComponent<CanvasGroup>();
+        fm.cameraMain = C<Camera>("CameraFlowcharts", t); fm.flareLayer = fm.cameraMain.gameObject.AddComponent<FlareLayer>();
+        fm.transformFlowchartGroup = R("Flowcharts", t, 0, 0);
+        Chart("-1", fm.transformFlowchartGroup, typeof(FlowchartPlays));
+        var bg = Chart("1010", fm.transformFlowchartGroup, typeof(FlowchartPlays), typeof(ChangeStageBackgroundCommand)).GetComponent<ChangeStageBackgroundCommand>();
+        bg.changeStageBgCommandType = ChangeStageBgCommandType.換舞台背景; bg.libraryStage = StageLibrary.Stage.臥室;
+        Set(fm, "flowchartCommon", Chart("Common", t, typeof(InvokeCommonStart)));
+        fm.imageStageBackground = C<Image>("StageBackground", t); fm.canvasGroupStage = fm.imageStageBackground.gameObject.AddComponent<CanvasGroup>();
+        fm.canvasGroupUiFrontOfSayDialog = C<CanvasGroup>("UiFront", t); fm.gameObjectMenuDialog = Go("MenuDialog", t);
+        var sc = fm.stageColliderManager = C<StageColliderManager>("StageColliders", t);
+        sc.colliderMaster = R("Master", sc.transform, 0, 0); sc.colliderCommon = R("Common", sc.transform, 0, 0); sc.colliderChartacter = R("Character", sc.transform, 0, 0);
+        var order = Go("OrderGame", t); order.SetActive(false); fm.orderGameManger = order.AddComponent<OrderGameManger>();
+        sf.assetBundlesManager.fungusManager = fm;
+        Watch("stage background", () => fm.imageStageBackground.sprite?.name ?? "none");
+    }
+    static Flowchart Chart(string name, Transform p, params Type[] commands)
+    {
+        var g = Go(name, p, typeof(Flowchart), typeof(Block), typeof(MessageReceived)); var b = g.GetComponent<Block>(); b.BlockName = "Start";
+        foreach (var c in commands) b.CommandList.Add((Command)g.AddComponent(c));
+        var h = g.GetComponent<MessageReceived>(); h.message = "Start"; h.ParentBlock = b;
+        return g.GetComponent<Flowchart>();
+    }
+}
+
+// Editor data of Fungus: the common flowchart's Start block invokes FungusManager.loadStageBackground and
+// activeCurrentFlowchart (Fungus's Invoke Method); a story flowchart's first command here tells that it plays.
+class InvokeCommonStart : Command
+{
+    public override void OnEnter() { var fm = GetComponentInParent<FungusManager>(); fm.loadStageBackground(); fm.activeCurrentFlowchart(); Continue(); }
+}
+class FlowchartPlays : Command
+{
+    public override void OnEnter() { UnityEngine.Debug.Log("flowchart " + GetFlowchart().GetName() + " plays"); Continue(); }
 }

@@ -1,9 +1,12 @@
 // The start (issue 07): Logo waits 2 s and loads Title through LoadScene; the title screen plays its intro, and the
-// player's clicks complete the intro, then start a new game (logo click, black fade, loading cover, BigMap asked for).
-// The scenes are built as example/ builds them, with only the parts these paths use.
+// player's clicks complete the intro, then start a new game (logo click, black fade, loading cover, BigMap, whose start
+// loads Flowcharts_Newbie, then the story: Title unloaded, the bedroom's first flowchart). The scenes are built as
+// example/ builds them, with only the parts these paths use.
 using System;
+using System.Collections;
 using System.Linq;
 using System.Reflection;
+using Fungus;
 using StandIn;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -11,9 +14,24 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
+// Editor data of Fungus: the common flowchart's Start block invokes these (Fungus's Invoke Method).
+public class StartInvokeCommonStart : Command
+{
+    public override void OnEnter() { var fm = GetComponentInParent<FungusManager>(); fm.loadStageBackground(); fm.activeCurrentFlowchart(); Continue(); }
+}
+
 public class StartTests : GameTest
 {
     SceneTitle title; Button screen; Image logo, fade; Text name; MemberAnimationManager member;
+
+    public StartTests()
+    {   // the game's singletons and the story data (static, loaded once a run) left by an earlier test
+        foreach (var t in typeof(SceneBigMap).Assembly.GetTypes().Where(t => typeof(UnityEngine.Object).IsAssignableFrom(t)))
+            foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                if (f.FieldType == t && !f.IsInitOnly) f.SetValue(null, null);
+        foreach (var f in typeof(AssetBundlesManager).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+            if (f.FieldType == typeof(AssetBundle)) f.SetValue(null, null); else if (f.GetValue(null) is IDictionary d) d.Clear();
+    }
 
     static GameObject Go(string n, Transform p, params Type[] t)
     {
@@ -22,6 +40,14 @@ public class StartTests : GameTest
         return g;
     }
     static T C<T>(string n, Transform p = null) where T : Component => Go(n, p, typeof(T)).GetComponent<T>();
+    static RectTransform R(string n, Transform p, float w = 0, float h = 0) { var r = C<RectTransform>(n, p); r.sizeDelta = new Vector2(w, h); return r; }
+    static Flowchart Chart(string n, Transform p, params Type[] commands)
+    {
+        var g = Go(n, p, typeof(Flowchart), typeof(Block), typeof(MessageReceived)); var b = g.GetComponent<Block>(); b.BlockName = "Start";
+        foreach (var c in commands) b.CommandList.Add((Command)g.AddComponent(c));
+        var h = g.GetComponent<MessageReceived>(); h.message = "Start"; h.ParentBlock = b;
+        return g.GetComponent<Flowchart>();
+    }
     static void Set(object o, string f, object v) => o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, v);
     static T Tween<T>(Graphic g, float delay, float duration, bool onAwake) where T : DOTweenBasic
     {
@@ -66,6 +92,46 @@ public class StartTests : GameTest
             m.memberAnimationManager = member = m.gameObject.AddComponent<MemberAnimationManager>();
             member.LoadingAnimation = Go("Loading", m.transform, typeof(Button), typeof(BackgroundAnimation)).GetComponent<BackgroundAnimation>();
         });
+        // BigMap, only what the new game passes through: the canvases that live on and a map with no walls, routes or triggers
+        Engine.RegisterScene("BigMap", 2, () =>
+        {
+            var cv = R("CanvasStageTitle", null, 1920, 1080); var st = cv.gameObject.AddComponent<CanvasStageTitle>(); st.rectCanvas = cv;
+            st.rectTitleContent = R("TitleContent", cv, 400, 80); st.textTitle = C<Text>("Title", cv); st.textContent = C<Text>("Content", cv);
+            st.backButton = C<Button>("Back", cv); st.rectBackBtn = (RectTransform)st.backButton.transform; Set(st, "transformHide", cv);
+            var clock = st.canvasTimeAndWeather = C<CanvasTimeAndWeather>("TimeAndWeather", cv); st.rectTimeAndWeather = (RectTransform)clock.transform;
+            clock.textDate = C<Text>("Date", cv); clock.textTime = C<Text>("Time", cv);
+            var debug = C<CanvasDebug>("CanvasDebug"); debug.transformContent = R("Content", debug.transform); debug.debugFlagListBox = C<DebugFlagListBox>("Flags", debug.transform);
+            var notes = C<NoteManager>("NoteManager"); notes.rectTransformOffset = (RectTransform)notes.transform;
+            notes.mainAnimation = C<DialogMoveAnimation>("Notes", notes.transform); notes.mainAnimation.gameObject.SetActive(false);
+            Set(notes, "noteAssetBundlesManager", notes.gameObject.AddComponent<NoteAssetBundlesManager>()); Set(notes, "noteItemAr", new NoteItem[0]);
+            var map = C<SceneBigMap>("SceneBigMap"); var m = map.transform;
+            map.canvasGroupUI = C<CanvasGroup>("UI", m); map.canvasGroupNavigation = C<CanvasGroup>("Navigation", m); map.canvasGroupNavigationButton = C<CanvasGroup>("Buttons", m);
+            map.cameraThis = C<Camera>("CameraBigMap", m); map.flareLayer = map.cameraThis.gameObject.AddComponent<FlareLayer>();
+            map.cameraManager = map.cameraThis.gameObject.AddComponent<AVG.CameraManager>(); Set(map.cameraManager, "cameraThis", map.cameraThis);
+            map.player = C<Player>("Player", m); map.tilemapRendererManager = C<TilemapRendererManager>("Tilemaps", m); map.tilemapRendererManager.materialTimeSlotAr = new Material[0];
+            map.tilemapGridBigMapAr = new Transform[] { R("Grid0", m) }; map.colliderBigMapAr = new Transform[0];
+            map.navigation4TilemapPlayerAr = new[] { C<Navigation4Tilemap>("Navigation0", m) }; map.navigation4TilemapButtonManagerAr = new Navigation4TilemapButtonManager[0];
+            map.teleportPointsManager = C<TeleportPointsManager>("Teleports", m);
+            map.teleportPointsManager.navigation4TilemapButtonAr = Enumerable.Repeat(C<Navigation4TilemapButton>("Point", m), 4).ToArray();
+            map.canvasMainMenuBigMap = C<CanvasMainMenuBigMap>("CanvasMainMenu", m); map.canvasMainMenuBigMap.mapNavigationAnimationManager = C<MapNavigationAnimationManager>("MapNavigation", m);
+            map.canvasMainMenuBigMap.mapNavigationAnimationManager.navigation4TilemapButtonZoomManagerAr = new Navigation4TilemapButtonZoomManager[0];
+            map.gameObject.AddComponent<MapEventTriggerManager>().gameObjectFlowchartId_StayTheSameSceneAr = new[] { Go("WeaponTrigger", m) };
+        });
+        // Flowcharts_Newbie: SceneFlowcharts (story data from the `fungus` bundle) and Fungus with the flowcharts -1 and 1010
+        Engine.RegisterScene("Flowcharts_Newbie", 3, () =>
+        {
+            var sf = C<SceneFlowcharts>("SceneFlowcharts"); sf.assetBundlesManager = sf.gameObject.AddComponent<AssetBundlesManager>(); C<DialogInput>("SayDialog");
+            var fm = sf.assetBundlesManager.fungusManager = C<FungusManager>("Fungus"); var t = fm.transform;
+            fm.canvasGroupAll = fm.gameObject.AddComponent<CanvasGroup>(); fm.cameraMain = C<Camera>("CameraFlowcharts", t); fm.flareLayer = fm.cameraMain.gameObject.AddComponent<FlareLayer>();
+            fm.transformFlowchartGroup = R("Flowcharts", t); Chart("-1", fm.transformFlowchartGroup);
+            var bg = Chart("1010", fm.transformFlowchartGroup, typeof(ChangeStageBackgroundCommand)).GetComponent<ChangeStageBackgroundCommand>();
+            bg.changeStageBgCommandType = ChangeStageBgCommandType.換舞台背景; bg.libraryStage = StageLibrary.Stage.臥室;
+            Set(fm, "flowchartCommon", Chart("Common", t, typeof(StartInvokeCommonStart)));
+            fm.imageStageBackground = C<Image>("StageBackground", t); fm.canvasGroupStage = C<CanvasGroup>("Stage", t);
+            fm.canvasGroupUiFrontOfSayDialog = C<CanvasGroup>("UiFront", t); fm.gameObjectMenuDialog = Go("MenuDialog", t);
+            var sc = fm.stageColliderManager = C<StageColliderManager>("StageColliders", t); sc.colliderMaster = R("Master", t); sc.colliderCommon = R("Common", t); sc.colliderChartacter = R("Character", t);
+            var order = Go("OrderGame", t); order.SetActive(false); fm.orderGameManger = order.AddComponent<OrderGameManger>();
+        });
         SceneManager.LoadScene("Logo");
     }
     static bool Shown(Transform t) => t.localPosition == Vector3.zero;
@@ -90,7 +156,7 @@ public class StartTests : GameTest
     }
 
     [Fact]
-    public void ClicksCompleteTheIntroThenStartANewGame()
+    public void ClicksCompleteTheIntroThenStartANewGameThatReachesTheStory()
     {
         Begin();
         Engine.Run(2.5f);
@@ -106,6 +172,19 @@ public class StartTests : GameTest
         Engine.Run(0.35f);                                              // the black fade (0.3 s) is done
         Assert.Equal(1f, fade.color.a, 3);
         Assert.True(title.canvasGroupAll.alpha == 0 && title.cameraThis.cullingMask == 0);
-        Assert.Contains(Logs, l => l.Contains("'BigMap' couldn't be loaded"));   // the big map scene is not registered here
+        Assert.True(Engine.RunUntil(() => SceneManagerAVG.instance.SceneNameNow == SceneManagerAVG.SceneName.Flowcharts_Newbie, 2));
+        Assert.True(SceneBigMap.instance.Started && SceneManager.GetSceneByName("Flowcharts_Newbie").isLoaded);
+        Assert.Equal(0, SceneBigMap.instance.cameraThis.cullingMask);           // the map hides behind the story
+        Assert.False(Shown(member.LoadingAnimation.transform));
+        Assert.Equal(new[] { "1010" }, SettingsOverScenes.instance.PlayerFlagDictionary.Keys);   // the story's first flowchart played
+        var st = CanvasStageTitle.instance; var clock = st.canvasTimeAndWeather;
+        Assert.Equal(("臥室", Vector3.zero), (st.textTitle.text, st.rectTitleContent.localPosition));
+        Assert.Equal(("2018年10月8日 星期一", "09:45", Vector3.zero), (clock.textDate.text, clock.textTime.text, st.rectTimeAndWeather.localPosition));
+        Assert.Equal("Scene_003_00s", SceneFlowcharts.instance.assetBundlesManager.fungusManager.imageStageBackground.sprite.name);
+        Engine.Step();
+        Assert.False(SceneManager.GetSceneByName("Title").isLoaded);
+        Engine.Run(5.2f);                                               // the story fades in slowly (5 s)
+        Assert.True(fade.color.a == 0 && !InputManager.instance.BanPlayerControl);
+        Assert.Empty(Engine.Exceptions);
     }
 }
