@@ -17,7 +17,6 @@ using Xunit;
 
 public class BigMapTests : GameTest
 {
-    const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
     SceneBigMap map; Camera cam; Navigation4Tilemap nav; Player player; Cat cat; GameObject trigger, wall;
     CanvasMainMenuBigMap menu; MapNavigationAnimationManager route; CanvasZoomMap zoom; CanvasTimeAndWeather clock;
     TilemapRenderer ground; RectTransform morning;
@@ -38,15 +37,6 @@ public class BigMapTests : GameTest
         nav.eventStartOrEnd.Register(d => ends += d.bStart ? 0 : 1);
     }
 
-    static void Set(object o, string f, object v) => o.GetType().GetField(f, All).SetValue(o, v);
-    static GameObject Go(string n, Transform p, params Type[] t)
-    {
-        var g = new GameObject(n, new[] { typeof(RectTransform) }.Concat(t).ToArray());
-        if (p) g.transform.SetParent(p, false);
-        return g;
-    }
-    static T C<T>(string n, Transform p = null) where T : Component => Go(n, p, typeof(T)).GetComponent<T>();
-    static RectTransform R(string n, Transform p = null, float w = 100, float h = 100) { var r = C<RectTransform>(n, p); r.sizeDelta = new Vector2(w, h); return r; }
     static Vector3 Node(int x, int y) => new Vector3(x * 32 + 16, y * 32 + 16, 0);
     static RectTransform At(string n, Transform p, Vector3 world) { var r = R(n, p); r.position = world; return r; }
     static Navigation4Tilemap Nav(string n) { var v = C<Navigation4Tilemap>(n, R("Group", R(n + "Root"))); ((RectTransform)v.transform).sizeDelta = new Vector2(3200, 1920); v.layerWall = LayerMask.GetMask("Wall"); return v; }

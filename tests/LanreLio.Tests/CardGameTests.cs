@@ -24,12 +24,6 @@ public class CardGameTests : GameTest
     LanreLio.LanreLio game; CardManager cards; ScoreManager score; TimeManager time; MagicGirlManager girl; StartControl start;
     GameOverManager over; Text level; UIElement panel, newBest, globalMask; GameObject mask; ResetClickEvent reset; TilteManager tilte;
 
-    static GameObject Go(string n, Transform p, params Type[] t)
-    {
-        var g = new GameObject(n, t.Prepend(typeof(RectTransform)).ToArray());
-        if (p) g.transform.SetParent(p, false);
-        return g;
-    }
     static T Add<T>(string n, Transform p) where T : Component => Go(n, p, typeof(T)).GetComponent<T>();
     static Sprite Spr(string n) { var t = new Texture2D(1, 1); t.name = n; return Sprite.Create(t, new Rect(0, 0, 1, 1), Vector2.zero); }
     static Sprite[] Sprs(string n, int c) => Enumerable.Range(0, c).Select(i => Spr(n + i)).ToArray();

@@ -14,13 +14,6 @@ public class ComponentsTests : GameTest
 {
     public override void Dispose() { var ex = string.Join("\n", Engine.Exceptions); base.Dispose(); Assert.Equal("", ex); }
 
-    static GameObject Go(string n, Transform p, params Type[] t)
-    {
-        var g = new GameObject(n, new[] { typeof(RectTransform) }.Concat(t).ToArray());
-        if (p) g.transform.SetParent(p, false);
-        return g;
-    }
-    static T C<T>(string n, Transform p = null) where T : Component => Go(n, p, typeof(T)).GetComponent<T>();
     static T Build<T>(Func<T> build) { T r = default; Engine.Defer(() => r = build()); return r; }
 
     [Fact]

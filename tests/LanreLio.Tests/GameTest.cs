@@ -2,8 +2,11 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using StandIn;
+using UnityEngine;
 
 [assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
 
@@ -18,6 +21,19 @@ public abstract class GameTest : IDisposable
         Engine.Reset();
         Engine.LogSink = (type, message) => Logs.Add(message);
     }
+
+    protected const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
+
+    // Builders for the objects a scene would hold: a UI object with components under a parent, and a private field set as the scene sets it.
+    protected static GameObject Go(string n, Transform p, params Type[] t)
+    {
+        var g = new GameObject(n, new[] { typeof(RectTransform) }.Concat(t).ToArray());
+        if (p) g.transform.SetParent(p, false);
+        return g;
+    }
+    protected static T C<T>(string n, Transform p = null) where T : Component => Go(n, p, typeof(T)).GetComponent<T>();
+    protected static RectTransform R(string n, Transform p = null, float w = 100, float h = 100) { var r = C<RectTransform>(n, p); r.sizeDelta = new Vector2(w, h); return r; }
+    protected static void Set(object o, string f, object v) => o.GetType().GetField(f, All).SetValue(o, v);
 
     /// Steps the engine until done() holds, bounded in real time (web replies arrive in the background).
     protected static bool WaitFor(Func<bool> done, double realSeconds = 10)

@@ -15,7 +15,6 @@ using Xunit;
 
 public abstract class NotesTestBase : GameTest
 {
-    protected const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
     protected static readonly List<string> Heard = new List<string>();
 
     // editor data of a flowchart: the block run by a message records that it ran
@@ -32,15 +31,6 @@ public abstract class NotesTestBase : GameTest
         foreach (var f in new[] { "s_assetBundleStageBackground", "s_assetBundleSmallGameSprite" }) typeof(AssetBundlesManager).GetField(f, All).SetValue(null, null);
     }
 
-    protected static void Set(object o, string f, object v) => o.GetType().GetField(f, All).SetValue(o, v);
-    protected static GameObject Go(string n, Transform p, params Type[] t)
-    {
-        var g = new GameObject(n, new[] { typeof(RectTransform) }.Concat(t).ToArray());
-        if (p) g.transform.SetParent(p, false);
-        return g;
-    }
-    protected static T C<T>(string n, Transform p = null) where T : Component => Go(n, p, typeof(T)).GetComponent<T>();
-    protected static RectTransform R(string n, Transform p = null, float w = 100, float h = 100) { var r = C<RectTransform>(n, p); r.sizeDelta = new Vector2(w, h); return r; }
     protected static Sprite[] Sprites(string n, int count) => Enumerable.Range(0, count).Select(i => { var s = Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.one / 2); s.name = n + i; return s; }).ToArray();
     protected static CanvasTimeAndWeather Clock => CanvasStageTitle.instance.canvasTimeAndWeather;
     protected static void Load(string scene) { SceneManager.LoadScene(scene); Engine.Step(); Engine.Step(); }

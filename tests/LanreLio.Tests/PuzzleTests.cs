@@ -17,13 +17,6 @@ public class PuzzleTests : GameTest
 
     public override void Dispose() { var ex = string.Join("\n", Engine.Exceptions); base.Dispose(); Assert.Equal("", ex); }
 
-    static GameObject Go(string n, Transform p, params Type[] t)
-    {
-        var g = new GameObject(n, new[] { typeof(RectTransform) }.Concat(t).ToArray());
-        if (p) g.transform.SetParent(p, false);
-        return g;
-    }
-    static T C<T>(string n, Transform p) where T : Component => Go(n, p, typeof(T)).GetComponent<T>();
     static T[] Cs<T>(string n, Transform p, int c) where T : Component => Enumerable.Range(0, c).Select(i => C<T>(n + i, p)).ToArray();
     static Sprite[] Sprs(int c) => Enumerable.Range(0, c).Select(i => Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero)).ToArray();
     static UIElement Ui(string n, string cat, Transform p) { var e = C<UIElement>(n, p); e.elementName = n; e.elementCategory = cat; e.isVisible = false; return e; }

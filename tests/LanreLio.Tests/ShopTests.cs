@@ -13,7 +13,6 @@ using Xunit;
 
 public class ShopTests : GameTest
 {
-    const BindingFlags All = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
     CanvasStageTitle title; CommonDialogAction common;
     WitchShopDialog dialog; CommodityManager manager; CommodityBuy buy; ShopDescriptionPlane desc; CommodityDisplay prefab;
     PackageAnimation pack; InventoryTabsController inv; Toggle[] toggles; TabsSelectBroder broder;
@@ -24,15 +23,6 @@ public class ShopTests : GameTest
             t.GetField(f, All).SetValue(null, null);
     }
 
-    static void Set(object o, string f, object v) => o.GetType().GetField(f, All).SetValue(o, v);
-    static GameObject Go(string n, Transform p, params Type[] t)
-    {
-        var g = new GameObject(n, new[] { typeof(RectTransform) }.Concat(t).ToArray());
-        if (p) g.transform.SetParent(p, false);
-        return g;
-    }
-    static T C<T>(string n, Transform p = null) where T : Component => Go(n, p, typeof(T)).GetComponent<T>();
-    static RectTransform R(string n, Transform p = null, float w = 100, float h = 100) { var r = C<RectTransform>(n, p); r.sizeDelta = new Vector2(w, h); return r; }
     static ScaleEnlargeAnimation Scale(string n, Transform p) { var s = C<ScaleEnlargeAnimation>(n, p); s.rectTransformPlane = R(n + "Plane", s.transform); return s; }
     void Back() => title.backButton.onClick.Invoke();
     static string Saved() => string.Join(",", FileSaveLoadJson.Load<Savedata>("Savedata", "Test.sav").commodityItemDataList.Select(d => d.iId + "x" + d.iCount));

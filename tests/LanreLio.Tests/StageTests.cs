@@ -28,13 +28,6 @@ public class StageTests : GameTest
             if (!f.IsInitOnly) { if (f.GetValue(null) is System.Collections.IDictionary d) d.Clear(); else f.SetValue(null, null); }
     }
 
-    static GameObject Go(string n, Transform p, params Type[] t)
-    {
-        var g = new GameObject(n, new[] { typeof(RectTransform) }.Concat(t).ToArray());
-        if (p) g.transform.SetParent(p, false);
-        return g;
-    }
-    static T C<T>(string n, Transform p = null) where T : Component => Go(n, p, typeof(T)).GetComponent<T>();
     static RectTransform R(string n, Transform p = null, float x = 0, float y = 0) { var r = C<RectTransform>(n, p); r.localPosition = new Vector3(x, y); r.sizeDelta = new Vector2(100, 100); return r; }
     static T Cmd<T>(Flowchart f, Action<T> set = null) where T : Command { var c = f.gameObject.AddComponent<T>(); set?.Invoke(c); return c; }
     static Block Blk(Flowchart f, string n, string message, params Command[] cmds)

@@ -33,13 +33,6 @@ public class StartTests : GameTest
             if (f.FieldType == typeof(AssetBundle)) f.SetValue(null, null); else if (f.GetValue(null) is IDictionary d) d.Clear();
     }
 
-    static GameObject Go(string n, Transform p, params Type[] t)
-    {
-        var g = new GameObject(n, new[] { typeof(RectTransform) }.Concat(t).ToArray());
-        if (p) g.transform.SetParent(p, false);
-        return g;
-    }
-    static T C<T>(string n, Transform p = null) where T : Component => Go(n, p, typeof(T)).GetComponent<T>();
     static RectTransform R(string n, Transform p, float w = 0, float h = 0) { var r = C<RectTransform>(n, p); r.sizeDelta = new Vector2(w, h); return r; }
     static Flowchart Chart(string n, Transform p, params Type[] commands)
     {
@@ -48,7 +41,6 @@ public class StartTests : GameTest
         var h = g.GetComponent<MessageReceived>(); h.message = "Start"; h.ParentBlock = b;
         return g.GetComponent<Flowchart>();
     }
-    static void Set(object o, string f, object v) => o.GetType().GetField(f, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(o, v);
     static T Tween<T>(Graphic g, float delay, float duration, bool onAwake) where T : DOTweenBasic
     {
         g.color = Color.clear;

@@ -1,5 +1,5 @@
 // Stand-in for DOTween's static DOTween class (DG.Tweening): To/ToAlpha, Init(...).SetCapacity, and the controls by id or
-// target (Kill/Play/Pause/Restart/Complete, KillAll); its enums (Ease, LoopType, RotateMode, LogBehaviour); and the hidden
+// target (Kill/Play/Pause, KillAll); its enums (Ease, LoopType, RotateMode, LogBehaviour); and the hidden
 // DOTweenComponent (DG.Tweening.Core): a GameObject kept with DontDestroyOnLoad whose Update advances every tween by
 // Time.deltaTime (or Time.unscaledDeltaTime for SetUpdate(true)). Tweens made during a tick start on the next one.
 using System;
@@ -61,8 +61,6 @@ namespace DG.Tweening
         public static int KillAll(bool complete = false) => Each(null, t => t.DoKill(complete));
         public static int Play(object targetOrId) => Each(targetOrId, t => t.DoPlay());
         public static int Pause(object targetOrId) => Each(targetOrId, t => t.isPlaying = false);
-        public static int Restart(object targetOrId, bool includeDelay = true, float changeDelayTo = -1) => Each(targetOrId, t => t.DoRestart(includeDelay, changeDelayTo));
-        public static int Complete(object targetOrId) => Each(targetOrId, t => t.DoComplete());
 
         // every live tween whose id or target is `match` (all of them for null)
         static int Each(object match, Action<Tween> act)

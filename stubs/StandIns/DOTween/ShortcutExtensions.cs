@@ -1,5 +1,5 @@
-// Stand-in for DOTween's shortcut extensions (DG.Tweening.ShortcutExtensions and the UI module's ones): DOFade/DOColor on
-// CanvasGroup and Graphic, DOAnchorPos on RectTransform, and on Transform DOMove, DOLocalMove(X/Y), DOScale(Y/Z), DORotate,
+// Stand-in for DOTween's shortcut extensions (DG.Tweening.ShortcutExtensions and the UI module's ones): DOFade on CanvasGroup,
+// DOColor on Graphic, DOAnchorPos on RectTransform, and on Transform DOMove, DOLocalMove(X/Y), DOScale(Y/Z), DORotate,
 // DOLocalRotate, DOLocalJump and DOShakePosition/Rotation/Scale (which end exactly where they started). Each tween has its
 // component as target, so it dies quietly with it (DOTween's safe mode).
 using System;
@@ -16,8 +16,6 @@ namespace DG.Tweening
 
         public static TweenerCore<float> DOFade(this CanvasGroup target, float endValue, float duration)
             => DOTween.To(() => target.alpha, x => target.alpha = x, endValue, duration).On(target);
-        public static TweenerCore<float> DOFade(this Graphic target, float endValue, float duration)
-            => DOTween.ToAlpha(() => target.color, c => target.color = c, endValue, duration).On(target);
         public static TweenerCore<Color> DOColor(this Graphic target, Color endValue, float duration)
             => DOTween.To(() => target.color, c => target.color = c, endValue, duration).On(target);
         public static TweenerCore<Vector2> DOAnchorPos(this RectTransform target, Vector2 endValue, float duration, bool snapping = false)

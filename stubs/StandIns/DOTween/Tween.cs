@@ -1,7 +1,7 @@
 // Stand-in for DOTween's Tween, Tweener and TweenerCore (DG.Tweening, DG.Tweening.Core) with the chain settings
 // (TweenSettingsExtensions) and controls (TweenExtensions): a tween moves a value from its start (read when it first starts,
 // after its delay) to its end over game time, with ease, loops (Restart/Yoyo/Incremental, -1 = infinite), direction, id and
-// auto-kill, and calls OnStart/OnPlay/OnUpdate/OnStepComplete/OnComplete/OnKill when DOTween does. DOTween.Tick drives it.
+// auto-kill, and calls OnStart/OnPlay/OnUpdate/OnStepComplete/OnComplete when DOTween does. DOTween.Tick drives it.
 using System;
 using DG.Tweening.Core;
 
@@ -13,7 +13,7 @@ namespace DG.Tweening
     {
         public object id, target;
         internal UnityEngine.Object owner; // the script a DOTween.To getter belongs to: dead with it, as its getter would throw
-        public TweenCallback onStart, onPlay, onUpdate, onStepComplete, onComplete, onKill;
+        public TweenCallback onStart, onPlay, onUpdate, onStepComplete, onComplete;
         internal float duration, delay, delayLeft, total; // total: time position over all loops
         internal int loops = 1;
         internal LoopType loopType;
@@ -112,7 +112,7 @@ namespace DG.Tweening
             if (!active) return;
             if (complete) DoComplete();
             if (!active) return;
-            KillQuietly(); Call(onKill);
+            KillQuietly();
         }
     }
 
@@ -168,7 +168,6 @@ namespace DG.Tweening
         public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { t.onUpdate = action; return t; }
         public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { t.onStepComplete = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
-        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
     }
 
     public static class TweenExtensions

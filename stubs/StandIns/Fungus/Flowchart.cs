@@ -22,8 +22,6 @@ namespace Fungus
             return null;
         }
 
-        public virtual bool HasBlock(string blockName) { return FindBlock(blockName) != null; }
-
         public virtual bool ExecuteBlock(string blockName)
         {
             Block block = FindBlock(blockName);
@@ -40,28 +38,12 @@ namespace Fungus
             return block.Execute(commandIndex, onComplete);
         }
 
-        public virtual void StopAllBlocks() { foreach (Block b in GetComponents<Block>()) b.Stop(); }
-
-        public virtual bool HasExecutingBlocks()
-        {
-            foreach (Block b in GetComponents<Block>()) if (b.IsExecuting()) return true;
-            return false;
-        }
-
         public virtual void SendFungusMessage(string messageName)
         {
             foreach (MessageReceived h in GetComponents<MessageReceived>()) h.OnSendFungusMessage(messageName);
         }
 
-        T get<T>(string key, T def) { return variables.TryGetValue(key, out object v) && v is T t ? t : def; }
         public virtual void SetIntegerVariable(string key, int value) { variables[key] = value; }
-        public virtual int GetIntegerVariable(string key) { return get(key, 0); }
-        public virtual void SetBooleanVariable(string key, bool value) { variables[key] = value; }
-        public virtual bool GetBooleanVariable(string key) { return get(key, false); }
-        public virtual void SetFloatVariable(string key, float value) { variables[key] = value; }
-        public virtual float GetFloatVariable(string key) { return get(key, 0f); }
-        public virtual void SetStringVariable(string key, string value) { variables[key] = value; }
-        public virtual string GetStringVariable(string key) { return get(key, ""); }
     }
 
     public class Block : MonoBehaviour
@@ -85,16 +67,6 @@ namespace Fungus
             onDone = onComplete;
             JumpTo(commandIndex);
             return true;
-        }
-
-        public virtual void Stop()
-        {
-            if (!executing) return;
-            if (ActiveCommand != null) ActiveCommand.IsExecuting = false;
-            ActiveCommand = null;
-            executing = false;
-            jumpTo = -1;
-            onDone = null;
         }
 
         // Called by Command.Continue: the loop below (running now, or started again here) enters that command next.
@@ -149,8 +121,6 @@ namespace Fungus
             IsExecuting = false;
             ParentBlock.JumpTo(nextCommandIndex);
         }
-
-        public virtual void StopParentBlock() { if (ParentBlock != null) ParentBlock.Stop(); }
 
         public virtual Flowchart GetFlowchart()
         {

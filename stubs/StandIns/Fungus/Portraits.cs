@@ -44,14 +44,11 @@ namespace Fungus
 
     public class Character : MonoBehaviour
     {
-        public string nameText;
-        public Color nameColor = Color.white;
         public Sprite profileSprite;
         public List<Sprite> portraits = new List<Sprite>();
         public FacingDirection portraitsFace;
         PortraitState state;
 
-        public virtual string NameText { get { return string.IsNullOrEmpty(nameText) ? gameObject.name : nameText; } }
         public virtual Sprite ProfileSprite { get { return profileSprite; } }
         public virtual FacingDirection PortraitsFace { get { return portraitsFace; } }
         public virtual PortraitState State { get { return state ?? (state = new PortraitState()); } }
@@ -83,7 +80,6 @@ namespace Fungus
         public virtual LeanTweenType MoveEaseType { get { return moveEaseType; } }
         public virtual Vector2 ShiftOffset { get { return shiftOffset; } }
         public virtual RectTransform DefaultPosition { get { return defaultPosition != null || positions.Count == 0 ? defaultPosition : positions[0]; } }
-        public virtual List<RectTransform> Positions { get { return positions; } }
         public virtual List<Character> CharactersOnStage { get { return charactersOnStage; } }
         public virtual PortraitController PortraitController { get { return GetComponentInChildren<PortraitController>(); } }
 

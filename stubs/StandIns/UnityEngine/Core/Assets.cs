@@ -17,8 +17,6 @@ namespace UnityEngine
     public class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(string className) =>
-            CreateInstance(AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(className)).FirstOrDefault(t => t != null));
         public static ScriptableObject CreateInstance(Type type) { var so = Create(type); so.Message("Awake"); so.Message("OnEnable"); return so; }
         internal static ScriptableObject Create(Type type) => (ScriptableObject)Activator.CreateInstance(type, true);
         internal void Message(string name)
@@ -38,21 +36,9 @@ namespace UnityEngine
         public TextAsset(string text) { m_bytes = Encoding.UTF8.GetBytes(text ?? ""); }
         internal TextAsset(byte[] bytes) { m_bytes = bytes; }
         public string text => Encoding.UTF8.GetString(m_bytes).TrimStart('\uFEFF');
-        public byte[] bytes => m_bytes;
         public override string ToString() => text;
     }
 
-    public class AssetBundleRequest : AsyncOperation
-    {
-        internal AssetBundleRequest(Object asset, Object[] all) { this.asset = asset; allAssets = all; Finish(); }
-        public Object asset { get; }
-        public Object[] allAssets { get; }
-    }
-    public class AssetBundleCreateRequest : AsyncOperation
-    {
-        internal AssetBundleCreateRequest(AssetBundle b) { assetBundle = b; Finish(); }
-        public AssetBundle assetBundle { get; }
-    }
 
     public class AssetBundle : Object
     {
@@ -74,9 +60,6 @@ namespace UnityEngine
             s_loaded.Add(ab);
             return ab;
         }
-        public static AssetBundleCreateRequest LoadFromFileAsync(string path) => new AssetBundleCreateRequest(LoadFromFile(path));
-        public static IEnumerable<AssetBundle> GetAllLoadedAssetBundles() => s_loaded.ToArray();
-        public static void UnloadAllAssetBundles(bool unloadAllObjects) { foreach (var b in s_loaded.ToArray()) b.Unload(unloadAllObjects); }
         public void Unload(bool unloadAllLoadedObjects)
         {
             s_loaded.Remove(this);
@@ -95,7 +78,6 @@ namespace UnityEngine
             }
         }
         public string[] GetAllAssetNames() => Files.Concat(Placeholders).Concat(Engine.Prefabs.Keys.Where(k => k.StartsWith(name + "/", StringComparison.OrdinalIgnoreCase)).Select(k => k.Substring(name.Length + 1))).ToArray();
-        public bool Contains(string assetName) => LoadAsset(assetName) != null;
 
         public T LoadAsset<T>(string assetName) where T : Object => LoadAsset(assetName, typeof(T)) as T;
         public Object LoadAsset(string assetName) => LoadAsset(assetName, typeof(Object));
@@ -107,18 +89,13 @@ namespace UnityEngine
             if (o != null) m_cache[key] = o;
             return o;
         }
-        public AssetBundleRequest LoadAssetAsync<T>(string assetName) => LoadAssetAsync(assetName, typeof(T));
-        public AssetBundleRequest LoadAssetAsync(string assetName) => LoadAssetAsync(assetName, typeof(Object));
-        public AssetBundleRequest LoadAssetAsync(string assetName, Type type) { var a = LoadAsset(assetName, type); return new AssetBundleRequest(a, new[] { a }); }
         public T[] LoadAllAssets<T>() where T : Object => LoadAllAssets(typeof(T)).Cast<T>().ToArray();
-        public Object[] LoadAllAssets() => LoadAllAssets(typeof(Object));
         public Object[] LoadAllAssets(Type type)
         {
             IEnumerable<string> names = typeof(ScriptableObject).IsAssignableFrom(type) ? Files.Where(f => f.EndsWith(".json", StringComparison.OrdinalIgnoreCase))
                 : type == typeof(GameObject) ? GetAllAssetNames().Where(n => Engine.Prefabs.ContainsKey(name + "/" + n)) : GetAllAssetNames();
             return names.Select(n => LoadAsset(n, type)).Where(o => o != null).ToArray();
         }
-        public AssetBundleRequest LoadAllAssetsAsync<T>() { var a = LoadAllAssets(typeof(T)); return new AssetBundleRequest(a.FirstOrDefault(), a); }
 
         // name: lower-case file name as asked (with or without extension)
         Object Load(string n, Type type)
@@ -204,18 +181,9 @@ namespace UnityEngine
 
     public static class Resources
     {
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
-        public static Object Load(string path) => Load(path, typeof(Object));
-        public static Object Load(string path, Type type)
-        {
-            var n = Path.GetFileName(path);
-            return type.IsAssignableFrom(typeof(GameObject)) ? Engine.Prefabs.FirstOrDefault(kv => kv.Key.EndsWith("/" + n, StringComparison.OrdinalIgnoreCase)).Value : null;
-        }
-        public static T[] LoadAll<T>(string path) where T : Object => new T[0];
         public static T[] FindObjectsOfTypeAll<T>() where T : Object => FindObjectsOfTypeAll(typeof(T)).Cast<T>().ToArray();
         public static Object[] FindObjectsOfTypeAll(Type type) => Engine.Objects.ToArray()
             .SelectMany(g => new Object[] { g }.Concat(g.m_components)).Where(o => type.IsInstanceOfType(o) && o).ToArray();
         public static AsyncOperation UnloadUnusedAssets() { var op = new SceneOp(); op.Finish(); return op; }
-        public static void UnloadAsset(Object assetToUnload) { }
     }
 }

@@ -12,7 +12,7 @@
 //        build a prefab inside Defer (or with its root inactive) so that its scripts never wake before that
 //   Engine.Defer(Action build)                       build objects with Awake/OnEnable held until build returns (as a scene load)
 //   Engine.SetMousePosition(Vector3), PressMouse(int), ReleaseMouse(int), PressKey(KeyCode), ReleaseKey(KeyCode),
-//   Engine.SetAxis(string, float), SetTouches(params Touch[]), SetScroll(Vector2), SetScreen(int w, int h)
+//   Engine.SetTouches(params Touch[]), SetScroll(Vector2), SetScreen(int w, int h)
 //   Engine.CursorTexture, CursorHotspot                the last Cursor.SetCursor's texture and hotspot
 //        held states last until released; "down/up this frame", touches and scroll last one Step
 //   Engine.LogSink (Action<LogType,string>, default Console), Engine.Exceptions (thrown by scripts, also logged),
@@ -87,7 +87,6 @@ namespace StandIn
         public static void ReleaseMouse(int button = 0) { Input.s_mouseHeld.Remove(button); Input.s_mouseUp.Add(button); }
         public static void PressKey(KeyCode k) { Input.s_held.Add(k); Input.s_down.Add(k); }
         public static void ReleaseKey(KeyCode k) { Input.s_held.Remove(k); Input.s_up.Add(k); }
-        public static void SetAxis(string name, float value) => Input.s_axes[name] = value;
         public static void SetTouches(params Touch[] touches) => Input.s_touches = touches;
         public static void SetScroll(Vector2 delta) => Input.s_scroll = delta;
         public static void SetScreen(int width, int height) { Screen.s_width = width; Screen.s_height = height; }
@@ -360,7 +359,6 @@ namespace StandIn
             var sd = new SceneData(name, reg.index) { isLoaded = true };
             Loaded.Add(sd);
             if (mode == LoadSceneMode.Single || Active == null) Active = sd;
-            Time.s_levelLoad = Time.time;
             var prev = Building; Building = sd;
             try { Defer(() => { try { reg.build?.Invoke(); } catch (Exception ex) { Report(ex); } }); }
             finally { Building = prev; }

@@ -34,8 +34,6 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0) => Prefs.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0f) => Prefs.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Prefs.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
-        public static bool HasKey(string key) => Prefs.ContainsKey(key);
-        public static void DeleteKey(string key) { Prefs.Remove(key); Save(); }
         public static void DeleteAll() { Prefs.Clear(); Save(); }
         public static void Save()
         {
@@ -44,8 +42,6 @@ namespace UnityEngine
         }
     }
 
-    public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -57,18 +53,7 @@ namespace UnityEngine
             ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".lanrelio", "persistent");
         public static string streamingAssetsPath => Environment.GetEnvironmentVariable("LANRELIO_STREAMING_ASSETS_PATH")
             ?? Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        public static string dataPath => AppContext.BaseDirectory;
-        public static string temporaryCachePath => Path.GetTempPath();
-        public static RuntimePlatform platform => RuntimePlatform.WindowsPlayer;
-        public static bool isEditor => false;
-        public static bool isPlaying => true;
-        public static bool isMobilePlatform => false;
-        public static bool isFocused => true;
-        public static bool runInBackground { get; set; }
         public static int targetFrameRate { get; set; } = -1;
-        public static string version => "1.0";
-        public static string productName => "LanreLio";
-        public static NetworkReachability internetReachability => NetworkReachability.ReachableViaLocalAreaNetwork;
         public static bool RequestAdvertisingIdentifierAsync(AdvertisingIdentifierCallback delegateMethod) => false;
         public static void Quit()
         {
@@ -76,14 +61,12 @@ namespace UnityEngine
             Engine.QuitRequested = true;
             foreach (var b in Engine.Behaviours.ToArray()) if (b.m_live) Engine.Call(b, "OnApplicationQuit");
         }
-        public static void Quit(int exitCode) => Quit();
     }
 
     public enum LogType { Error, Assert, Warning, Log, Exception }
 
     public static class Debug
     {
-        public static bool isDebugBuild => true;
         static void Out(LogType t, object m)
         {
             var s = m == null ? "Null" : m.ToString();
@@ -93,28 +76,8 @@ namespace UnityEngine
         public static void Log(object message) => Out(LogType.Log, message);
         public static void Log(object message, Object context) => Out(LogType.Log, message);
         public static void LogWarning(object message) => Out(LogType.Warning, message);
-        public static void LogWarning(object message, Object context) => Out(LogType.Warning, message);
         public static void LogError(object message) => Out(LogType.Error, message);
-        public static void LogError(object message, Object context) => Out(LogType.Error, message);
-        public static void LogFormat(string format, params object[] args) => Out(LogType.Log, string.Format(format, args));
-        public static void LogFormat(Object context, string format, params object[] args) => Out(LogType.Log, string.Format(format, args));
-        public static void LogWarningFormat(string format, params object[] args) => Out(LogType.Warning, string.Format(format, args));
-        public static void LogWarningFormat(Object context, string format, params object[] args) => Out(LogType.Warning, string.Format(format, args));
-        public static void LogErrorFormat(string format, params object[] args) => Out(LogType.Error, string.Format(format, args));
-        public static void LogErrorFormat(Object context, string format, params object[] args) => Out(LogType.Error, string.Format(format, args));
         public static void LogException(Exception exception) => Out(LogType.Exception, exception);
-        public static void LogException(Exception exception, Object context) => Out(LogType.Exception, exception);
-        public static void LogAssertion(object message) => Out(LogType.Assert, message);
-        public static void Assert(bool condition) { if (!condition) Out(LogType.Assert, "Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) Out(LogType.Assert, message); }
-        public static void Assert(bool condition, string message) { if (!condition) Out(LogType.Assert, message); }
-        public static void Assert(bool condition, object message, Object context) { if (!condition) Out(LogType.Assert, message); }
-        public static void AssertFormat(bool condition, string format, params object[] args) { if (!condition) Out(LogType.Assert, string.Format(format, args)); }
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration = 0f, bool depthTest = true) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration = 0f, bool depthTest = true) { }
-        public static void Break() { }
     }
 
     public enum KeyCode
@@ -134,12 +97,7 @@ namespace UnityEngine
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
     }
 
@@ -150,29 +108,20 @@ namespace UnityEngine
         internal static Touch[] s_touches = new Touch[0];
         internal static readonly HashSet<KeyCode> s_held = new HashSet<KeyCode>(), s_down = new HashSet<KeyCode>(), s_up = new HashSet<KeyCode>();
         internal static readonly HashSet<int> s_mouseHeld = new HashSet<int>(), s_mouseDown = new HashSet<int>(), s_mouseUp = new HashSet<int>();
-        internal static readonly Dictionary<string, float> s_axes = new Dictionary<string, float>();
         internal static void EndFrame() { s_down.Clear(); s_up.Clear(); s_mouseDown.Clear(); s_mouseUp.Clear(); s_scroll = Vector2.zero; s_touches = new Touch[0]; }
-        internal static void Reset() { EndFrame(); s_held.Clear(); s_mouseHeld.Clear(); s_axes.Clear(); s_mouse = Vector3.zero; }
+        internal static void Reset() { EndFrame(); s_held.Clear(); s_mouseHeld.Clear(); s_mouse = Vector3.zero; }
 
         public static Vector3 mousePosition => s_mouse;
         public static Vector2 mouseScrollDelta => s_scroll;
         public static bool multiTouchEnabled { get; set; } = true;
-        public static bool touchSupported => true;
-        public static bool mousePresent => true;
         public static Touch[] touches => (Touch[])s_touches.Clone();
         public static int touchCount => s_touches.Length;
-        public static Touch GetTouch(int index) => s_touches[index];
-        public static bool anyKey => s_held.Count > 0 || s_mouseHeld.Count > 0;
-        public static bool anyKeyDown => s_down.Count > 0 || s_mouseDown.Count > 0;
         public static bool GetKey(KeyCode key) => s_held.Contains(key);
         public static bool GetKeyDown(KeyCode key) => s_down.Contains(key);
         public static bool GetKeyUp(KeyCode key) => s_up.Contains(key);
         public static bool GetMouseButton(int button) => s_mouseHeld.Contains(button);
         public static bool GetMouseButtonDown(int button) => s_mouseDown.Contains(button);
         public static bool GetMouseButtonUp(int button) => s_mouseUp.Contains(button);
-        public static float GetAxis(string axisName) => s_axes.TryGetValue(axisName, out var v) ? v : 0f;
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool GetButton(string buttonName) => GetAxis(buttonName) != 0f;
     }
 
     public static class Screen
@@ -181,18 +130,13 @@ namespace UnityEngine
         internal static void Reset() { s_width = 1920; s_height = 1080; fullScreen = true; }
         public static int width => s_width;
         public static int height => s_height;
-        public static float dpi => 96f;
         public static bool fullScreen { get; set; } = true;
         public static void SetResolution(int width, int height, bool fullscreen) { s_width = width; s_height = height; fullScreen = fullscreen; }
-        public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate) => SetResolution(width, height, fullscreen);
     }
 
     public enum CursorMode { Auto, ForceSoftware }
-    public enum CursorLockMode { None, Locked, Confined }
     public static class Cursor
     {
-        public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
         internal static Texture2D s_texture;
         internal static Vector2 s_hotspot;
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { s_texture = texture; s_hotspot = hotspot; }

@@ -1,5 +1,5 @@
-// Stand-in for Unity's coroutine and timing types: Coroutine, YieldInstruction, WaitForSeconds(Realtime),
-// WaitForEndOfFrame, WaitForFixedUpdate, WaitUntil/WaitWhile, CustomYieldInstruction, AsyncOperation and Time
+// Stand-in for Unity's coroutine and timing types: Coroutine, YieldInstruction, WaitForSeconds,
+// WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction, AsyncOperation and Time
 // (game-clock values advanced by StandIn.Engine.Step, never the wall clock).
 using System;
 using System.Collections;
@@ -37,33 +37,6 @@ namespace UnityEngine
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
     }
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitUntil(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting => !m_predicate();
-    }
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> m_predicate;
-        public WaitWhile(Func<bool> predicate) { m_predicate = predicate; }
-        public override bool keepWaiting => m_predicate();
-    }
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        float m_until = -1f;
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (m_until < 0f) m_until = Time.realtimeSinceStartup + waitTime;
-                if (Time.realtimeSinceStartup < m_until) return true;
-                m_until = -1f; return false;
-            }
-        }
-    }
 
     // Coroutines wait until isDone; the engine raises completed on the main thread when it sees isDone turn true.
     public class AsyncOperation : YieldInstruction
@@ -74,7 +47,6 @@ namespace UnityEngine
         public virtual bool isDone => m_done;
         public virtual float progress { get; protected set; }
         public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
         public event Action<AsyncOperation> completed
         {
             add { if (m_raised) value(this); else m_completed += value; }
@@ -90,22 +62,16 @@ namespace UnityEngine
         public static float deltaTime { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float smoothDeltaTime => deltaTime;
         public static float fixedTime { get; private set; }
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float maximumDeltaTime { get; set; } = 1f / 3f;
         public static float timeScale { get; set; } = 1f;
         public static int frameCount { get; private set; }
-        public static float realtimeSinceStartup => unscaledTime;
-        public static float timeSinceLevelLoad => time - s_levelLoad;
         public static bool inFixedTimeStep { get; private set; }
-        internal static float s_levelLoad;
         static float s_frameDelta, s_frameTime;
 
         internal static void Reset()
         {
-            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = s_levelLoad = 0f;
+            time = deltaTime = unscaledTime = unscaledDeltaTime = fixedTime = 0f;
             fixedDeltaTime = 0.02f; timeScale = 1f; frameCount = 0;
         }
         internal static void Advance(float dt)

@@ -9,21 +9,16 @@ using UnityEngine.Events;
 namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single, Additive }
-    public enum UnloadSceneOptions { None, UnloadAllEmbeddedSceneObjects }
 
     public struct Scene
     {
         internal SceneData d;
         internal Scene(SceneData d) { this.d = d; }
         public string name => d?.name;
-        public string path => d == null ? null : "Assets/Scenes/" + d.name + ".unity";
         public int buildIndex => d?.buildIndex ?? -1;
         public bool isLoaded => d != null && d.isLoaded;
         public int handle => d?.handle ?? 0;
-        public int rootCount => d?.roots.Count ?? 0;
         public bool IsValid() => d != null;
-        public GameObject[] GetRootGameObjects() => d?.roots.ToArray() ?? new GameObject[0];
-        public void GetRootGameObjects(List<GameObject> roots) { roots.Clear(); roots.AddRange(GetRootGameObjects()); }
         public static bool operator ==(Scene a, Scene b) => a.d == b.d;
         public static bool operator !=(Scene a, Scene b) => a.d != b.d;
         public override bool Equals(object o) => o is Scene s && s.d == d;
@@ -40,20 +35,8 @@ namespace UnityEngine.SceneManagement
         internal static void RaiseUnloaded(Scene s) => sceneUnloaded?.Invoke(s);
         internal static void RaiseActiveChanged(Scene a, Scene b) => activeSceneChanged?.Invoke(a, b);
 
-        public static int sceneCount => Engine.Loaded.Count;
-        public static int sceneCountInBuildSettings => Engine.Registered.Count;
         public static Scene GetActiveScene() => new Scene(Engine.Active);
-        public static bool SetActiveScene(Scene scene)
-        {
-            if (!scene.isLoaded) return false;
-            var old = Engine.Active; Engine.Active = scene.d;
-            if (old != scene.d) RaiseActiveChanged(new Scene(old), scene);
-            return true;
-        }
-        public static Scene GetSceneAt(int index) => new Scene(Engine.Loaded[index]);
         public static Scene GetSceneByName(string name) => new Scene(Engine.Loaded.FirstOrDefault(s => s.name == name || s.name == System.IO.Path.GetFileNameWithoutExtension(name)));
-        public static Scene GetSceneByBuildIndex(int buildIndex) => new Scene(Engine.Loaded.FirstOrDefault(s => s.buildIndex == buildIndex));
-        public static void MoveGameObjectToScene(GameObject go, Scene scene) => Engine.MoveToScene(go, scene.d);
 
         static string NameOf(int buildIndex) => Engine.Registered.FirstOrDefault(r => r.Value.index == buildIndex).Key;
         public static void LoadScene(string sceneName) => LoadSceneAsync(sceneName, LoadSceneMode.Single);
@@ -78,7 +61,6 @@ namespace UnityEngine.SceneManagement
             return op;
         }
         public static AsyncOperation UnloadSceneAsync(string sceneName) => UnloadSceneAsync(GetSceneByName(sceneName));
-        public static AsyncOperation UnloadSceneAsync(int sceneBuildIndex) => UnloadSceneAsync(GetSceneByBuildIndex(sceneBuildIndex));
         public static AsyncOperation UnloadSceneAsync(Scene scene)
         {
             if (!scene.isLoaded) { Debug.LogError("Scene to unload is invalid"); return null; }
@@ -86,7 +68,5 @@ namespace UnityEngine.SceneManagement
             Engine.SceneOps.Add(op);
             return op;
         }
-        public static AsyncOperation UnloadSceneAsync(Scene scene, UnloadSceneOptions options) => UnloadSceneAsync(scene);
-        public static AsyncOperation UnloadSceneAsync(string sceneName, UnloadSceneOptions options) => UnloadSceneAsync(sceneName);
     }
 }

@@ -40,7 +40,6 @@ namespace UnityEngine
         public Vector3 lossyScale => m_parent == null ? m_ls : Vector3.Scale(m_parent.lossyScale, m_ls);
         public Vector3 right { get => rotation * Vector3.right; set => rotation = Quaternion.FromToRotation(Vector3.right, value); }
         public Vector3 up { get => rotation * Vector3.up; set => rotation = Quaternion.FromToRotation(Vector3.up, value); }
-        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
         public Matrix4x4 localToWorldMatrix
         {
             get { var m = Matrix4x4.TRS(localPosition, m_lr, m_ls); return m_parent == null ? m : m_parent.localToWorldMatrix * m; }
@@ -53,43 +52,25 @@ namespace UnityEngine
             var v = m_lr * Vector3.Scale(m_ls, p) + localPosition;
             return m_parent == null ? v : m_parent.TransformPoint(v);
         }
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             var q = Quaternion.Inverse(m_lr) * ((m_parent == null ? p : m_parent.InverseTransformPoint(p)) - localPosition);
             return new Vector3(Div(q.x, m_ls.x), Div(q.y, m_ls.y), Div(q.z, m_ls.z));
         }
-        public Vector3 InverseTransformPoint(float x, float y, float z) => InverseTransformPoint(new Vector3(x, y, z));
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
-        public Vector3 TransformVector(Vector3 v) => TransformPoint(v) - TransformPoint(Vector3.zero);
-        public Vector3 InverseTransformVector(Vector3 v) => InverseTransformPoint(v) - InverseTransformPoint(Vector3.zero);
 
-        public void Translate(Vector3 t) => Translate(t, Space.Self);
         public void Translate(Vector3 t, Space relativeTo) => position += relativeTo == Space.Self ? TransformDirection(t) : t;
-        public void Translate(float x, float y, float z, Space relativeTo = Space.Self) => Translate(new Vector3(x, y, z), relativeTo);
-        public void Translate(Vector3 t, Transform relativeTo) => position += relativeTo == null ? t : relativeTo.TransformDirection(t);
         public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
         {
             var q = Quaternion.Euler(eulers);
             if (relativeTo == Space.Self) localRotation = m_lr * q; else rotation = q * rotation;
         }
-        public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-        public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self)
-        {
-            var q = Quaternion.AngleAxis(angle, axis);
-            if (relativeTo == Space.Self) localRotation = m_lr * q; else rotation = q * rotation;
-        }
-        public void LookAt(Transform target) => LookAt(target.position);
-        public void LookAt(Vector3 worldPosition) => rotation = Quaternion.LookRotation(worldPosition - position);
 
         public Transform parent { get => m_parent; set => SetParent(value, true); }
-        public Transform root { get { var t = this; while (t.m_parent != null) t = t.m_parent; return t; } }
         public int childCount => m_children.Count;
         public Transform GetChild(int index) => m_children[index];
         public IEnumerator GetEnumerator() => m_children.ToList().GetEnumerator();
         public bool IsChildOf(Transform p) { for (var t = this; t != null; t = t.m_parent) if (t == p) return true; return false; }
-        public void DetachChildren() { foreach (var c in m_children.ToArray()) c.SetParent(null); }
         public Transform Find(string n)
         {
             var t = this;
@@ -97,7 +78,6 @@ namespace UnityEngine
                 if ((t = t.m_children.FirstOrDefault(c => c.name == part)) == null) return null;
             return t;
         }
-        [Obsolete] public Transform FindChild(string n) => Find(n);
 
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
@@ -118,7 +98,6 @@ namespace UnityEngine
             }
             Engine.Refresh(gameObject);
         }
-        public void SetPositionAndRotation(Vector3 p, Quaternion r) { position = p; rotation = r; }
 
         IList Siblings => m_parent != null ? (IList)m_parent.m_children : (IList)gameObject.m_scene?.roots ?? new List<Transform>();
         object Me => m_parent != null ? (object)this : gameObject;
@@ -147,8 +126,6 @@ namespace UnityEngine
 
     public class RectTransform : Transform
     {
-        public enum Axis { Horizontal, Vertical }
-        public enum Edge { Left, Right, Top, Bottom }
         Vector2 m_ap = Vector2.zero, m_sd = new Vector2(100f, 100f), m_min = new Vector2(.5f, .5f), m_max = new Vector2(.5f, .5f), m_pivot = new Vector2(.5f, .5f);
         float m_z;
 
@@ -162,21 +139,10 @@ namespace UnityEngine
         internal override void SetLP(Vector3 v) { var a = AnchorRef(); m_ap = new Vector2(v.x - a.x, v.y - a.y); m_z = v.z; }
 
         public Vector2 anchoredPosition { get => m_ap; set => m_ap = value; }
-        public Vector3 anchoredPosition3D { get => new Vector3(m_ap.x, m_ap.y, m_z); set { m_ap = new Vector2(value.x, value.y); m_z = value.z; } }
         public Vector2 sizeDelta { get => m_sd; set => m_sd = value; }
         public Vector2 anchorMin { get => m_min; set => m_min = value; }
         public Vector2 anchorMax { get => m_max; set => m_max = value; }
         public Vector2 pivot { get => m_pivot; set => m_pivot = value; }
-        public Vector2 offsetMin
-        {
-            get => new Vector2(m_ap.x - m_sd.x * m_pivot.x, m_ap.y - m_sd.y * m_pivot.y);
-            set { var o = value - offsetMin; m_sd -= o; m_ap += new Vector2(o.x * (1 - m_pivot.x), o.y * (1 - m_pivot.y)); }
-        }
-        public Vector2 offsetMax
-        {
-            get => new Vector2(m_ap.x + m_sd.x * (1 - m_pivot.x), m_ap.y + m_sd.y * (1 - m_pivot.y));
-            set { var o = value - offsetMax; m_sd += o; m_ap += new Vector2(o.x * m_pivot.x, o.y * m_pivot.y); }
-        }
         public Rect rect
         {
             get
@@ -186,18 +152,5 @@ namespace UnityEngine
                 return new Rect(-m_pivot.x * w, -m_pivot.y * h, w, h);
             }
         }
-        public void SetSizeWithCurrentAnchors(Axis axis, float size)
-        {
-            var p = ParentRect;
-            if (axis == Axis.Horizontal) m_sd = new Vector2(size - p.width * (m_max.x - m_min.x), m_sd.y);
-            else m_sd = new Vector2(m_sd.x, size - p.height * (m_max.y - m_min.y));
-        }
-        public void GetLocalCorners(Vector3[] c)
-        {
-            var r = rect;
-            c[0] = new Vector3(r.xMin, r.yMin, 0); c[1] = new Vector3(r.xMin, r.yMax, 0); c[2] = new Vector3(r.xMax, r.yMax, 0); c[3] = new Vector3(r.xMax, r.yMin, 0);
-        }
-        public void GetWorldCorners(Vector3[] c) { GetLocalCorners(c); for (int i = 0; i < 4; i++) c[i] = TransformPoint(c[i]); }
-        public void ForceUpdateRectTransforms() { }
     }
 }
