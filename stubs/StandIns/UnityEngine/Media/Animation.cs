@@ -1,5 +1,5 @@
-// Stand-in for Unity's animation objects: UnityEngine.Animator (parameters kept by name, Play/CrossFade set the current
-// state and run the controller's StateMachineBehaviours' OnStateExit/OnStateEnter), RuntimeAnimatorController (its clips
+// Stand-in for Unity's animation objects: UnityEngine.Animator (parameters kept by name, Play sets the current
+// state and runs the controller's StateMachineBehaviours' OnStateExit/OnStateEnter), RuntimeAnimatorController (its clips
 // and behaviours are engine data the host fills), AnimatorOverrideController (clip overrides), AnimationClip,
 // AnimatorStateInfo and StateMachineBehaviour. No curves are sampled.
 using System;
@@ -10,8 +10,7 @@ namespace UnityEngine
 
     public class AnimationClip : Object
     {
-        public float length = 1, frameRate = 60;
-        public bool empty => false;
+        public float length = 1;
     }
     public class RuntimeAnimatorController : Object
     {
@@ -31,17 +30,11 @@ namespace UnityEngine
         /// <summary>The clips in effect: each original clip replaced by its override when it has one.</summary>
         public override AnimationClip[] animationClips { get { var l = new List<AnimationClip>(); foreach (var c in Originals) l.Add(map.TryGetValue(c, out var o) && o != null ? o : c); return l.ToArray(); } }
         public AnimationClip this[AnimationClip original] { get => original != null && map.TryGetValue(original, out var o) ? o : null; set { if (original != null) map[original] = value; } }
-        public AnimationClip this[string name] { get { foreach (var c in Originals) if (c.name == name) return this[c]; return null; } set { foreach (var c in Originals) if (c.name == name) this[c] = value; } }
         public void ApplyOverrides(IList<KeyValuePair<AnimationClip, AnimationClip>> overrides) { foreach (var kv in overrides) this[kv.Key] = kv.Value; }
     }
     public struct AnimatorStateInfo
     {
         internal string name; internal float len, time, spd;
-        public int shortNameHash => Animator.StringToHash(name);
-        public float normalizedTime => len > 0 ? time / len : 0;
-        public float length => len;
-        public float speed => spd;
-        public bool IsName(string n) => n == name || n == "Base Layer." + name;
     }
     public abstract class StateMachineBehaviour : ScriptableObject
     {
@@ -55,39 +48,23 @@ namespace UnityEngine
         RuntimeAnimatorController m_ctrl;
         string state = "";
         float stateStart;
-        public float speed = 1, playbackTime;
+        public float speed = 1;
         public RuntimeAnimatorController runtimeAnimatorController { get => m_ctrl; set { m_ctrl = value; Rebind(); } }
         public static int StringToHash(string name) { unchecked { int h = 0; foreach (var c in name ?? "") h = h * 31 + c; return h; } }
         string Name(int id) { foreach (var k in prm.Keys) if (StringToHash(k) == id) return k; return id.ToString(); }
         T Get<T>(string n) => prm.TryGetValue(n, out var v) && v is T t ? t : default;
         public void SetBool(string name, bool value) => prm[name] = value;
-        public void SetBool(int id, bool value) => SetBool(Name(id), value);
         public bool GetBool(string name) => Get<bool>(name);
-        public bool GetBool(int id) => GetBool(Name(id));
         public void SetInteger(string name, int value) => prm[name] = value;
-        public void SetInteger(int id, int value) => SetInteger(Name(id), value);
         public int GetInteger(string name) => Get<int>(name);
-        public int GetInteger(int id) => GetInteger(Name(id));
         public void SetFloat(string name, float value) => prm[name] = value;
-        public void SetFloat(string name, float value, float dampTime, float deltaTime) => prm[name] = value;
-        public void SetFloat(int id, float value) => SetFloat(Name(id), value);
         public float GetFloat(string name) => Get<float>(name);
-        public float GetFloat(int id) => GetFloat(Name(id));
-        /// <summary>A trigger stays set until ResetTrigger or until the game (or host) consumes it with ConsumeTrigger.</summary>
-        public void SetTrigger(string name) => prm[name] = true;
-        public void SetTrigger(int id) => SetTrigger(Name(id));
-        public void ResetTrigger(string name) => prm[name] = false;
-        public void ResetTrigger(int id) => ResetTrigger(Name(id));
-        /// <summary>Stand-in: true (and clears it) when the trigger was set.</summary>
-        public bool ConsumeTrigger(string name) { var b = Get<bool>(name); prm[name] = false; return b; }
         AnimationClip Clip(string s) { if (m_ctrl != null) foreach (var c in m_ctrl.animationClips) if (c != null && c.name == s) return c; return null; }
         AnimatorStateInfo Info()
         {
             var c = Clip(state);
             return new AnimatorStateInfo { name = state, len = c != null ? c.length : 1, time = (Time.time - stateStart) * speed, spd = speed };
         }
-        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => Info();
-        public string currentStateName => state;
         public void Play(string stateName, int layer = -1, float normalizedTime = float.NegativeInfinity)
         {
             var old = Info(); bool change = stateName != state;
@@ -96,12 +73,8 @@ namespace UnityEngine
             stateStart = Time.time - (float.IsNegativeInfinity(normalizedTime) ? 0 : normalizedTime * (c != null ? c.length : 1) / (speed == 0 ? 1 : speed));
             if (m_ctrl != null) foreach (var b in m_ctrl.behaviours.ToArray()) b.OnStateEnter(this, Info(), 0);
         }
-        public void Play(int stateNameHash, int layer = -1, float normalizedTime = float.NegativeInfinity) => Play(stateNameHash.ToString(), layer, normalizedTime);
-        public void CrossFade(string stateName, float normalizedTransitionDuration, int layer = -1, float normalizedTimeOffset = float.NegativeInfinity) => Play(stateName, layer, normalizedTimeOffset);
         public void Rebind() => prm.Clear();
         public void Update(float deltaTime) { }
-        public T GetBehaviour<T>() where T : StateMachineBehaviour { if (m_ctrl != null) foreach (var b in m_ctrl.behaviours) if (b is T t) return t; return null; }
-        public T[] GetBehaviours<T>() where T : StateMachineBehaviour { var l = new List<T>(); if (m_ctrl != null) foreach (var b in m_ctrl.behaviours) if (b is T t) l.Add(t); return l.ToArray(); }
     }
 
 }

@@ -1,6 +1,6 @@
 // Stand-in for Unity's sound and particle components: UnityEngine.AudioClip, AudioSource (state only: Play/Stop/Pause,
-// isPlaying until the clip's length has passed unless it loops, PlayOneShot records the shot), AudioListener (static
-// volume/pause) and ParticleSystem (Play/Stop/Pause/Clear with isPlaying over its duration and particle lifetime). No sound.
+// isPlaying until the clip's length has passed unless it loops, PlayOneShot records the shot), AudioListener and
+// ParticleSystem (Play/Stop with isPlaying over its duration and particle lifetime). No sound.
 using System;
 using System.Collections.Generic;
 namespace UnityEngine
@@ -11,13 +11,9 @@ namespace UnityEngine
         public int channels { get; private set; } = 2;
         public int frequency { get; private set; } = 44100;
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream) => new AudioClip { name = name, channels = channels, frequency = frequency, length = lengthSamples / (float)frequency };
-        /// <summary>Stand-in: a blank clip of the given name and length in seconds.</summary>
-        public static AudioClip Placeholder(string name, float seconds = 1) => new AudioClip { name = name, length = seconds };
     }
     public sealed class AudioListener : Behaviour
     {
-        public static float volume { get; set; } = 1;
-        public static bool pause { get; set; }
     }
     public sealed class AudioSource : Behaviour
     {
@@ -25,26 +21,19 @@ namespace UnityEngine
         float m_volume = 1, m_pitch = 1;
         public float volume { get => m_volume; set => m_volume = Mathf.Clamp01(value); }
         public float pitch { get => m_pitch; set => m_pitch = Mathf.Clamp(value, -3, 3); }
-        public bool loop, mute, playOnAwake = true, bypassEffects, ignoreListenerPause, ignoreListenerVolume;
-        public float spatialBlend, panStereo, reverbZoneMix = 1, dopplerLevel = 1, spread, minDistance = 1, maxDistance = 500;
-        public int priority = 128;
+        public bool loop, mute, playOnAwake = true;
+        public float spatialBlend;
         bool playing, paused; float startAt, pausedAt;
         /// <summary>Stand-in record of PlayOneShot calls (clip, volume scale), newest last.</summary>
         public readonly List<(AudioClip clip, float volumeScale)> oneShots = new List<(AudioClip, float)>();
         float Now => Time.unscaledTime;
         float Elapsed => ((paused ? pausedAt : Now) - startAt) * Mathf.Abs(m_pitch);
         public bool isPlaying => playing && !paused && clip != null && (loop || Elapsed < clip.length);
-        public float time { get { if (!playing || clip == null) return 0; var e = Elapsed; return loop && clip.length > 0 ? e % clip.length : Mathf.Min(e, clip.length); } set { startAt = (paused ? pausedAt : Now) - value / Mathf.Max(0.0001f, Mathf.Abs(m_pitch)); } }
-        public int timeSamples { get => clip != null ? (int)(time * clip.frequency) : 0; set { if (clip != null) time = value / (float)clip.frequency; } }
         public void Play() { if (clip == null) return; playing = true; paused = false; startAt = Now; }
-        public void Play(ulong delay) => Play();
         public void Stop() { playing = false; paused = false; }
         public void Pause() { if (playing && !paused) { paused = true; pausedAt = Now; } }
-        public void UnPause() { if (paused) { startAt += Now - pausedAt; paused = false; } }
         public void PlayOneShot(AudioClip clip) => PlayOneShot(clip, 1);
         public void PlayOneShot(AudioClip clip, float volumeScale) { if (clip != null) oneShots.Add((clip, volumeScale)); }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { }
-        public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume) { }
         void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
         void OnDisable() { if (playing) Pause(); }
     }
@@ -60,15 +49,10 @@ namespace UnityEngine
         /// <summary>Playing from Play until (not looping) duration + particle lifetime, or Stop + lifetime.</summary>
         public bool isPlaying => playing && !paused && (emitting ? (hostLoop || Elapsed < hostDuration + hostLifetime) : Now - stopAt < hostLifetime);
         public bool isEmitting => playing && !paused && emitting && (hostLoop || Elapsed < hostDuration);
-        public bool isStopped => !isPlaying && !paused;
-        public bool isPaused => paused;
-        public float time => playing ? (hostLoop && hostDuration > 0 ? Elapsed % hostDuration : Mathf.Min(Elapsed, hostDuration)) : 0;
         IEnumerable<ParticleSystem> All(bool withChildren) { yield return this; if (withChildren) foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) if (p != this) yield return p; }
         public void Play(bool withChildren = true) { foreach (var p in All(withChildren)) p.PlaySelf(); }
         void PlaySelf() { if (paused) { startAt += Now - pausedAt; paused = false; return; } if (isEmitting) return; playing = emitting = true; startAt = Now; }
         public void Stop(bool withChildren = true) { foreach (var p in All(withChildren)) if (p.playing && p.emitting) { p.emitting = false; p.paused = false; p.stopAt = p.Now; } }
-        public void Pause(bool withChildren = true) { foreach (var p in All(withChildren)) if (p.playing && !p.paused) { p.paused = true; p.pausedAt = p.Now; } }
-        public void Clear(bool withChildren = true) { foreach (var p in All(withChildren)) if (!p.emitting) p.playing = false; }
         void OnEnable() { if (hostPlayOnAwake) Play(false); }
     }
 }

@@ -1,9 +1,8 @@
-// Stand-in for Unity's immediate-mode GUI: UnityEngine.GUI, GUILayout, GUILayoutOption, GUIStyle, GUIStyleState, GUISkin and
+// Stand-in for Unity's immediate-mode GUI: UnityEngine.GUI, GUILayout, GUILayoutOption, GUIStyle, GUISkin and
 // Event/EventType. Nothing is drawn; controls answer from what the host did (stand-in-only members named Host*):
 //   GUI.HostType(name, text)         the field drawn with that control name (SetNextControlName) takes keyboard focus and
 //                                    returns text (cut to its maxLength) the next time it is drawn.
 //   GUI.HostTypeAt(point, text)      the same for the field whose rect contains point (GUI coordinates, y down).
-//   GUI.HostClick(textOrName)        the next GUI.Button with that text or control name returns true once.
 //   GUI.HostClickAt(point)           the next Button whose rect holds point returns true; a field there takes focus.
 //   Event.current = new Event{...}   e.g. { type = EventType.KeyUp, keyCode = KeyCode.Return }: the event of the next OnGUI
 //                                    frame (dropped once a later frame reads Event.current; default: Repaint, None).
@@ -19,9 +18,7 @@ namespace UnityEngine
         public EventType type = EventType.Repaint;
         public KeyCode keyCode = KeyCode.None;
         public char character;
-        public Vector2 mousePosition;
         public int button;
-        public void Use() => type = EventType.Used;
         static Event s_current; static int s_frame = -1;
         public static Event current
         {
@@ -36,25 +33,18 @@ namespace UnityEngine
         }
     }
 
-    [Serializable] public class GUIStyleState { public Texture2D background; public Color textColor = Color.black; }
     [Serializable]
     public class GUIStyle
     {
         public string name = "";
-        public GUIStyleState normal = new GUIStyleState(), hover = new GUIStyleState(), active = new GUIStyleState(), focused = new GUIStyleState();
-        public RectOffset border = new RectOffset(), margin = new RectOffset(), padding = new RectOffset();
-        public Font font;
         public int fontSize;
-        public FontStyle fontStyle;
-        public TextAnchor alignment;
         public static GUIStyle none => new GUIStyle { name = "none" };
     }
     [Serializable]
     public sealed class GUISkin : ScriptableObject
     {
-        public Font font;
         public GUIStyle box = new GUIStyle { name = "box" }, button = new GUIStyle { name = "button" }, label = new GUIStyle { name = "label" },
-            textField = new GUIStyle { name = "textfield" }, textArea = new GUIStyle { name = "textarea" }, scrollView = new GUIStyle { name = "scrollview" };
+            textField = new GUIStyle { name = "textfield" };
     }
     public sealed class GUILayoutOption { internal readonly float value; internal GUILayoutOption(float v) { value = v; } }
 
@@ -66,7 +56,6 @@ namespace UnityEngine
 
         static readonly Dictionary<string, string> typedByName = new Dictionary<string, string>();
         static readonly List<(Vector2 p, string text)> typedAt = new List<(Vector2, string)>();
-        static readonly List<string> clicks = new List<string>();
         static readonly List<Vector2> clicksAt = new List<Vector2>();
         static readonly List<string> labels = new List<string>(), lastLabels = new List<string>();
         static readonly Stack<Vector2> groups = new Stack<Vector2>();
@@ -76,12 +65,11 @@ namespace UnityEngine
         static GUI() { StandIn.Engine.OnReset += HostReset; }
         public static void HostType(string controlName, string text) { typedByName[controlName ?? ""] = text ?? ""; focused = controlName ?? ""; }
         public static void HostTypeAt(Vector2 guiPoint, string text) => typedAt.Add((guiPoint, text ?? ""));
-        public static void HostClick(string textOrName) => clicks.Add(textOrName);
         public static void HostClickAt(Vector2 guiPoint) => clicksAt.Add(guiPoint);
         public static IReadOnlyList<string> HostLabels { get { Pass(); return labelFrame == Time.frameCount && labels.Count > 0 ? labels : lastLabels; } }
         public static void HostReset()
         {
-            enabled = true; changed = false; groups.Clear(); offset = Vector2.zero; typedByName.Clear(); typedAt.Clear(); clicks.Clear(); clicksAt.Clear();
+            enabled = true; changed = false; groups.Clear(); offset = Vector2.zero; typedByName.Clear(); typedAt.Clear(); clicksAt.Clear();
             labels.Clear(); lastLabels.Clear(); focused = ""; nextName = null; skin = null; Event.current = null;
         }
         static void Pass() { int f = Time.frameCount; if (f != labelFrame) { if (labels.Count > 0) { lastLabels.Clear(); lastLabels.AddRange(labels); } labels.Clear(); labelFrame = f; } }
@@ -109,9 +97,8 @@ namespace UnityEngine
         }
         static bool Press(Rect position, string text)
         {
-            var name = TakeName(); labels.Add(text ?? "");
+            TakeName(); labels.Add(text ?? "");
             if (!enabled) return false;
-            int i = clicks.FindIndex(c => c == text || (name.Length > 0 && c == name)); if (i >= 0) { clicks.RemoveAt(i); changed = true; return true; }
             var r = Abs(position); int j = clicksAt.FindIndex(r.Contains); if (j >= 0) { clicksAt.RemoveAt(j); changed = true; return true; }
             return false;
         }

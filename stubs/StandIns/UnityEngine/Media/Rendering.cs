@@ -9,16 +9,11 @@ namespace UnityEngine
     {
         static readonly Dictionary<string, Shader> byName = new Dictionary<string, Shader>();
         static readonly Dictionary<string, object> globals = new Dictionary<string, object>();
-        static readonly List<string> ids = new List<string>();
         /// <summary>Every name finds a shader (the game's shaders are engine data); the same name, the same object.</summary>
         public static Shader Find(string name) { if (name == null) return null; if (!byName.TryGetValue(name, out var s)) byName[name] = s = new Shader { name = name }; return s; }
-        internal static string IdName(int id) => id >= 0 && id < ids.Count ? ids[id] : id.ToString();
         public static void SetGlobalFloat(string n, float v) => globals[n] = v;
-        public static void SetGlobalFloat(int id, float v) => globals[IdName(id)] = v;
         public static void SetGlobalColor(string n, Color v) => globals[n] = v;
         public static void SetGlobalMatrix(string n, Matrix4x4 v) => globals[n] = v;
-        public static void EnableKeyword(string k) { }
-        public static void DisableKeyword(string k) { }
     }
 
     public class Material : Object
@@ -30,32 +25,18 @@ namespace UnityEngine
         Material() { }
         public Material(Shader shader) { this.shader = shader; name = shader != null ? shader.name : ""; }
         public Material(Material source) { shader = source.shader; renderQueue = source.renderQueue; name = source.name; foreach (var kv in source.props) props[kv.Key] = kv.Value; keywords.UnionWith(source.keywords); }
-        public Material(string contents) : this(Shader.Find(contents)) { }
         public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
         public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
         public Vector2 mainTextureOffset { get => GetTextureOffset("_MainTex"); set => SetTextureOffset("_MainTex", value); }
         T Get<T>(string n, T def) => props.TryGetValue(n, out var v) && v is T t ? t : def;
         public bool HasProperty(string n) => props.ContainsKey(n) || n == "_Color" || n == "_MainTex";
-        public bool HasProperty(int id) => HasProperty(Shader.IdName(id));
         public void SetFloat(string n, float v) => props[n] = v;
-        public void SetFloat(int id, float v) => SetFloat(Shader.IdName(id), v);
-        public float GetFloat(string n) => Get(n, 0f);
-        public float GetFloat(int id) => GetFloat(Shader.IdName(id));
-        public void SetInt(string n, int v) => props[n] = (float)v;
-        public int GetInt(string n) => (int)GetFloat(n);
         public void SetColor(string n, Color v) => props[n] = v;
-        public void SetColor(int id, Color v) => SetColor(Shader.IdName(id), v);
         public Color GetColor(string n) => Get(n, n == "_Color" ? Color.white : default);
-        public Color GetColor(int id) => GetColor(Shader.IdName(id));
         public void SetTexture(string n, Texture v) => props[n] = v;
-        public void SetTexture(int id, Texture v) => SetTexture(Shader.IdName(id), v);
         public Texture GetTexture(string n) => props.TryGetValue(n, out var v) ? v as Texture : null;
-        public Texture GetTexture(int id) => GetTexture(Shader.IdName(id));
         public void SetTextureOffset(string n, Vector2 v) => props[n + "_ST.offset"] = v;
         public Vector2 GetTextureOffset(string n) => Get(n + "_ST.offset", Vector2.zero);
-        public void EnableKeyword(string k) => keywords.Add(k);
-        public void DisableKeyword(string k) => keywords.Remove(k);
-        public void Lerp(Material a, Material b, float t) { foreach (var kv in a.props) if (kv.Value is float fa && b.props.TryGetValue(kv.Key, out var vb) && vb is float fb) props[kv.Key] = Mathf.Lerp(fa, fb, t); else if (kv.Value is Color ca && b.props.TryGetValue(kv.Key, out var cb) && cb is Color cc) props[kv.Key] = Color.Lerp(ca, cc, t); }
     }
 
     public sealed class Mesh : Object
@@ -70,10 +51,8 @@ namespace UnityEngine
         public int[] triangles { get; set; } = new int[0];
         public Bounds bounds { get; set; }
         public int subMeshCount { get; set; } = 1;
-        public bool isReadable => true;
         /// <summary>Copies of the arrays, as Unity returns; assigning vertices recomputes the bounds.</summary>
         public Vector3[] vertices { get => (Vector3[])m_v.Clone(); set { m_v = (Vector3[])(value ?? new Vector3[0]).Clone(); RecalculateBounds(); } }
-        public int vertexCount => m_v.Length;
         public void RecalculateBounds()
         {
             if (m_v.Length == 0) { bounds = default; return; }
@@ -87,9 +66,6 @@ namespace UnityEngine
         }
         public void Clear() => Clear(true);
         public void Clear(bool keepVertexLayout) { m_v = new Vector3[0]; uv = uv2 = new Vector2[0]; normals = new Vector3[0]; colors = new Color[0]; colors32 = new Color32[0]; triangles = new int[0]; tangents = new Vector4[0]; bounds = default; }
-        public void SetTriangles(int[] t, int submesh) => triangles = t;
-        public void SetTriangles(List<int> t, int submesh) => triangles = t.ToArray();
-        public void SetColors(List<Color> c) => colors = c.ToArray();
         internal Mesh Copy() => new Mesh { m_v = (Vector3[])m_v.Clone(), uv = uv, uv2 = uv2, normals = normals, tangents = tangents, colors = colors, colors32 = colors32, triangles = triangles, bounds = bounds, subMeshCount = subMeshCount, name = name + " Instance" };
     }
 
@@ -111,20 +87,12 @@ namespace UnityEngine
         Material[] m_shared = new Material[0];
         bool[] m_own = new bool[0];
         public bool enabled { get => m_enabled; set => m_enabled = value; }
-        public bool isVisible => m_enabled && gameObject.activeInHierarchy;
-        public int sortingOrder, sortingLayerID, rendererPriority;
         public Material sharedMaterial { get => m_shared.Length > 0 ? m_shared[0] : null; set { if (m_shared.Length == 0) { m_shared = new Material[1]; m_own = new bool[1]; } m_shared[0] = value; m_own[0] = false; } }
-        public Material[] sharedMaterials { get => (Material[])m_shared.Clone(); set { m_shared = (Material[])value.Clone(); m_own = new bool[value.Length]; } }
         /// <summary>Like Unity: reading makes this renderer's own copy of the shared material (once).</summary>
         public Material material
         {
             get { if (m_shared.Length == 0) sharedMaterial = new Material(Shader.Find("Standard")) { name = "Default-Material" }; if (!m_own[0] && m_shared[0] != null) { m_shared[0] = new Material(m_shared[0]) { name = m_shared[0].name + " (Instance)" }; m_own[0] = true; } return m_shared[0]; }
             set { sharedMaterial = value; if (m_own.Length > 0) m_own[0] = true; }
-        }
-        public Material[] materials
-        {
-            get { for (int i = 0; i < m_shared.Length; i++) if (!m_own[i] && m_shared[i] != null) { m_shared[i] = new Material(m_shared[i]) { name = m_shared[i].name + " (Instance)" }; m_own[i] = true; } return (Material[])m_shared.Clone(); }
-            set { sharedMaterials = value; for (int i = 0; i < m_own.Length; i++) m_own[i] = true; }
         }
         protected virtual Bounds LocalBounds() { var f = GetComponent<MeshFilter>(); return f != null && f.sharedMesh != null ? f.sharedMesh.bounds : default; }
         /// <summary>World-space box around the local bounds (mesh or sprite) through the transform.</summary>
@@ -138,27 +106,19 @@ namespace UnityEngine
                 return b;
             }
         }
-        public Bounds localBounds => LocalBounds();
     }
-    public class MeshRenderer : Renderer { public Mesh additionalVertexStreams; }
+    public class MeshRenderer : Renderer { }
     public sealed class LineRenderer : Renderer
     {
         Vector3[] pts = new Vector3[2];
         public int positionCount { get => pts.Length; set => Array.Resize(ref pts, Math.Max(0, value)); }
-        public bool useWorldSpace = true, loop;
-        public Color startColor = Color.white, endColor = Color.white;
         public void SetPosition(int index, Vector3 position) { if (index < 0 || index >= pts.Length) { Debug.LogError("LineRenderer.SetPosition index out of bounds!"); return; } pts[index] = position; }
         public Vector3 GetPosition(int index) => index >= 0 && index < pts.Length ? pts[index] : Vector3.zero;
-        public void SetPositions(Vector3[] positions) { for (int i = 0; i < positions.Length && i < pts.Length; i++) pts[i] = positions[i]; }
-        public int GetPositions(Vector3[] positions) { int n = Math.Min(positions.Length, pts.Length); Array.Copy(pts, positions, n); return n; }
-        public void SetColors(Color start, Color end) { startColor = start; endColor = end; }
     }
     public sealed class TextMesh : Component
     {
         public string text = "";
-        public Font font;
         public int fontSize;
-        public FontStyle fontStyle;
         public Color color = Color.white;
     }
     public static class Graphics
@@ -175,11 +135,5 @@ namespace UnityEngine
                 px[y * target.width + x] = get(source.width == 0 ? 0 : x * source.width / target.width, source.height == 0 ? 0 : y * source.height / target.height) * tint;
             target.px = px;
         }
-        public static void Blit(Texture source, RenderTexture dest, Vector2 scale, Vector2 offset) => Blit(source, dest);
-        public static void Blit(Texture source, Material mat) => Blit(source, null, mat);
-        public static void DrawTexture(Rect screenRect, Texture texture) { }
-        public static void DrawTexture(Rect screenRect, Texture texture, Material mat) { }
-        public static void DrawMesh(Mesh mesh, Vector3 position, Quaternion rotation, Material material, int layer) { }
-        public static void DrawMesh(Mesh mesh, Matrix4x4 matrix, Material material, int layer) { }
     }
 }

@@ -19,30 +19,23 @@ namespace UnityEngine.Networking
     {
         readonly string name, type; readonly byte[] data;
         public MultipartFormDataSection(string name, byte[] data, string contentType) { if (data == null || data.Length < 1) throw new ArgumentException("Cannot create a multipart form data section without body data"); this.name = name; this.data = data; type = contentType; }
-        public MultipartFormDataSection(string name, byte[] data) : this(name, data, null) { }
-        public MultipartFormDataSection(byte[] data) : this(null, data) { }
         public MultipartFormDataSection(string name, string data, Encoding encoding, string contentType) : this(name, (encoding ?? Encoding.UTF8).GetBytes(data ?? ""), contentType ?? "text/plain; encoding=" + (encoding ?? Encoding.UTF8).WebName) { }
         public MultipartFormDataSection(string name, string data, string contentType) : this(name, data, Encoding.UTF8, contentType) { }
         public MultipartFormDataSection(string name, string data) : this(name, data, "text/plain") { }
-        public MultipartFormDataSection(string data) : this(null, data) { }
         public string sectionName => name; public byte[] sectionData => data; public string fileName => null; public string contentType => type;
     }
 
     public class DownloadHandler : IDisposable
     {
         internal byte[] m_data; internal bool m_done; internal string m_error;
-        public byte[] data => m_data;
         public virtual string text => m_data == null ? null : Encoding.UTF8.GetString(m_data);
-        public bool isDone => m_done;
-        public string error => m_error;
         public virtual void Dispose() { }
         protected internal virtual void Received(byte[] bytes) { m_data = bytes; m_done = true; }
     }
-    public sealed class DownloadHandlerBuffer : DownloadHandler { public static string GetContent(UnityWebRequest www) => www.downloadHandler?.text; }
+    public sealed class DownloadHandlerBuffer : DownloadHandler { }
     public class UploadHandler : IDisposable
     {
         internal byte[] m_data; public byte[] data => m_data; public string contentType { get; set; }
-        public float progress => 1;
         public virtual void Dispose() { }
     }
     public sealed class UploadHandlerRaw : UploadHandler { public UploadHandlerRaw(byte[] data) { m_data = data; } }
@@ -57,15 +50,13 @@ namespace UnityEngine.Networking
     public class UnityWebRequest : IDisposable
     {
         public enum Result { InProgress, Success, ConnectionError, ProtocolError, DataProcessingError }
-        public const string kHttpVerbGET = "GET", kHttpVerbHEAD = "HEAD", kHttpVerbPOST = "POST", kHttpVerbPUT = "PUT", kHttpVerbCREATE = "CREATE", kHttpVerbDELETE = "DELETE";
+        public const string kHttpVerbGET = "GET", kHttpVerbPOST = "POST";
         static readonly HttpClient client = new HttpClient(new HttpClientHandler { AllowAutoRedirect = false, UseCookies = false, UseProxy = false }) { Timeout = Timeout.InfiniteTimeSpan };
         readonly Dictionary<string, string> reqHeaders = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         Dictionary<string, string> resHeaders;
-        internal HttpContent multipart;
         Task<(long code, byte[] body, Dictionary<string, string> headers, string error, Result result)> task;
         bool applied, sent, aborted;
         public string url { get; set; }
-        public Uri uri { get => new Uri(url); set => url = value.AbsoluteUri; }
         public string method { get; set; } = kHttpVerbGET;
         public DownloadHandler downloadHandler { get; set; }
         public UploadHandler uploadHandler { get; set; }
@@ -77,23 +68,11 @@ namespace UnityEngine.Networking
         public string error { get; private set; }
         public Result result { get; private set; } = Result.InProgress;
         public bool isNetworkError => result == Result.ConnectionError;
-        public bool isHttpError => result == Result.ProtocolError;
-        public float downloadProgress => isDone ? 1 : 0;
-        public float uploadProgress => isDone ? 1 : 0;
 
         public UnityWebRequest() { }
-        public UnityWebRequest(string url) { this.url = url; }
-        public UnityWebRequest(Uri uri) { url = uri.AbsoluteUri; }
-        public UnityWebRequest(string url, string method) { this.url = url; this.method = method; }
         public UnityWebRequest(string url, string method, DownloadHandler downloadHandler, UploadHandler uploadHandler) { this.url = url; this.method = method; this.downloadHandler = downloadHandler; this.uploadHandler = uploadHandler; }
 
         public static UnityWebRequest Get(string uri) => new UnityWebRequest(uri, kHttpVerbGET, new DownloadHandlerBuffer(), null);
-        public static UnityWebRequest Get(Uri uri) => Get(uri.AbsoluteUri);
-        public static UnityWebRequest Delete(string uri) => new UnityWebRequest(uri, kHttpVerbDELETE);
-        public static UnityWebRequest Put(string uri, byte[] bodyData) => new UnityWebRequest(uri, kHttpVerbPUT, new DownloadHandlerBuffer(), new UploadHandlerRaw(bodyData));
-        public static UnityWebRequest Put(string uri, string bodyData) => Put(uri, Encoding.UTF8.GetBytes(bodyData ?? ""));
-        /// <summary>Like Unity: the string is URL-escaped and sent as application/x-www-form-urlencoded.</summary>
-        public static UnityWebRequest Post(string uri, string postData) => Raw(uri, Encoding.UTF8.GetBytes(Uri.EscapeDataString(postData ?? "")), "application/x-www-form-urlencoded");
         public static UnityWebRequest Post(string uri, List<IMultipartFormSection> multipartFormSections) => Post(uri, multipartFormSections, GenerateBoundary());
         public static UnityWebRequest Post(string uri, List<IMultipartFormSection> multipartFormSections, byte[] boundary)
         {
@@ -118,12 +97,8 @@ namespace UnityEngine.Networking
             W("\r\n--" + b + "--\r\n");
             return ms.ToArray();
         }
-        public static string EscapeURL(string s) => WWW.EscapeURL(s);
-        public static string UnEscapeURL(string s) => WWW.UnEscapeURL(s);
 
-        public void SetRequestHeader(string name, string value) { if (sent) throw new InvalidOperationException("UnityWebRequest has already been sent; cannot modify headers"); reqHeaders[name] = value; }
         public string GetRequestHeader(string name) => reqHeaders.TryGetValue(name, out var v) ? v : null;
-        public string GetResponseHeader(string name) { Apply(); return resHeaders != null && resHeaders.TryGetValue(name, out var v) ? v : null; }
         public Dictionary<string, string> GetResponseHeaders() { Apply(); return resHeaders == null ? null : new Dictionary<string, string>(resHeaders); }
 
         /// <summary>The URL actually asked: with GAME_SERVER_URL set, its base with this request's path and query.</summary>
@@ -136,13 +111,6 @@ namespace UnityEngine.Networking
             return b.GetLeftPart(UriPartial.Authority) + b.AbsolutePath.TrimEnd('/') + pq;
         }
         static readonly List<Task> inFlight = new List<Task>();
-        /// <summary>Stand-in (host): waits, in wall-clock time, until every request sent so far has its answer (false on
-        /// time-out). HTTP runs in real time while Engine.Step runs game time, so a host loop calls this between steps.</summary>
-        public static bool HostWaitAll(int timeoutMs = 10000)
-        {
-            Task[] t; lock (inFlight) { inFlight.RemoveAll(x => x.IsCompleted); t = inFlight.ToArray(); }
-            return Task.WaitAll(t, timeoutMs);
-        }
         public UnityWebRequestAsyncOperation SendWebRequest()
         {
             if (sent) throw new InvalidOperationException("UnityWebRequest has already been sent; cannot begin request");
@@ -178,8 +146,6 @@ namespace UnityEngine.Networking
             return new UnityWebRequestAsyncOperation { webRequest = this };
         }
         CancellationTokenSource abort;
-        [Obsolete] public UnityWebRequestAsyncOperation Send() => SendWebRequest();
-        public void Abort() { if (task != null && !task.IsCompleted) { aborted = true; try { abort?.Cancel(); } catch (ObjectDisposedException) { } } }
         public bool isDone { get { if (task == null || !task.IsCompleted) return false; Apply(); return true; } }
         void Apply()
         {
@@ -205,21 +171,10 @@ namespace UnityEngine
     {
         readonly UnityWebRequest req;
         public WWW(string url) { req = UnityWebRequest.Get(url); req.SendWebRequest(); }
-        public WWW(string url, byte[] postData) : this(url, postData, new Dictionary<string, string>()) { }
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
-        {
-            req = new UnityWebRequest(url, postData == null ? UnityWebRequest.kHttpVerbGET : UnityWebRequest.kHttpVerbPOST, new DownloadHandlerBuffer(), postData == null ? null : new UploadHandlerRaw(postData) { contentType = "application/x-www-form-urlencoded" });
-            foreach (var h in headers) req.SetRequestHeader(h.Key, h.Value);
-            req.SendWebRequest();
-        }
         public override bool keepWaiting => !req.isDone;
         public bool isDone => req.isDone;
-        public float progress => req.downloadProgress;
-        public float uploadProgress => req.uploadProgress;
-        public string url => req.url;
         public string error => !isDone || req.result == UnityWebRequest.Result.Success ? null : req.result == UnityWebRequest.Result.ProtocolError ? req.error.Replace("HTTP/1.1 ", "") : req.error;
         public string text => isDone ? req.downloadHandler.text ?? "" : "";
-        public byte[] bytes => isDone ? req.downloadHandler.data ?? new byte[0] : new byte[0];
         public Dictionary<string, string> responseHeaders
         {
             get
@@ -232,14 +187,6 @@ namespace UnityEngine
                 return d;
             }
         }
-        public Texture2D texture { get { var t = new Texture2D(2, 2); t.LoadImage(bytes); return t; } }
-        public AudioClip GetAudioClip() => AudioClip.Placeholder(url);
-        public AudioClip GetAudioClip(bool threeD) => GetAudioClip();
-        public AudioClip GetAudioClip(bool threeD, bool stream) => GetAudioClip();
         public void Dispose() => req.Dispose();
-        public static string EscapeURL(string s) => EscapeURL(s, Encoding.UTF8);
-        public static string EscapeURL(string s, Encoding e) => s == null ? null : Uri.EscapeDataString(s).Replace("%20", "+");
-        public static string UnEscapeURL(string s) => UnEscapeURL(s, Encoding.UTF8);
-        public static string UnEscapeURL(string s, Encoding e) => s == null ? null : Uri.UnescapeDataString(s.Replace("+", " "));
     }
 }

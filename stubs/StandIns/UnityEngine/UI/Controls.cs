@@ -15,7 +15,6 @@ namespace UnityEngine.UI
     {
         public enum Transition { None, ColorTint, SpriteSwap, Animation }
         [SerializeField] bool m_Interactable = true;
-        public bool interactable { get => m_Interactable; set { if (m_Interactable != value) { m_Interactable = value; if (!value && EventSystem.current && EventSystem.current.currentSelectedGameObject == gameObject) EventSystem.current.SetSelectedGameObject(null); Swap(); } } }
         public Transition transition = Transition.ColorTint;
         public SpriteState spriteState;
         public Graphic targetGraphic;
@@ -89,55 +88,22 @@ namespace UnityEngine.UI
             foreach (var o in m_Toggles.ToArray()) if (o != t) { if (sendCallback) o.isOn = false; else o.SetIsOnWithoutNotify(false); }
         }
         public bool AnyTogglesOn() => m_Toggles.Exists(t => t.isOn);
-        public IEnumerable<Toggle> ActiveToggles() => m_Toggles.FindAll(t => t.isOn);
-        public Toggle GetFirstActiveToggle() => m_Toggles.Find(t => t.isOn);
-        public void SetAllTogglesOff(bool sendCallback = true)
-        {
-            var old = allowSwitchOff; allowSwitchOff = true;
-            foreach (var t in m_Toggles.ToArray()) if (sendCallback) t.isOn = false; else t.SetIsOnWithoutNotify(false);
-            allowSwitchOff = old;
-        }
         public void EnsureValidState() { if (!allowSwitchOff && !AnyTogglesOn() && m_Toggles.Count != 0) m_Toggles[0].isOn = true; }
         protected override void Start() => EnsureValidState();
     }
 
     public class Slider : Selectable, IDragHandler, IInitializePotentialDragHandler
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
-        [Serializable] public class SliderEvent : UnityEvent<float> { }
-        public Direction direction;
-        [SerializeField] float m_MinValue, m_MaxValue = 1, m_Value;
-        [SerializeField] bool m_WholeNumbers;
-        public SliderEvent onValueChanged = new SliderEvent();
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value, true); } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value, true); } }
-        public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value, true); } }
-        public virtual float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value, true); }
-        public float normalizedValue { get => Mathf.Approximately(m_MinValue, m_MaxValue) ? 0 : Mathf.InverseLerp(m_MinValue, m_MaxValue, value); set => this.value = Mathf.Lerp(m_MinValue, m_MaxValue, value); }
-        public virtual void SetValueWithoutNotify(float v) => Set(v, false);
-        protected virtual void Set(float input, bool send)
-        {
-            var v = Mathf.Clamp(input, Mathf.Min(m_MinValue, m_MaxValue), Mathf.Max(m_MinValue, m_MaxValue));
-            if (m_WholeNumbers) v = Mathf.Round(v);
-            if (m_Value == v) return;
-            m_Value = v;
-            if (send) onValueChanged.Invoke(v);
-        }
         public virtual void OnDrag(PointerEventData e) { }
         public virtual void OnInitializePotentialDrag(PointerEventData e) => e.useDragThreshold = false;
-        public void SetDirection(Direction d, bool includeRectLayouts) => direction = d;
     }
 
     public class Scrollbar : Selectable, IBeginDragHandler, IDragHandler, IInitializePotentialDragHandler
     {
-        public enum Direction { LeftToRight, RightToLeft, BottomToTop, TopToBottom }
         [Serializable] public class ScrollEvent : UnityEvent<float> { }
-        public Direction direction;
-        [SerializeField] float m_Value, m_Size = 0.2f;
+        [SerializeField] float m_Value;
         [SerializeField] int m_NumberOfSteps;
         public ScrollEvent onValueChanged = new ScrollEvent();
-        public float size { get => m_Size; set => m_Size = Mathf.Clamp01(value); }
-        public int numberOfSteps { get => m_NumberOfSteps; set { m_NumberOfSteps = value; Set(m_Value, true); } }
         public float value { get { var v = m_Value; if (m_NumberOfSteps > 1) v = Mathf.Round(v * (m_NumberOfSteps - 1)) / (m_NumberOfSteps - 1); return v; } set => Set(value, true); }
         public virtual void SetValueWithoutNotify(float v) => Set(v, false);
         void Set(float input, bool send)
@@ -148,7 +114,6 @@ namespace UnityEngine.UI
         public virtual void OnBeginDrag(PointerEventData e) { }
         public virtual void OnDrag(PointerEventData e) { }
         public virtual void OnInitializePotentialDrag(PointerEventData e) => e.useDragThreshold = false;
-        public void SetDirection(Direction d, bool includeRectLayouts) => direction = d;
     }
 
     [DisallowMultipleComponent, RequireComponent(typeof(RectTransform))]
@@ -159,10 +124,8 @@ namespace UnityEngine.UI
         public RectTransform content, viewport;
         public bool horizontal = true, vertical = true, inertia = true;
         public MovementType movementType = MovementType.Elastic;
-        public float elasticity = 0.1f, decelerationRate = 0.135f, scrollSensitivity = 1, horizontalScrollbarSpacing, verticalScrollbarSpacing;
+        public float decelerationRate = 0.135f, scrollSensitivity = 1;
         Scrollbar m_H, m_V;
-        void SetH(float v) => SetNormalizedPosition(v, 0);
-        void SetV(float v) => SetNormalizedPosition(v, 1);
         /// <summary>Raised in LateUpdate of a frame in which the content moved, as Unity does.</summary>
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
         public Vector2 velocity { get; set; }
@@ -211,7 +174,6 @@ namespace UnityEngine.UI
             pos += Offset(pos - p);
             if (pos != p) content.anchoredPosition = pos;
         }
-        public virtual void StopMovement() => velocity = Vector2.zero;
         public virtual void OnInitializePotentialDrag(PointerEventData e) { if (e.button == PointerEventData.InputButton.Left) velocity = Vector2.zero; }
         public virtual void OnBeginDrag(PointerEventData e) { if (e.button != PointerEventData.InputButton.Left || !IsActive() || content == null) return; dragging = true; velocity = Vector2.zero; dragStartPointer = e.position; dragStartContent = content.anchoredPosition; }
         public virtual void OnDrag(PointerEventData e) { if (dragging && e.button == PointerEventData.InputButton.Left && IsActive() && content != null) MoveContent(dragStartContent + (e.position - dragStartPointer)); }
@@ -243,9 +205,6 @@ namespace UnityEngine.UI
                 prevPos = content.anchoredPosition;
             }
         }
-        public virtual void Rebuild(int executing) { }
-        public virtual void CalculateLayoutInputHorizontal() { }
-        public virtual void CalculateLayoutInputVertical() { }
     }
 
 

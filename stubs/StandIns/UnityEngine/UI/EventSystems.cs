@@ -23,7 +23,6 @@ namespace UnityEngine.EventSystems
         public GameObject firstSelectedGameObject;
         public GameObject currentSelectedGameObject { get; private set; }
         public bool alreadySelecting { get; private set; }
-        public BaseInputModule currentInputModule => GetComponent<BaseInputModule>();
         public void SetSelectedGameObject(GameObject go) => SetSelectedGameObject(go, new BaseEventData(this));
         public void SetSelectedGameObject(GameObject go, BaseEventData data)
         {
@@ -34,33 +33,25 @@ namespace UnityEngine.EventSystems
             ExecuteEvents.Execute(go, data, ExecuteEvents.selectHandler);
             alreadySelecting = false;
         }
-        /// <summary>Stand-in: the pointer is over a UI object when the host says so (StandIn.UIHost.pointerOverUI).</summary>
-        public bool IsPointerOverGameObject() => StandIn.UIHost.pointerOverUI;
-        public bool IsPointerOverGameObject(int pointerId) => StandIn.UIHost.pointerOverUI;
         protected override void OnEnable() { systems.Add(this); }
         protected override void OnDisable() { systems.Remove(this); }
         protected override void Start() { if (firstSelectedGameObject) SetSelectedGameObject(firstSelectedGameObject); }
     }
-    public abstract class BaseInputModule : UIBehaviour { }
 
     public abstract class AbstractEventData
     {
         protected bool m_Used;
         public virtual void Reset() => m_Used = false;
-        public virtual void Use() => m_Used = true;
-        public virtual bool used => m_Used;
     }
     public class BaseEventData : AbstractEventData
     {
         readonly EventSystem es;
         public BaseEventData(EventSystem eventSystem) { es = eventSystem; }
-        public BaseInputModule currentInputModule => es ? es.currentInputModule : null;
     }
     public struct RaycastResult
     {
-        public GameObject gameObject; public float distance, index; public int depth, sortingLayer, sortingOrder;
-        public Vector3 worldPosition, worldNormal; public Vector2 screenPosition;
-        public void Clear() => this = default;
+        public GameObject gameObject;
+        public Vector2 screenPosition;
     }
     public class PointerEventData : BaseEventData
     {
@@ -69,9 +60,9 @@ namespace UnityEngine.EventSystems
         public GameObject pointerEnter, lastPress, rawPointerPress, pointerDrag;
         GameObject m_press;
         public GameObject pointerPress { get => m_press; set { if (m_press != value) { lastPress = m_press; m_press = value; } } }
-        public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
+        public RaycastResult pointerCurrentRaycast;
         public bool eligibleForClick, dragging, useDragThreshold = true;
-        public int pointerId, clickCount;
+        public int clickCount;
         public float clickTime;
         public Vector2 position, delta, pressPosition, scrollDelta;
         public InputButton button;
@@ -98,7 +89,6 @@ namespace UnityEngine.EventSystems
     {
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
         public static T ValidateEventData<T>(BaseEventData data) where T : class => data as T ?? throw new ArgumentException($"Invalid type: {data?.GetType()} passed to event expecting {typeof(T)}");
-        public static EventFunction<IPointerEnterHandler> pointerEnterHandler { get; } = (h, d) => h.OnPointerEnter(ValidateEventData<PointerEventData>(d));
         public static EventFunction<IPointerExitHandler> pointerExitHandler { get; } = (h, d) => h.OnPointerExit(ValidateEventData<PointerEventData>(d));
         public static EventFunction<IPointerDownHandler> pointerDownHandler { get; } = (h, d) => h.OnPointerDown(ValidateEventData<PointerEventData>(d));
         public static EventFunction<IPointerUpHandler> pointerUpHandler { get; } = (h, d) => h.OnPointerUp(ValidateEventData<PointerEventData>(d));
@@ -111,7 +101,6 @@ namespace UnityEngine.EventSystems
         public static EventFunction<IScrollHandler> scrollHandler { get; } = (h, d) => h.OnScroll(ValidateEventData<PointerEventData>(d));
         public static EventFunction<ISelectHandler> selectHandler { get; } = (h, d) => h.OnSelect(d);
         public static EventFunction<IDeselectHandler> deselectHandler { get; } = (h, d) => h.OnDeselect(d);
-        public static EventFunction<ISubmitHandler> submitHandler { get; } = (h, d) => h.OnSubmit(d);
 
         static List<T> Handlers<T>(GameObject go) where T : IEventSystemHandler
         {
@@ -151,7 +140,6 @@ namespace UnityEngine.EventSystems
         [Serializable] public class Entry { public EventTriggerType eventID = EventTriggerType.PointerClick; public TriggerEvent callback = new TriggerEvent(); }
         List<Entry> m_Delegates;
         public List<Entry> triggers { get => m_Delegates ??= new List<Entry>(); set => m_Delegates = value; }
-        [Obsolete] public List<Entry> delegates { get => triggers; set => triggers = value; }
         void Run(EventTriggerType id, BaseEventData data) { foreach (var e in triggers.ToArray()) if (e.eventID == id && e.callback != null) e.callback.Invoke(data); }
         public virtual void OnPointerEnter(PointerEventData d) => Run(EventTriggerType.PointerEnter, d);
         public virtual void OnPointerExit(PointerEventData d) => Run(EventTriggerType.PointerExit, d);

@@ -7,8 +7,6 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
     public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
-    public delegate void UnityAction<T0, T1, T2>(T0 arg0, T1 arg1, T2 arg2);
-    public delegate void UnityAction<T0, T1, T2, T3>(T0 arg0, T1 arg1, T2 arg2, T3 arg3);
 
     [Serializable]
     public abstract class UnityEventBase
@@ -17,8 +15,6 @@ namespace UnityEngine.Events
         protected void Add(Delegate d) { if (d != null) calls.Add(d); }
         protected void Remove(Delegate d) { if (d != null) calls.RemoveAll(c => c.Equals(d)); }
         public void RemoveAllListeners() => calls.Clear();
-        /// <summary>Stand-in only: how many runtime listeners are attached.</summary>
-        public int ListenerCount => calls.Count;
         protected void Each<TD>(Action<TD> call) where TD : Delegate { foreach (var d in calls.ToArray()) call((TD)d); }
         public override string ToString() => base.ToString() + " " + GetType().FullName;
     }
@@ -34,28 +30,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 a0) => Each<UnityAction<T0>>(a => a(a0));
-    }
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 a0, T1 a1) => Each<UnityAction<T0, T1>>(a => a(a0, a1));
-    }
-    [Serializable]
-    public class UnityEvent<T0, T1, T2> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2> call) => Remove(call);
-        public void Invoke(T0 a0, T1 a1, T2 a2) => Each<UnityAction<T0, T1, T2>>(a => a(a0, a1, a2));
-    }
-    [Serializable]
-    public class UnityEvent<T0, T1, T2, T3> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1, T2, T3> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1, T2, T3> call) => Remove(call);
-        public void Invoke(T0 a0, T1 a1, T2 a2, T3 a3) => Each<UnityAction<T0, T1, T2, T3>>(a => a(a0, a1, a2, a3));
     }
 }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's UI graphics: UnityEngine.UI.Graphic, MaskableGraphic, Image, RawImage, Text, Mask,
-// and UnityEngine.Canvas, CanvasGroup, CanvasRenderer, RectTransformUtility. They keep their values;
+// and UnityEngine.Canvas, CanvasGroup, CanvasRenderer. They keep their values;
 // nothing is drawn. CrossFadeAlpha/CrossFadeColor fade the CanvasRenderer colour over frames as Unity does.
 using System;
 using System.Collections;
@@ -10,10 +10,8 @@ namespace UnityEngine
     [DisallowMultipleComponent, RequireComponent(typeof(RectTransform))]
     public sealed class Canvas : Behaviour
     {
-        public float scaleFactor = 1, referencePixelsPerUnit = 100, planeDistance = 100;
+        public float scaleFactor = 1, referencePixelsPerUnit = 100;
         public Canvas rootCanvas { get { var c = this; for (var p = transform.parent; p != null; p = p.parent) { var k = p.GetComponent<Canvas>(); if (k) c = k; } return c; } }
-        public static event Action willRenderCanvases;
-        internal static void RaiseWillRender() => willRenderCanvases?.Invoke();
     }
     [DisallowMultipleComponent]
     public sealed class CanvasGroup : Behaviour
@@ -40,35 +38,6 @@ namespace UnityEngine
         Color m_color = Color.white;
         public Color GetColor() => m_color;
         public void SetColor(Color c) => m_color = c;
-        public float GetAlpha() => m_color.a;
-        public void SetAlpha(float a) => m_color.a = a;
-        public void Clear() { }
-    }
-    public static class RectTransformUtility
-    {
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
-        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
-        {
-            worldPoint = cam == null ? (Vector3)screenPoint : cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, 0));
-            worldPoint.z = rect ? rect.position.z : 0; return true;
-        }
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out var w);
-            localPoint = rect.InverseTransformPoint(w); return true;
-        }
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint) => RectangleContainsScreenPoint(rect, screenPoint, null);
-        public static bool RectangleContainsScreenPoint(RectTransform rect, Vector2 screenPoint, Camera cam)
-        {
-            ScreenPointToLocalPointInRectangle(rect, screenPoint, cam, out var l); return rect.rect.Contains(l);
-        }
-        public static Bounds CalculateRelativeRectTransformBounds(Transform root, Transform child)
-        {
-            var rt = child as RectTransform; if (rt == null) return new Bounds(Vector3.zero, Vector3.zero);
-            var r = rt.rect; var b = new Bounds(root.InverseTransformPoint(child.TransformPoint(r.min)), Vector3.zero);
-            b.Encapsulate(root.InverseTransformPoint(child.TransformPoint(r.max))); return b;
-        }
-        public static Bounds CalculateRelativeRectTransformBounds(Transform t) => CalculateRelativeRectTransformBounds(t, t);
     }
 }
 namespace UnityEngine.UI
@@ -88,16 +57,12 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
         public CanvasRenderer canvasRenderer { get { var c = GetComponent<CanvasRenderer>(); return c ? c : gameObject.AddComponent<CanvasRenderer>(); } }
         public Canvas canvas => GetComponentInParent<Canvas>();
-        public int depth => 0;
         public virtual void SetAllDirty() { SetLayoutDirty(); SetVerticesDirty(); SetMaterialDirty(); }
         public virtual void SetLayoutDirty() { }
         public virtual void SetVerticesDirty() { }
         public virtual void SetMaterialDirty() { }
         public virtual void SetNativeSize() { }
-        public virtual void Rebuild(int update) { }
-        public virtual bool Raycast(Vector2 sp, Camera eventCamera) => isActiveAndEnabled && raycastTarget;
         [NonSerialized] Coroutine fade;
-        public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) => CrossFadeColor(targetColor, duration, ignoreTimeScale, useAlpha, true);
         public virtual void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha, bool useRGB)
         {
             var cr = canvasRenderer; if (cr == null || (!useRGB && !useAlpha)) return;
@@ -122,18 +87,15 @@ namespace UnityEngine.UI
     }
     public abstract class MaskableGraphic : Graphic
     {
-        public bool maskable = true, isMaskingGraphic;
     }
 
     public class Image : MaskableGraphic
     {
-        public enum Type { Simple, Sliced, Tiled, Filled }
         [SerializeField] Sprite m_Sprite;
         Sprite m_OverrideSprite;
         float m_FillAmount = 1;
         public Sprite sprite { get => m_Sprite; set { if (m_Sprite != value) { m_Sprite = value; SetAllDirty(); } } }
         public Sprite overrideSprite { get => m_OverrideSprite != null ? m_OverrideSprite : m_Sprite; set => m_OverrideSprite = value; }
-        public Type type = Type.Simple;
         public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
         public bool preserveAspect;
         public override Texture mainTexture => overrideSprite != null ? overrideSprite.texture : null;
@@ -173,9 +135,7 @@ namespace UnityEngine.UI
         /// <summary>Stand-in estimate: half the font size a character, the longest line; lines by fontSize*lineSpacing.</summary>
         public virtual float preferredWidth { get { int m = 0; foreach (var l in (m_Text ?? "").Split('\n')) m = Math.Max(m, l.Length); return m * fontSize * 0.5f; } }
         public virtual float preferredHeight => (m_Text ?? "").Split('\n').Length * fontSize * lineSpacing;
-        public float pixelsPerUnit => canvas ? canvas.scaleFactor : 1;
         public TextGenerationSettings GetGenerationSettings(Vector2 extents) => new TextGenerationSettings { font = font, color = color, fontSize = fontSize, lineSpacing = lineSpacing, textAnchor = alignment, generationExtents = extents, pivot = rectTransform ? rectTransform.pivot : new Vector2(0.5f, 0.5f) };
-        TextGenerator m_gen;
     }
-    public class Mask : UIBehaviour { public bool showMaskGraphic = true; public RectTransform rectTransform => transform as RectTransform; public Graphic graphic => GetComponent<Graphic>(); public virtual bool MaskEnabled() => IsActive() && graphic != null; }
+    public class Mask : UIBehaviour { }
 }

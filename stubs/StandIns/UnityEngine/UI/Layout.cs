@@ -1,7 +1,7 @@
 // Stand-in for Unity's UI layout and canvas helpers (UnityEngine.UI): LayoutGroup, Horizontal/VerticalLayoutGroup,
-// GridLayoutGroup, ContentSizeFitter, LayoutRebuilder, LayoutUtility, CanvasScaler.
-// Groups hold their settings; grid and line groups place their active children when rebuilt (MarkLayoutForRebuild,
-// ForceRebuildLayoutImmediate, or once a frame in LateUpdate) and size-fitters set preferred sizes.
+// GridLayoutGroup, ContentSizeFitter, LayoutUtility, CanvasScaler.
+// Groups hold their settings; grid and line groups place their active children when rebuilt (once a frame in
+// LateUpdate) and size-fitters set preferred sizes.
 using System.Collections.Generic;
 using UnityEngine.EventSystems;
 namespace UnityEngine
@@ -29,10 +29,7 @@ namespace UnityEngine.UI
         }
         public float preferredWidth { get; protected set; }
         public float preferredHeight { get; protected set; }
-        public virtual void SetLayoutHorizontal() => Arrange();
-        public virtual void SetLayoutVertical() => Arrange();
         public virtual void CalculateLayoutInputHorizontal() => Arrange();
-        public virtual void CalculateLayoutInputVertical() => Arrange();
         protected abstract void Arrange();
         protected void Place(RectTransform c, float x, float y, float w, float h)
         {   // x,y from the top-left of the padded area, as Unity's SetChildAlongAxis with top-left anchors
@@ -47,7 +44,7 @@ namespace UnityEngine.UI
     public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
     {
         public float spacing;
-        public bool childForceExpandWidth = true, childForceExpandHeight = true, childControlWidth = true, childControlHeight = true, childScaleWidth, childScaleHeight, reverseArrangement;
+        public bool childForceExpandWidth = true, childForceExpandHeight = true, childControlWidth = true, childControlHeight = true, reverseArrangement;
         protected void Line(int axis)
         {
             var kids = rectChildren; if (reverseArrangement) kids.Reverse();
@@ -117,8 +114,6 @@ namespace UnityEngine.UI
     {
         public enum FitMode { Unconstrained, MinSize, PreferredSize }
         public FitMode horizontalFit, verticalFit;
-        public virtual void SetLayoutHorizontal() => Fit();
-        public virtual void SetLayoutVertical() => Fit();
         internal void Fit()
         {
             var rt = transform as RectTransform; if (rt == null) return;
@@ -141,18 +136,6 @@ namespace UnityEngine.UI
             return 0;
         }
     }
-    public static class LayoutRebuilder
-    {
-        public static void ForceRebuildLayoutImmediate(RectTransform rt) => Rebuild(rt);
-        public static void MarkLayoutForRebuild(RectTransform rt) => Rebuild(rt);
-        static void Rebuild(RectTransform rt)
-        {
-            if (rt == null) return;
-            foreach (Transform c in rt) if (c is RectTransform k) Rebuild(k);
-            foreach (var g in rt.GetComponents<LayoutGroup>()) g.CalculateLayoutInputHorizontal();
-            foreach (var f in rt.GetComponents<ContentSizeFitter>()) f.Fit();
-        }
-    }
 
     [RequireComponent(typeof(Canvas)), DisallowMultipleComponent]
     public class CanvasScaler : UIBehaviour
@@ -162,7 +145,7 @@ namespace UnityEngine.UI
         public ScaleMode uiScaleMode;
         public ScreenMatchMode screenMatchMode;
         public Vector2 referenceResolution = new Vector2(800, 600);
-        public float matchWidthOrHeight, scaleFactor = 1, referencePixelsPerUnit = 100, fallbackScreenDPI = 96, defaultSpriteDPI = 96, dynamicPixelsPerUnit = 1;
+        public float matchWidthOrHeight, scaleFactor = 1, referencePixelsPerUnit = 100;
         /// <summary>The canvas scale factor Unity would compute for the current Screen size.</summary>
         protected virtual void Update()
         {

@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public struct UIVertex
     {
-        public Vector3 position, normal; public Vector4 tangent; public Color32 color; public Vector4 uv0, uv1, uv2, uv3;
+        public Vector3 position, normal; public Vector4 tangent; public Color32 color;
         public static UIVertex simpleVert => new UIVertex { position = Vector3.zero, normal = Vector3.back, tangent = new Vector4(1, 0, 0, -1), color = new Color32(255, 255, 255, 255) };
     }
     public struct TextGenerationSettings
@@ -54,7 +54,5 @@ namespace UnityEngine
             rectExtents = new Rect(left + (ext.x - maxW) * ax, top - (ext.y - totalH) * ay - totalH, maxW, totalH);
             return true;
         }
-        public float GetPreferredWidth(string str, TextGenerationSettings s) { float m = 0; foreach (var l in (str ?? "").Split('\n')) m = Mathf.Max(m, l.Length * (s.fontSize > 0 ? s.fontSize : 14) * 0.5f); return m; }
-        public float GetPreferredHeight(string str, TextGenerationSettings s) => (str ?? "").Split('\n').Length * (s.fontSize > 0 ? s.fontSize : 14) * (s.lineSpacing == 0 ? 1 : s.lineSpacing);
     }
 }

@@ -3,18 +3,16 @@
 //                               EventTrigger entries, IPointer*Handler scripts all react).
 //   UIHost.Press(go)/Release()  the two halves of a click; Scroll(go, delta) the wheel.
 //   UIHost.Drag(go, from, to, steps)  begin-drag, `steps` drag moves one frame apart (Engine.Step between), end-drag.
-//   UIHost.Enter(go)/Exit(go)   pointer enter/exit; UIHost.Submit(go) the submit key on a selected object.
-//   UIHost.pointerOverUI        what EventSystem.IsPointerOverGameObject answers.
+//   UIHost.Exit(go)             pointer exit.
 // Values are set straight on the components (slider.value = 3, toggle.isOn = true), which raise their events as in
-// Unity. The game's text entry is IMGUI (GUI.TextField ...): see GUI.HostType / GUI.HostClick and Event.current.
+// Unity. The game's text entry is IMGUI (GUI.TextField ...): see GUI.HostType / GUI.HostClickAt and Event.current.
 using UnityEngine;
 using UnityEngine.EventSystems;
 namespace StandIn
 {
     public static class UIHost
     {
-        public static bool pointerOverUI;
-        static UIHost() { Engine.OnReset += () => { pointerOverUI = false; pressed = null; }; }
+        static UIHost() { Engine.OnReset += () => { pressed = null; }; }
         static PointerEventData pressed;
         static PointerEventData Data(GameObject go, Vector2 pos) => new PointerEventData(EventSystem.current) { position = pos, pressPosition = pos, pointerEnter = go, pointerCurrentRaycast = new RaycastResult { gameObject = go, screenPosition = pos } };
         public static void Click(GameObject go) => Click(go, Vector2.zero);
@@ -54,8 +52,6 @@ namespace StandIn
             Release();
         }
         public static void Scroll(GameObject go, Vector2 delta) { var d = Data(go, Vector2.zero); d.scrollDelta = delta; ExecuteEvents.ExecuteHierarchy(go, d, ExecuteEvents.scrollHandler); }
-        public static void Enter(GameObject go) => ExecuteEvents.ExecuteHierarchy(go, Data(go, Vector2.zero), ExecuteEvents.pointerEnterHandler);
         public static void Exit(GameObject go) => ExecuteEvents.ExecuteHierarchy(go, Data(go, Vector2.zero), ExecuteEvents.pointerExitHandler);
-        public static void Submit(GameObject go) => ExecuteEvents.Execute(go, new BaseEventData(EventSystem.current), ExecuteEvents.submitHandler);
     }
 }
