@@ -18,6 +18,7 @@ public abstract class GameTest : IDisposable
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("LANRELIO_PERSISTENT_DATA_PATH", DataPath);
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", "http://127.0.0.1:9"); // no server: a stray request stays on this machine
         Engine.Reset();
         Engine.LogSink = (type, message) => Logs.Add(message);
     }
