@@ -186,6 +186,13 @@ static class Program
         map.cameraThis = C<Camera>("CameraBigMap", m); map.flareLayer = map.cameraThis.gameObject.AddComponent<FlareLayer>();
         map.cameraManager = map.cameraThis.gameObject.AddComponent<AVG.CameraManager>(); Set(map.cameraManager, "cameraThis", map.cameraThis);
         map.player = C<Player>("Player", m);
+        var zoom = map.canvasZoomMap = C<CanvasZoomMap>("CanvasZoomMap", ui); zoom.canvasGroup = zoom.gameObject.AddComponent<CanvasGroup>();   // the zoom map: hidden till the wheel turns down
+        zoom.navigation4TilemapButtonZoomManagerAr = new Navigation4TilemapButtonZoomManager[0];
+        Set(zoom, "sprite2DMapAr", new[] { Sprite.Create(new Texture2D(640, 384), new Rect(0, 0, 640, 384), Vector2.zero) });
+        Set(zoom, "transformContent", R("Content", zoom.transform, 640, 384)); Set(zoom, "imageMap", C<Image>("Map", zoom.transform));
+        Set(zoom, "canvasScalerMatchMode", Go("Scaler", zoom.transform, typeof(CanvasScaler), typeof(CanvasScalerMatchMode)).GetComponent<CanvasScalerMatchMode>());
+        var sw = R("SwitchButtons", zoom.transform, 200, 80); Set(zoom, "transformSwitchButtonAr", new Transform[] { R("ZoomIn", sw, 100, 80), R("ZoomOut", sw, 100, 80) });
+        Set(zoom, "player", map.player); Set(zoom, "animatorPlayerZoom", C<Animator>("PlayerZoom", R("PlayerMark", zoom.transform, 32, 32)));
         map.tilemapRendererManager = C<TilemapRendererManager>("Tilemaps", m); map.tilemapRendererManager.materialTimeSlotAr = new Material[0];
         map.tilemapGridBigMapAr = new Transform[] { R("Grid0", map.tilemapRendererManager.transform, 0, 0) }; map.colliderBigMapAr = new Transform[0];
         map.navigation4TilemapPlayerAr = new[] { C<Navigation4Tilemap>("Navigation0", map.canvasGroupNavigation.transform) };

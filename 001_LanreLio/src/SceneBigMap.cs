@@ -52,6 +52,7 @@ public class SceneBigMap : MonoBehaviour
     [SerializeField]
     private Transform transformSceneManagerAVGInstead;
     public CanvasMainMenuBigMap canvasMainMenuBigMap;
+    public CanvasZoomMap canvasZoomMap;
 
     [Header("[其他]")]
     public AVG.CameraManager cameraManager;
@@ -216,6 +217,7 @@ public class SceneBigMap : MonoBehaviour
         setTrafficMode(SettingsOverScenes.instance.TrafficModeNow.ToString());
 
         cameraManager.doStart();
+        canvasZoomMap.doStart();
 
         player.eventLoadScene.Register(trafficLoadScene);
 

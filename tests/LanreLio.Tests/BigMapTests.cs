@@ -113,14 +113,7 @@ public class BigMapTests : GameTest
             var zm = C<Navigation4TilemapButtonZoomManager>("RouteButtons0", panel.rectPanel); zm.buttonNavigationAr = new[] { C<Button>("Route0", zm.transform), C<Button>("Route1", zm.transform) };
             route.navigation4TilemapButtonZoomManagerAr = new[] { zm };
             route.buttonClose_NoAnimation = C<Button>("Close", route.transform); route.buttonClose_NoAnimation.onClick.AddListener(route.gotoAnimationEnd);
-            zoom = C<CanvasZoomMap>("CanvasZoomMap", ui); zoom.canvasGroup = zoom.gameObject.AddComponent<CanvasGroup>(); zoom.navigation4TilemapButtonZoomManagerAr = new Navigation4TilemapButtonZoomManager[0];
-            var tex = new Texture2D(640, 384); Set(zoom, "sprite2DMapAr", new[] { Sprite.Create(tex, new Rect(0, 0, 640, 384), Vector2.zero) });
-            Set(zoom, "transformContent", R("Content", zoom.transform)); Set(zoom, "imageMap", C<Image>("Map", zoom.transform));
-            Set(zoom, "canvasScalerMatchMode", Go("Scaler", zoom.transform, typeof(CanvasScaler), typeof(CanvasScalerMatchMode)).GetComponent<CanvasScalerMatchMode>());
-            var sw = R("SwitchButtons", zoom.transform, 200, 80); Set(zoom, "transformSwitchButtonAr", new Transform[] { R("ZoomIn", sw), R("ZoomOut", sw) });
-            Set(zoom, "textSwitchButton", C<Text>("SwitchText", sw)); Set(zoom, "player", player); Set(zoom, "animatorPlayerZoom", C<Animator>("PlayerZoom", R("PlayerMark", zoom.transform)));
-
-            map = C<SceneBigMap>("SceneBigMap");
+            map = C<SceneBigMap>("SceneBigMap"); zoom = map.canvasZoomMap = ZoomMap(ui, player);
             map.canvasGroupUI = ui.gameObject.AddComponent<CanvasGroup>(); map.canvasGroupNavigation = nav.gameObject.AddComponent<CanvasGroup>();
             map.canvasGroupNavigationButton = buttons.gameObject.AddComponent<CanvasGroup>(); map.canvasGroupMorning = morning.gameObject.AddComponent<CanvasGroup>();
             map.cameraThis = cam; map.flareLayer = cam.gameObject.AddComponent<FlareLayer>(); map.player = player; map.cat = cat;
@@ -187,7 +180,6 @@ public class BigMapTests : GameTest
         Assert.Equal(new Vector2(Node(50, 30).x, Node(50, 30).y), (Vector2)Cam);   // inside the borders the camera is on the player
         Assert.Equal(1, ends);
 
-        zoom.doStart();                                                         // the zoom map (scene wiring)
         Assert.Equal(StaticFunctionEvbetec.s_positionHide, zoom.transform.Find("Content").localPosition);
         Engine.SetScroll(new Vector2(0, -1)); Engine.Step(); Engine.Run(0.3f);  // wheel down: the whole city
         Assert.Equal(Vector3.zero, zoom.transform.Find("Content").localPosition); Assert.Equal(1f, zoom.canvasGroup.alpha);

@@ -35,6 +35,17 @@ public abstract class GameTest : IDisposable
     protected static T C<T>(string n, Transform p = null) where T : Component => Go(n, p, typeof(T)).GetComponent<T>();
     protected static RectTransform R(string n, Transform p = null, float w = 100, float h = 100) { var r = C<RectTransform>(n, p); r.sizeDelta = new Vector2(w, h); return r; }
     protected static void Set(object o, string f, object v) => o.GetType().GetField(f, All).SetValue(o, v);
+    // the big map's zoom map (CanvasZoomMap): a 640x384 city map, its two switch buttons and the player's mark
+    protected static CanvasZoomMap ZoomMap(Transform ui, Player player)
+    {
+        var zoom = C<CanvasZoomMap>("CanvasZoomMap", ui); zoom.canvasGroup = zoom.gameObject.AddComponent<CanvasGroup>(); zoom.navigation4TilemapButtonZoomManagerAr = new Navigation4TilemapButtonZoomManager[0];
+        Set(zoom, "sprite2DMapAr", new[] { Sprite.Create(new Texture2D(640, 384), new Rect(0, 0, 640, 384), Vector2.zero) });
+        Set(zoom, "transformContent", R("Content", zoom.transform)); Set(zoom, "imageMap", C<UnityEngine.UI.Image>("Map", zoom.transform));
+        Set(zoom, "canvasScalerMatchMode", Go("Scaler", zoom.transform, typeof(UnityEngine.UI.CanvasScaler), typeof(CanvasScalerMatchMode)).GetComponent<CanvasScalerMatchMode>());
+        var sw = R("SwitchButtons", zoom.transform, 200, 80); Set(zoom, "transformSwitchButtonAr", new Transform[] { R("ZoomIn", sw), R("ZoomOut", sw) });
+        Set(zoom, "textSwitchButton", C<UnityEngine.UI.Text>("SwitchText", sw)); Set(zoom, "player", player); Set(zoom, "animatorPlayerZoom", C<Animator>("PlayerZoom", R("PlayerMark", zoom.transform)));
+        return zoom;
+    }
 
     /// Steps the engine until done() holds, bounded in real time (web replies arrive in the background).
     protected static bool WaitFor(Func<bool> done, double realSeconds = 10)

@@ -100,7 +100,7 @@ public class StartTests : GameTest
             map.canvasGroupUI = C<CanvasGroup>("UI", m); map.canvasGroupNavigation = C<CanvasGroup>("Navigation", m); map.canvasGroupNavigationButton = C<CanvasGroup>("Buttons", m);
             map.cameraThis = C<Camera>("CameraBigMap", m); map.flareLayer = map.cameraThis.gameObject.AddComponent<FlareLayer>();
             map.cameraManager = map.cameraThis.gameObject.AddComponent<AVG.CameraManager>(); Set(map.cameraManager, "cameraThis", map.cameraThis);
-            map.player = C<Player>("Player", m); map.tilemapRendererManager = C<TilemapRendererManager>("Tilemaps", m); map.tilemapRendererManager.materialTimeSlotAr = new Material[0];
+            map.player = C<Player>("Player", m); map.canvasZoomMap = ZoomMap(m, map.player); map.tilemapRendererManager = C<TilemapRendererManager>("Tilemaps", m); map.tilemapRendererManager.materialTimeSlotAr = new Material[0];
             map.tilemapGridBigMapAr = new Transform[] { R("Grid0", m) }; map.colliderBigMapAr = new Transform[0];
             map.navigation4TilemapPlayerAr = new[] { C<Navigation4Tilemap>("Navigation0", m) }; map.navigation4TilemapButtonManagerAr = new Navigation4TilemapButtonManager[0];
             map.teleportPointsManager = C<TeleportPointsManager>("Teleports", m);
