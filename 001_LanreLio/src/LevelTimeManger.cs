@@ -41,7 +41,7 @@ public class LevelTimeManger : MonoBehaviour
             TimeSpan ts = TimeSpan.FromSeconds(height_time);
             hight_TimeStr
                 = string.Format(
-            "{0:D2} : {1:D2} : {2:D2}.{3:00}",
+            "{0:D2} : {1:D2} : {2:D2}.{3:000}",
               ts.Hours, ts.Minutes, ts.Seconds,
               ts.Milliseconds);
             text_Hight.text = hight_TimeStr;
@@ -89,7 +89,7 @@ public class LevelTimeManger : MonoBehaviour
         TimeSpan ts = TimeSpan.FromSeconds(now_time);
         now_TimeStr
             = string.Format(
-        "{0:D2} : {1:D2} : {2:D2}.{3:00}",
+        "{0:D2} : {1:D2} : {2:D2}.{3:000}",
           ts.Hours, ts.Minutes, ts.Seconds,
           ts.Milliseconds);
             text_Now.text = now_TimeStr;

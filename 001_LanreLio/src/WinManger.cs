@@ -8,6 +8,7 @@ public class WinManger : MonoBehaviour
     public MoneyManager moneyManager;
     public RectTransform rectTransformGrid;
     public LevelTimeManger levelTimeManger;
+    public LevelManager levelManager;
 
     [Header("Dotween效果")] 
     public CanvasGroup canvasGroupParts;
@@ -34,6 +35,7 @@ public class WinManger : MonoBehaviour
 
         levelTimeManger.TimeSwitch(false);
         levelTimeManger.WinnerSetTime();
+        moneyManager.onSetMoney(levelManager.levelBtnAr[levelTimeManger.nowLevel].GetComponent<ButtonLevelClick>().WinnerMoney);
        
         transform.localPosition = new Vector2(960f, 540f);
         canvasGroupParts.DOFade(0, 0.2f).OnComplete(() =>

@@ -44,6 +44,7 @@ public class PuzzleTests : GameTest
         lv = puzzle.levelManager = C<LevelManager>("LevelManager", cv);
         lv.panelManger = panel; lv.autoGrid = grid; lv.winManger = win; lv.timeManger = time; lv.slidingPuzzle = puzzle;
         lv.imagesBtn = Cs<Image>("LevelBtn", cv, 5); lv.btn_c = Sprs(5); lv.btn_o = Sprs(5); lv.canvasGroupStars = Cs<CanvasGroup>("Star", cv, 5);
+        lv.levelBtnAr = lv.imagesBtn.Select((b, i) => { b.gameObject.AddComponent<ButtonLevelClick>().WinnerMoney = 6 * (i + 1); return (RectTransform)b.transform; }).ToArray(); win.levelManager = lv;
         sample = puzzle.sampleCG = C<SampleCG>("SampleCG", cv); sample.gameObject.AddComponent<Image>();
         sample.levelManager = lv; sample.sceneSlidingPuzzle = puzzle; sample.levelTime = time;
         exit = puzzle.exitButton = C<ExitButton>("Exit", cv);
@@ -115,6 +116,9 @@ public class PuzzleTests : GameTest
         Assert.True(Shown("win_P") && Shown("News"));
         float best = PlayerPrefs.GetFloat("0-" + time.nowCGNmae);
         Assert.InRange(best, 0.3f * moves, 0.4f * moves + 1.5f);
+        Assert.Equal((6, "6"), (PlayerPrefs.GetInt("money"), money.textMoneyCount.text));   // the level's diamonds, saved and shown
+        album.clickToImage(1); Answer(true);                                    // and spent in the album
+        Assert.Equal(("1", 0f), (money.textMoneyCount.text, album.canvasGrouplocks[1].alpha));
         var now = time.text_Now.text;
         Swipe(0); // the round is over: the clock and the tiles stand still
         Assert.Equal(now, time.text_Now.text);
@@ -124,12 +128,12 @@ public class PuzzleTests : GameTest
     [Fact]
     public void ASlowerWinKeepsTheBestTime()
     {
-        for (int i = 0; i < 3; i++) PlayerPrefs.SetFloat("0-" + i, 0.5f);
+        for (int i = 0; i < 3; i++) PlayerPrefs.SetFloat("0-" + i, 0.05f);
         Start();
-        Assert.Equal("00 : 00 : 00.500", time.text_Hight.text);
+        Assert.Equal("00 : 00 : 00.050", time.text_Hight.text);
         SolveBySwipes();
         Assert.True(Shown("win_P") && !Shown("News"));
-        Assert.Equal(0.5f, PlayerPrefs.GetFloat("0-" + time.nowCGNmae));
+        Assert.Equal(0.05f, PlayerPrefs.GetFloat("0-" + time.nowCGNmae));
     }
 
     [Fact]
