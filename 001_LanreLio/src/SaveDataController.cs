@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -14,8 +15,16 @@ public class SaveDataController : MonoBehaviour
 
     private int iIndexMaster = 0;
 
+    private string strDirectory = "Savedata";
+    private string strFileName = "SaveData.sav";
+
     private void loadSaveData()
     {
+        saveDataModels = FileSaveLoadJson.Load<SaveDataModel[]>(strDirectory, strFileName);
+        if (saveDataModels != null)
+        {
+            return;
+        }
         saveDataModels = new SaveDataModel[3];
         saveDataModels[0] = new SaveDataModel(0, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, null, false);
         saveDataModels[1] = new SaveDataModel(0, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty, null, false);
@@ -36,6 +45,7 @@ public class SaveDataController : MonoBehaviour
             {
                 l_saveDataDisplayMaster.maskActive(false);
             }
+            showSaveData(l_saveDataDisplayMaster, l_saveDataModelMaster);
 
             int l_Index = i;
             l_buttonMaster.onClick.AddListener(() => { onClickSaveData(l_Index); });
@@ -49,8 +59,22 @@ public class SaveDataController : MonoBehaviour
         gridLayoutGroupActive.setActiveForAll(false);
     }
 
+    private void showSaveData(SaveDataDisplay i_saveDataDisplay, SaveDataModel i_saveDataModel)
+    {
+        i_saveDataDisplay.textSceneName.text = i_saveDataModel.strSceneName;
+        i_saveDataDisplay.textGameDate.text = i_saveDataModel.strGameDate;
+        i_saveDataDisplay.textSaveDate.text = i_saveDataModel.strSaveDate;
+        i_saveDataDisplay.textMoney.text = i_saveDataModel.strMoney;
+        i_saveDataDisplay.textNumbering.text = i_saveDataModel.strNumbering;
+    }
+
     private void confirmAction()
     {
+        DateTime l_dateTimeGame = CanvasStageTitle.instance.canvasTimeAndWeather.DateTimeNow;
+        string l_strGameDate = string.Format("{0} 星期{1} {2}:{3}", StaticFunctionEvbetec.convertDateToStringZhTw(l_dateTimeGame), StaticFunctionEvbetec.convertDayOfWeekToStringZhTw(l_dateTimeGame), l_dateTimeGame.Hour.ToString("00"), l_dateTimeGame.Minute.ToString("00"));
+        saveDataModels[iIndexMaster] = new SaveDataModel(iIndexMaster, SettingsOverScenes.instance.StageNow.ToString(), l_strGameDate, DateTime.Now.ToString("yyyy/MM/dd HH:mm"), PlayerPrefs.GetInt("money").ToString(), (iIndexMaster + 1).ToString(), null, true);
+        FileSaveLoadJson.Save(saveDataModels, strDirectory, strFileName);
+        showSaveData(saveDataDisplays[iIndexMaster], saveDataModels[iIndexMaster]);
         saveDataDisplays[iIndexMaster].maskActive(false);
         CommonDialogAction.instance.hide();
     }

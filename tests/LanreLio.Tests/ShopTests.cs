@@ -209,11 +209,15 @@ public class ShopTests : GameTest
             slots.gridLayoutGroupActive = C<GridLayoutGroupActive>("Grid", slots.transform);
             slots.gridLayoutGroupActive.gridLayoutGroups = new[] { slots.gameObject.AddComponent<GridLayoutGroup>() }; slots.gridLayoutGroupActive.contentSizeFitters = new ContentSizeFitter[0];
             var slot = Go("Slot", null, typeof(SaveDataDisplay), typeof(Button)).GetComponent<SaveDataDisplay>(); slot.imageMask = C<Image>("Mask", slot.transform);
+            slot.textSceneName = C<Text>("Scene", slot.transform); slot.textGameDate = C<Text>("GameDate", slot.transform); slot.textSaveDate = C<Text>("SaveDate", slot.transform);
+            slot.textMoney = C<Text>("Money", slot.transform); slot.textNumbering = C<Text>("Numbering", slot.transform);
             slots.gSaveDataObject = Engine.AsPrefab(slot.gameObject);
             C<SaveDataManager>("SaveDataManager").saveDataController = slots;
             deleter = C<SavedataManager>("SavedataManager");
         });
+        Engine.Defer(() => { var clock = title.canvasTimeAndWeather = C<CanvasTimeAndWeather>("Clock", title.transform); clock.textDate = C<Text>("Date", clock.transform); clock.textTime = C<Text>("Time", clock.transform); });
         Load("SaveData");
+        SettingsOverScenes.instance.StageNow = StageLibrary.Stage.臥室; title.canvasTimeAndWeather.DateTimeNow = new DateTime(2018, 10, 8, 9, 45, 0); PlayerPrefs.SetInt("money", 12);
         var shown = slots.tContentParent.GetComponentsInChildren<SaveDataDisplay>();
         Assert.Equal(3, shown.Length); Assert.All(shown, s => Assert.True(s.imageMask.enabled));
         screen.setActive(true); Engine.Run(0.5f);
@@ -223,8 +227,16 @@ public class ShopTests : GameTest
         Back(); Assert.False(common.getActive());                              // back closes the dialog first
         shown[2].GetComponent<Button>().onClick.Invoke(); common.buttonConfirm.onClick.Invoke();
         Assert.Equal(new[] { true, true, false }, shown.Select(s => s.imageMask.enabled)); Assert.False(common.getActive());
+        SettingsOverScenes.instance.StageNow = StageLibrary.Stage.公寓; title.canvasTimeAndWeather.addTimeHours(12);
+        shown[0].GetComponent<Button>().onClick.Invoke(); common.buttonConfirm.onClick.Invoke();
+        string Slot(SaveDataDisplay d) => string.Join("|", d.textSceneName.text, d.textGameDate.text, d.textMoney.text, d.textNumbering.text);
+        var saved = new[] { "公寓|2018年10月8日 星期一 21:45|12|1", "|||", "臥室|2018年10月8日 星期一 09:45|12|3" };
+        Assert.Equal(saved, shown.Select(Slot)); Assert.Equal(DateTime.Now.Year.ToString(), shown[2].textSaveDate.text.Substring(0, 4));
         Back(); Engine.Run(0.5f);
         Assert.Equal(StaticFunctionEvbetec.s_positionHide, screen.saveAnimation.transform.localPosition);
+        SceneManager.UnloadSceneAsync("SaveData"); Engine.Run(1f); Load("SaveData");   // the screen built again reads the slots back
+        shown = slots.tContentParent.GetComponentsInChildren<SaveDataDisplay>();
+        Assert.Equal(saved, shown.Select(Slot)); Assert.Equal(new[] { false, true, false }, shown.Select(s => s.imageMask.enabled));
 
         FileSaveLoadJson.Save(new Savedata(), "Savedata", "Test.sav"); FileSaveLoadJson.Save(new Savedata(), "Savedata", "Other.sav");
         deleter.deleteSavedata("Test.sav"); deleter.deleteSavedata("Missing.sav");
