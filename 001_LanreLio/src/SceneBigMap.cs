@@ -239,6 +239,11 @@ public class SceneBigMap : MonoBehaviour
                 canvasMainMenuBigMap.mapNavigationAnimationManager.navigation4TilemapButtonZoomManagerAr[i].eventClickButtonIndex.Register(navigation4TilemapButtonManagerAr[i].onButtonIndex);
             }
         }
+        for (int i = 0, l_iLength_navigation4TilemapButtonZoomManagerAr = canvasZoomMap.navigation4TilemapButtonZoomManagerAr.Length; i < l_iLength_navigation4TilemapButtonZoomManagerAr; i++)
+        {
+            canvasZoomMap.navigation4TilemapButtonZoomManagerAr[i].eventClickButtonIndex.Register(canvasZoomMap.onButtonIndex);
+            canvasZoomMap.navigation4TilemapButtonZoomManagerAr[i].eventClickButtonIndex.Register(navigation4TilemapButtonManagerAr[i].onButtonIndex);
+        }
 
         CanvasStageTitle.instance.canvasTimeAndWeather.eventTimeSlotNow.Register(tilemapRendererManager.onTimeSlotNow);
         CanvasStageTitle.instance.canvasTimeAndWeather.doStart();

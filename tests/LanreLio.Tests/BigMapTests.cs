@@ -114,6 +114,8 @@ public class BigMapTests : GameTest
             route.navigation4TilemapButtonZoomManagerAr = new[] { zm };
             route.buttonClose_NoAnimation = C<Button>("Close", route.transform); route.buttonClose_NoAnimation.onClick.AddListener(route.gotoAnimationEnd);
             map = C<SceneBigMap>("SceneBigMap"); zoom = map.canvasZoomMap = ZoomMap(ui, player);
+            var zb = C<Navigation4TilemapButtonZoomManager>("PlaceButtons0", zoom.transform.Find("Content")); zb.buttonNavigationAr = new[] { C<Button>("Place0", zb.transform), C<Button>("Place1", zb.transform) };
+            zoom.navigation4TilemapButtonZoomManagerAr = new[] { zb };
             map.canvasGroupUI = ui.gameObject.AddComponent<CanvasGroup>(); map.canvasGroupNavigation = nav.gameObject.AddComponent<CanvasGroup>();
             map.canvasGroupNavigationButton = buttons.gameObject.AddComponent<CanvasGroup>(); map.canvasGroupMorning = morning.gameObject.AddComponent<CanvasGroup>();
             map.cameraThis = cam; map.flareLayer = cam.gameObject.AddComponent<FlareLayer>(); map.player = player; map.cat = cat;
@@ -169,7 +171,7 @@ public class BigMapTests : GameTest
     }
 
     [Fact]
-    public void RouteMapButtonWalksThePlayerToItsPointWithTheCameraFollowingAndTheWheelZoomsTheMap()
+    public void RouteMapButtonWalksThePlayerToItsPointWithTheCameraFollowingAndTheWheelZoomsTheMapWhoseButtonsWalkToo()
     {
         route.showPanelMain(true); Engine.Run(0.5f);
         Assert.Equal(Vector3.zero, route.mainAnimation.transform.localPosition);
@@ -185,6 +187,11 @@ public class BigMapTests : GameTest
         Assert.Equal(Vector3.zero, zoom.transform.Find("Content").localPosition); Assert.Equal(1f, zoom.canvasGroup.alpha);
         Engine.SetScroll(new Vector2(0, 1)); Engine.Step(); Engine.Run(0.3f);
         Assert.Equal(StaticFunctionEvbetec.s_positionHide, zoom.transform.Find("Content").localPosition);
+        Engine.SetScroll(new Vector2(0, -1)); Engine.Step(); Engine.Run(0.3f);
+        UIHost.Click(zoom.navigation4TilemapButtonZoomManagerAr[0].buttonNavigationAr[0].gameObject);   // a place on the whole city
+        Engine.Run(11);
+        Assert.Equal(StaticFunctionEvbetec.s_positionHide, zoom.transform.Find("Content").localPosition);
+        Assert.Equal(Node(5, 8), player.transform.position); Assert.Equal(2, ends);
         Assert.Empty(Engine.Exceptions);
     }
 
