@@ -184,7 +184,7 @@ public class Navigation4Tilemap : MonoBehaviour
                         isWall = Physics2D.OverlapCircle(pos, fPlayerCircleRadius, layerWall);
                         break;
                     case PathMode.vertical:
-                        isWall = Physics2D.OverlapBox(pos, vector2PlayerBoxRadius, 0, layerWall);
+                        isWall = Physics2D.OverlapBox(pos, vector2PlayerBoxRadius * 2, 0, layerWall);
                         break;
                     default:
                         return;
@@ -394,6 +394,7 @@ public class Navigation4Tilemap : MonoBehaviour
     {
         if (i_navigateToWorldPositionData == null) return;
         StopAllCoroutines();
+        navigateToWorldPositionDataPrepare = null;
         if (i_navigateToWorldPositionData.bEvent)
         {
             bIsMoving = true;
@@ -414,7 +415,6 @@ public class Navigation4Tilemap : MonoBehaviour
             default:
                 return;
         }
-        navigateToWorldPositionDataPrepare = null;
     }
 
     bool isEnableMove(bool i_bEvent)

@@ -139,7 +139,7 @@ public class Player : MonoBehaviour
             case Navigation4Tilemap.WalkState.Idle:
                 animatorThis.SetBool("bWalking", false);
                 var collider = Physics2D.OverlapBox(transform.position, 
-                                                    vector2BoxRadius, 
+                                                    vector2BoxRadius * 2, 
                                                     0, 
                                                     layerEventTrigger);
                 if (collider != null)

@@ -44,6 +44,7 @@ public class SettingAnimationManager : MonoBehaviour
             bShowBinding = !bShowBinding;
             canvasSceneTitleShow.addBackClickAction(() =>
             {
+                bShowBinding = false;
                 bindingAnimation.setActive(false);
                 canvasSceneTitleShow.showAll(false);
             });

@@ -314,4 +314,43 @@ public class BigMapTests : GameTest
         Assert.Equal(Node(3, 6), Walk(Node(3, 6)).Last());                     // clicks walk again
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void AQueuedBlinkEndsOnceAndWallsAndTriggersReachingIntoANodeCount()
+    {
+        int starts = 0; nav.eventStartOrEnd.Register(d => starts += d.bStart ? 1 : 0);
+        ClickMap(Node(3, 8)); Engine.Step();                                    // walking up
+        nav.navigateToWorldPosition(Node(10, 2), true, false, Navigation4Tilemap.UpdatePositionMode.Blink);   // waits for the next node
+        Engine.Run(1);
+        Assert.Equal(Node(10, 2), player.transform.position); Assert.Equal((2, 1), (starts, ends));
+        Box("Strip", null, "Wall", Node(10, 4) + new Vector3(0, 13), new Vector2(32, 4)); nav.initNavigationMap();   // along the node's top edge
+        trigger.transform.position = Node(10, 6) + new Vector3(13, 13); trigger.GetComponent<BoxCollider2D>().size = new Vector2(4, 4);   // in a corner
+        var path = Walk(Node(10, 6));
+        Assert.DoesNotContain(Node(10, 4), path); Assert.Equal(Node(10, 6), path.Last());
+        Assert.True(SceneManager.GetSceneByName("SLIPUZ").isLoaded);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BindingPanelClosedByBackOpensAgainAndTheCameraTakesItsSizeWithOddSettings()
+    {
+        SettingAnimationManager setting = null;
+        Engine.Defer(() =>
+        {
+            setting = C<SettingAnimationManager>("Setting", menu.transform.parent); setting.canvasSceneTitleShow = map.canvasSceneTitleShow;
+            var b = setting.bindingAnimation = C<ScaleEnlargeAnimation>("Binding", setting.transform); b.rectTransformPlane = R("Plane", b.transform);
+        });
+        Engine.Step();
+        var plane = setting.bindingAnimation.rectTransformPlane;
+        setting.showPanelBinding(true); Engine.Run(1);
+        Assert.Equal(("綁定會員", Vector3.one), (CanvasStageTitle.instance.textTitle.text, plane.localScale));
+        CanvasStageTitle.instance.backButton.onClick.Invoke(); Engine.Run(1);
+        Assert.Equal(Vector3.zero, plane.localScale);
+        setting.showPanelBinding(true); Engine.Run(1);
+        Assert.Equal(Vector3.one, plane.localScale);
+        cam.orthographicSize = 5; map.cameraManager.iScreenSizeBest = 1081;     // an odd best size: the size kept from the start
+        map.cameraManager.doStart();
+        Assert.Equal(540f, cam.orthographicSize);
+        Assert.Empty(Engine.Exceptions);
+    }
 }

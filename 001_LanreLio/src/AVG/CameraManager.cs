@@ -25,7 +25,6 @@ namespace AVG
                 )
             {
                 iScreenSizeBest = iScreenHeightSizeRangeMin = Screen.height / 2;
-                return;
             }
             if (SettingsOverScenes.instance.CameraOrthographicSize > 1f)
             {
