@@ -171,48 +171,39 @@ public class CursorManager : MonoBehaviour
                 break;
             case (CursorManager.CursorState.Move):
                 texture2D_NowAr = texture2D_MoveAr;                                 
-                offsetNow = new Vector2(texture2D_NowAr[0].width / 2, texture2D_NowAr[0].height / 2);
                 timer.fTimeMax = 0.2f;
                 break;
 
             case (CursorManager.CursorState.Talk):
                 texture2D_NowAr = texture2D_TalkAr;
-                offsetNow = new Vector2(texture2D_NowAr[0].width / 2, texture2D_NowAr[0].height / 2);
                 timer.fTimeMax = 0.2f;
                 break;
             case (CursorManager.CursorState.Touch):
                 texture2D_NowAr = texture2D_TouchAr;
-                offsetNow = new Vector2(texture2D_NowAr[0].width / 2, texture2D_NowAr[0].height / 2);
                 timer.fTimeMax = 0.2f;
                 break;
             case (CursorManager.CursorState.Watch):
                 texture2D_NowAr = texture2D_WatchAr;
-                offsetNow = new Vector2(texture2D_NowAr[0].width / 2, texture2D_NowAr[0].height / 2);
                 timer.fTimeMax = 0.5f;
                 break;
             case (CursorManager.CursorState.Peep):
                 texture2D_NowAr = texture2D_WatchAr;
-                offsetNow = new Vector2(texture2D_NowAr[0].width / 2, texture2D_NowAr[0].height / 2);
                 timer.fTimeMax = 0.5f;                                 
                 break;
             case (CursorManager.CursorState.Grab):
                 texture2D_NowAr = texture2D_TouchAr;                                 
-                offsetNow = new Vector2(texture2D_NowAr[0].width / 2, texture2D_NowAr[0].height / 2);
                 timer.fTimeMax = 0.2f;
                 break;
             case (CursorManager.CursorState.TakeOff):
                 texture2D_NowAr = texture2D_TouchAr;
-                offsetNow = new Vector2(texture2D_NowAr[0].width / 2, texture2D_NowAr[0].height / 2);
                 timer.fTimeMax = 0.2f;
                 break;
             case (CursorManager.CursorState.Take):
                 texture2D_NowAr = texture2D_TouchAr;
-                offsetNow = new Vector2(texture2D_NowAr[0].width / 2, texture2D_NowAr[0].height / 2);
                 timer.fTimeMax = 0.2f;
                 break;
             case (CursorManager.CursorState.Pull):
                 texture2D_NowAr = texture2D_TouchAr;
-                offsetNow = new Vector2(texture2D_NowAr[0].width / 2, texture2D_NowAr[0].height / 2);
                 timer.fTimeMax = 0.2f;
                 break;
             default:
@@ -238,6 +229,8 @@ public class CursorManager : MonoBehaviour
 
         //資訊
         iFrameMax = texture2D_NowAr.Length;
+        if (i_cursorState != CursorManager.CursorState.Idle)
+            offsetNow = new Vector2(texture2D_NowAr[0].width / 2, texture2D_NowAr[0].height / 2);
         loadCursor();
     }
     #endregion

@@ -256,16 +256,11 @@ public class DebugFlagListBox : MonoBehaviour
     /// <summary>打勾設置點亮標記不然就Debug按鈕</summary>
     public void addDebugPlayerFlag(string i_strFlowchartID)
     {
-        if (!isOpenDebug)
+        if (!isOpenDebug || !debugFlagImage.ContainsKey(i_strFlowchartID))
         {
             if (!SettingsOverScenes.instance.PlayerFlagDictionary.ContainsKey(i_strFlowchartID))
                 SettingsOverScenes.instance.PlayerFlagDictionary.Add(i_strFlowchartID, 0);
             NoteManager.instance.setNoteStateDoneFromFlag(i_strFlowchartID);
-            return;
-        }
-
-        if (!debugFlagImage.ContainsKey(i_strFlowchartID))
-        {
             return;
         }
 

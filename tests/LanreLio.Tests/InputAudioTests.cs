@@ -158,6 +158,9 @@ public class InputAudioTests : GameTest
         Assert.Equal("watch1", Engine.CursorTexture.name);
         zone.loadStateIdle();
         Assert.Equal(("idle0", Vector2.zero), (Engine.CursorTexture.name, Engine.CursorHotspot));
+        cm.texture2D_MoveAr = null; cm.texture2D_TalkAr = new Texture2D[0];   // states left without frames in the inspector
+        zone.setState("Move"); zone.setState("Talk"); Engine.Run(0.5f);
+        Assert.Equal(("idle0", Vector2.zero, true), (Engine.CursorTexture.name, Engine.CursorHotspot, cm.timer.bPause));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -181,6 +184,8 @@ public class InputAudioTests : GameTest
         rows[0].GetComponent<Button>().onClick.Invoke();
         Assert.False(flags.ContainsKey("5010"));
         Assert.Equal(Color.white, rows[0].GetComponent<Image>().color);
+        list.addDebugPlayerFlag("5290");                            // a story flag with no row of its own, as FungusManager sets it
+        Assert.True(flags.ContainsKey("5290"));
         Frame(KeyCode.Alpha1);                                      // hot key 0 shows the debug canvas
         Assert.Equal(Vector3.zero, dbg.transformContent.localPosition);
         var time = dbg.gameObject.AddComponent<TimeScaleManager>();
