@@ -16,7 +16,8 @@ public class MoveFollow : MonoBehaviour
     void Awake()
     {
         transformThis = transform;
-        transformMousePosition = gobjMousePosition.transform;
+        if (gobjMousePosition != null)
+            transformMousePosition = gobjMousePosition.transform;
     }
 
     void Start()

@@ -14,9 +14,9 @@ public class RawImageRepeat : MonoBehaviour
     private void Awake()
     {
         rawImageThis = GetComponent<RawImage>();
-        // The repeat count comes from integer division: a 1920-pixel screen and a 512-pixel
-        // texture give a width of 3 tiles.
-        rectUV = new Rect(0f, 0f, (float)(Screen.width / rawImageThis.texture.width), 1f);
+        // The repeat count is the screen width in textures: a 1920-pixel screen and a 512-pixel
+        // texture give a width of 3.75 tiles.
+        rectUV = new Rect(0f, 0f, (float)Screen.width / rawImageThis.texture.width, 1f);
         rawImageThis.uvRect = rectUV;
         fScrollSpeed = (float)(rectUV.width / Screen.width) * fScrollSpeedRate;
     }

@@ -130,7 +130,7 @@ public class ScaleEnlargeAnimation : MonoBehaviour
     {
         // Waits for the delay plus the scale time; with delayTime 0 and speed 0.5 the backdrop
         // check runs 0.5 seconds after the call.
-        yield return new WaitForSeconds(this.delayTime + this.speed);
+        yield return new WaitForSecondsRealtime(this.delayTime + this.speed);
         this.hideThis();
     }
 

@@ -67,6 +67,23 @@ public class ComponentsTests : GameTest
     }
 
     [Fact]
+    public void ScaledDialogClosedWhileTimeStandsHidesItsBackdrop()
+    {
+        var dlg = Build(() =>
+        {
+            var d = C<ScaleEnlargeAnimation>("Dialog"); d.rectTransformPlane = C<RectTransform>("Plane", d.transform);
+            d.backgroundAnimation = Go("Backdrop", null, typeof(Button), typeof(BackgroundAnimation)).GetComponent<BackgroundAnimation>();
+            return d;
+        });
+        Engine.Step();
+        Time.timeScale = 0f;                                          // a pause stops the game's time; the dialog runs on real time
+        dlg.setActive(true); Engine.Run(1);
+        Assert.Equal((Vector3.one, Vector3.zero), (dlg.rectTransformPlane.localScale, dlg.backgroundAnimation.transform.localPosition));
+        dlg.setActive(false); Engine.Run(1);
+        Assert.Equal((Vector3.zero, StaticFunctionEvbetec.s_positionHide), (dlg.rectTransformPlane.localScale, dlg.backgroundAnimation.transform.localPosition));
+    }
+
+    [Fact]
     public void LineRenderersSetAllTheirPoints()
     {
         LineRenderer fixedLine = null, wave = null;
@@ -103,6 +120,16 @@ public class ComponentsTests : GameTest
     }
 
     [Fact]
+    public void RepeatedTextureWiderThanTheScreenStillScrolls()
+    {
+        Engine.SetScreen(1280, 720);
+        var img = Build(() => { var i = C<RawImage>("Clouds"); i.texture = new Texture2D(2048, 256); i.gameObject.AddComponent<RawImageRepeat>(); return i; });
+        Assert.Equal(0.625f, img.uvRect.width);                       // the screen shows 1280 of the texture's 2048 pixels
+        Engine.Run(1);
+        Assert.InRange(img.uvRect.x, 0.02f, 0.03f);                   // a screen pixel a fixed step
+    }
+
+    [Fact]
     public void HoldingTheArrowsWalksThePlayerToItsTarget()
     {
         RepeatPressEventTrigger[] arrows = null; PlayerMoveArrow walk = null;
@@ -129,6 +156,15 @@ public class ComponentsTests : GameTest
         Hold(3, 6, 5);
         Assert.Equal(new Vector3(40, 80, 0), player.position);
         Assert.False(walk.animatorPlayer.GetBool("bWalking"));
+    }
+
+    [Fact]
+    public void FollowerWithoutAMouseObjectFollowsItsTarget()
+    {
+        var target = Go("Target", null).transform; target.position = new Vector3(100, 50, 0);
+        var follower = Build(() => { var f = C<MoveFollow>("Balloon"); f.gobjTarget = target.gameObject; f.vec2AddPosition = new Vector2(0, 20); return f; });
+        Engine.Run(3);
+        Assert.InRange((follower.transform.position - new Vector3(100, 70, 0)).magnitude, 0f, 0.1f);
     }
 
     [Fact]

@@ -1,5 +1,5 @@
 // Stand-in for Unity's coroutine and timing types: Coroutine, YieldInstruction, WaitForSeconds,
-// WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction, AsyncOperation and Time
+// WaitForEndOfFrame, WaitForFixedUpdate, CustomYieldInstruction, WaitForSecondsRealtime, AsyncOperation and Time
 // (game-clock values advanced by StandIn.Engine.Step, never the wall clock).
 using System;
 using System.Collections;
@@ -36,6 +36,14 @@ namespace UnityEngine
         public object Current => null;
         public bool MoveNext() => keepWaiting;
         public virtual void Reset() { }
+    }
+
+    // Waits in unscaled time (Time.unscaledTime stands in for the real time since start).
+    public class WaitForSecondsRealtime : CustomYieldInstruction
+    {
+        readonly float m_until;
+        public WaitForSecondsRealtime(float time) { m_until = Time.unscaledTime + time; }
+        public override bool keepWaiting => Time.unscaledTime < m_until;
     }
 
     // Coroutines wait until isDone; the engine raises completed on the main thread when it sees isDone turn true.
