@@ -87,6 +87,7 @@ public class BackgroundAnimation : MonoBehaviour
 
     public void addEventClick(UnityAction i_UnityAction)
     {
+        removeEventClick();
         unityActionThis = i_UnityAction;
         buttonThis.onClick.AddListener(i_UnityAction);
         buttonThis.onClick.AddListener(removeEventClick);
@@ -96,5 +97,7 @@ public class BackgroundAnimation : MonoBehaviour
     {
         if (unityActionThis == null) { return; }
         buttonThis.onClick.RemoveListener(unityActionThis);
+        buttonThis.onClick.RemoveListener(removeEventClick);
+        unityActionThis = null;
     }
 }

@@ -17,8 +17,9 @@ public class GridLayoutGroupActive : MonoBehaviour
 
 
     /// <summary>
-    /// Index shared between setActiveForIndex and the delayed close; the coroutine reads it when it
-    /// runs, so a later call in the same frame decides which entry is closed.
+    /// Index shared between setActiveForIndex and the delayed close; the coroutine sets it back to
+    /// the index it was started for, so a later call in the same frame does not change which entry
+    /// is closed.
     /// </summary>
     private int iIndex = 0;
 
@@ -81,9 +82,10 @@ public class GridLayoutGroupActive : MonoBehaviour
         closeEnabled();
     }
 
-    IEnumerator WaitForFrameCloseSingleGridLayoutGroup()
+    IEnumerator WaitForFrameCloseSingleGridLayoutGroup(int i_Index)
     {
         yield return new WaitForEndOfFrame();
+        iIndex = i_Index;
         closeEnabledForIndex();
     }
 
@@ -114,7 +116,7 @@ public class GridLayoutGroupActive : MonoBehaviour
         }
         else
         {
-            StartCoroutine(WaitForFrameCloseSingleGridLayoutGroup());
+            StartCoroutine(WaitForFrameCloseSingleGridLayoutGroup(i_Index));
         }
     }
 

@@ -1,7 +1,8 @@
 /*
  * Sweeps a line across its parent and repeats the sweep. doAwake makes the parent a Mask so the
  * line is clipped, puts the line at an edge chosen by move, and builds a paused tween to the
- * opposite edge. Each time a sweep completes, a coroutine waits fdelay seconds and restarts it.
+ * opposite edge. Each time a sweep completes, a coroutine waits fdelay seconds and restarts it if
+ * the line is still active.
  * setActive starts the cycle or rewinds the line to its start.
  */
 using UnityEngine;
@@ -76,7 +77,8 @@ public class ShiningLineAnimation : MonoBehaviour
     {
         yield return new WaitForSeconds(this.fdelay);
         // Restart jumps back to the start edge, so every sweep runs in the same direction.
-        moveToDiagonal.Restart();
+        if (bActive)
+            moveToDiagonal.Restart();
     }
 
     void stepCompleteThis()

@@ -61,7 +61,7 @@ public class TextFieldEvbetec : MonoBehaviour
 
 	private int iLoop;
 
-	private int iFontSize;
+	private int iFontSize = -1;
 
 	private void Awake()
 	{
@@ -490,14 +490,17 @@ public class TextFieldEvbetec : MonoBehaviour
 	{
 		if (this.guiSkin)
 		{
-			this.iFontSize = this.guiSkin.textField.fontSize;
+			if (this.iFontSize < 0)
+			{
+				this.iFontSize = this.guiSkin.textField.fontSize;
+			}
 			this.guiSkin.textField.fontSize = (int)((float)this.guiSkin.textField.fontSize * i_f);
 		}
 	}
 
 	private void OnDestroy()
 	{
-		if (this.guiSkin)
+		if (this.guiSkin && this.iFontSize >= 0)
 		{
 			this.guiSkin.textField.fontSize = this.iFontSize;
 		}

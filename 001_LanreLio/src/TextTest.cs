@@ -32,7 +32,7 @@ public class TextTest : MonoBehaviour
 
         var newLine = text.Substring(0, iCharIndex).Split('\n').Length - 1;
         var index = iCharIndex * 4 + newLine * 4 - 4;
-        if (index < textGenerator.vertexCount)
+        if (index >= 0 && index < textGenerator.vertexCount)
         {
             Vector3 center = (
                 textGenerator.verts[index].position +

@@ -179,4 +179,74 @@ public class ComponentsTests : GameTest
         UnityEngine.Object.Destroy(tf.gameObject); Engine.Step();
         Assert.Equal(20, skin.textField.fontSize);                     // the shared skin gets its size back
     }
+
+    [Fact]
+    public void TextFieldsGiveTheSharedSkinItsFirstSizeBack()
+    {
+        var skin = ScriptableObject.CreateInstance<GUISkin>(); skin.textField.fontSize = 20;
+        TextFieldEvbetec Field(string n)
+        {
+            var t = C<TextFieldEvbetec>(n); t.guiSkin = skin; t.strInxAr = new string[0]; t.strInputAr = new string[0];
+            t.strInputDefaultAr = new string[0]; t.bPasswordAr = new bool[0]; t.vec2PositionAr = new Vector2[0]; t.vec2ScaleAr = new Vector2[0];
+            return t;
+        }
+        var (plain, scaled) = Build(() => (Field("Plain"), Field("Scaled")));
+        Engine.Step();
+        UnityEngine.Object.Destroy(plain.gameObject); Engine.Step();
+        Assert.Equal(20, skin.textField.fontSize);                     // never scaled: the size stays
+        scaled.multiplyFontSize(2); scaled.multiplyFontSize(1.5f);
+        Assert.Equal(60, skin.textField.fontSize);
+        UnityEngine.Object.Destroy(scaled.gameObject); Engine.Step();
+        Assert.Equal(20, skin.textField.fontSize);                     // the size before the first scaling
+    }
+
+    [Fact]
+    public void GridsLinesAndBackdropsFollowTheLatestCall()
+    {
+        var grids = Build(() =>
+        {
+            var g = C<GridLayoutGroupActive>("Grids"); g.contentSizeFitters = new ContentSizeFitter[0];
+            g.gridLayoutGroups = new[] { C<GridLayoutGroup>("Grid0", g.transform), C<GridLayoutGroup>("Grid1", g.transform) };
+            return g;
+        });
+        Engine.Step();
+        grids.gridLayoutGroups[1].enabled = false;
+        grids.setActiveForIndex(false, 0); grids.setActiveForIndex(true, 1); Engine.Step();
+        Assert.False(grids.gridLayoutGroups[0].enabled);               // the one asked closed, not the one opened
+        Assert.True(grids.gridLayoutGroups[1].enabled);
+
+        var line = Build(() =>
+        {
+            var l = C<ShiningLineAnimation>("Line", R("Logo", null, 200, 100)); l.fdelay = 0.5f;
+            return l;
+        });
+        Engine.Step();
+        var start = line.transform.localPosition;
+        line.setActive(true); Engine.Run(0.3f);                        // one sweep done, waiting its delay
+        Assert.NotEqual(start, line.transform.localPosition);
+        line.setActive(false); Engine.Run(1.5f);
+        Assert.Equal(start, line.transform.localPosition);             // no sweep after being stopped
+
+        var bg = Build(() => Go("Bg", null, typeof(Image), typeof(Button), typeof(BackgroundAnimation)).GetComponent<BackgroundAnimation>());
+        Engine.Step();
+        var log = new List<string>();
+        bg.addEventClick(() => log.Add("a")); bg.addEventClick(() => log.Add("b"));
+        UIHost.Click(bg.gameObject); UIHost.Click(bg.gameObject);
+        Assert.Equal(new[] { "b" }, log);                              // the replaced action is gone; one click runs it once
+    }
+
+    [Fact]
+    public void TextTestButtonAtTheFirstCharacterDoesNotReadBeforeTheText()
+    {
+        var test = Build(() =>
+        {
+            var t = C<TextTest>("TextTest"); t.textComp = C<Text>("Text", R("Box", null, 200, 50)); t.textComp.text = "ab";
+            t.gameObjectShow = new GameObject("Show");
+            return t;
+        });
+        Engine.Step();
+        test.iCharIndex = 0; GUI.HostClickAt(new Vector2(50, 50)); Engine.Step();
+        Assert.Empty(Engine.Exceptions);
+        Assert.Equal(Vector3.zero, test.gameObjectShow.transform.position);
+    }
 }
