@@ -34,7 +34,7 @@ public class PanelMessage : MonoBehaviour
 
     public void onMessage(string i_str)
     {
-        if (strList.Count > 0)
+        if (gameObject.activeSelf)
         {
             strList.Add(i_str);
         }

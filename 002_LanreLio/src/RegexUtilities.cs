@@ -11,7 +11,14 @@ public class RegexUtilities
             return false;
         }
         // Use IdnMapping class to convert Unicode domain names.
-        strIn = Regex.Replace(strIn, @"(@)(.+)$", this.DomainMapper);
+        try
+        {
+            strIn = Regex.Replace(strIn, @"(@)(.+)$", this.DomainMapper);
+        }
+        catch (System.ArgumentException)
+        {
+            return false;
+        }
         // Return true if strIn is in valid e-mail format.
         return Regex.IsMatch(strIn, 
                @"^(?("")(""[^""]+?""@)|(([0-9a-z]((\.(?!\.))|[-!#\$%&'\*\+/=\?\^`\{\}\|~\w])*)(?<=[0-9a-z])@))" +

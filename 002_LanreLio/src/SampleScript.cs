@@ -124,7 +124,7 @@ public class SampleScript : MonoBehaviour {
 
 	public void addValue(DoAfterAddData i_data)
     {
-        addValue(new DoAfterAddData(AddType.CoinFromAds, null, 123));
+        if (i_data == null) { addValue(new DoAfterAddData(AddType.CoinFromAds, null, 123)); }
     }
 
     public void SaveData<T>(string key, T source)

@@ -38,6 +38,11 @@ public class ScrollingText : MonoBehaviour
             s_bInxAr[inx] = true;
             iInx = inx;
         }
+        else
+        {
+            iInx = -1;//no free slot: keeps its own shader
+            return;
+        }
 
         labText.gameObject.GetComponent<Renderer>().material.shader = Shader.Find("ModifiedTextShader" + iInx);
         Shader.SetGlobalMatrix("_ClipMatrix" + iInx, gameObject.transform.worldToLocalMatrix);//Clip point
@@ -85,6 +90,9 @@ public class ScrollingText : MonoBehaviour
 
     void OnDestroy()
     {
-        s_bInxAr[iInx] = false;
+        if (iInx >= 0)
+        {
+            s_bInxAr[iInx] = false;
+        }
     }
 }

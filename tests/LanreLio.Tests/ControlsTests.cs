@@ -262,4 +262,37 @@ public class ControlsTests : GameTest
         Assert.Equal(new Vector3(-5, 0, -5), b.min); Assert.Equal(new Vector3(1, 0, 5), b.max);
         Assert.Empty(Engine.Exceptions);
     }
+
+    [Fact]
+    public void SecondMessageWaitsItsTurnAndOddInputNeitherCrashesNorTakesAnotherSlot()
+    {
+        PanelMessage msg = null; ScrollingText[] texts = null;
+        Engine.Defer(() =>
+        {
+            msg = new GameObject("Message").AddComponent<PanelMessage>(); msg.labText = MakeLabel("MsgText", Vector3.zero);
+            texts = Enumerable.Range(0, 4).Select(i =>
+            {
+                var t = new GameObject("News" + i).AddComponent<ScrollingText>();
+                t.objBox = Obj("Box" + i, Vector3.zero, typeof(BoxCollider)); t.labText = MakeLabel("Text" + i, Vector3.zero);
+                return t;
+            }).ToArray();
+        });
+        Engine.Step();
+        msg.onClose();
+        msg.onMessage("first"); msg.onMessage("second");
+        Assert.Equal("first", msg.labText.getText());                 // the second waits for OK
+        msg.onBtnOk(); Assert.Equal("second", msg.labText.getText());
+        msg.onBtnOk(); Assert.False(msg.gameObject.activeSelf);
+
+        var slots = (bool[])typeof(ScrollingText).GetField("s_bInxAr", F).GetValue(null);
+        Assert.Equal(new[] { 0, 1, 2 }, texts.Take(3).Select(t => t.iInx));
+        Assert.NotEqual("ModifiedTextShader0", texts[3].labText.GetComponent<Renderer>().material.shader?.name);
+        UnityEngine.Object.Destroy(texts[3].gameObject); Engine.Step();
+        Assert.Equal(new[] { true, true, true }, slots);              // the fourth had no slot to free
+
+        Assert.False(new RegexUtilities().IsValidEmail("js@proseware..com"));
+        var sample = new GameObject("Sample").AddComponent<SampleScript>();
+        sample.addValue(new SampleScript.DoAfterAddData(SampleScript.AddType.CoinFromAds, null, 5));
+        Assert.Empty(Engine.Exceptions);
+    }
 }
