@@ -114,12 +114,12 @@ public class SampleScript : MonoBehaviour {
             {
                 // The dashes are removed from the identifier before it is stored.
                 l_strIDFA = advertisingId.Replace("-", string.Empty);
+
+                // Each value is followed by a comma, so more fields can be appended to form one
+                // comma-separated line.
+                l_sbEvent.AppendFormat("{0},", l_strIDFA);
             }
         );
-
-        // Each value is followed by a comma, so more fields can be appended to form one
-        // comma-separated line.
-        l_sbEvent.AppendFormat("{0},", l_strIDFA);
     }
 
 	public void addValue(DoAfterAddData i_data)
