@@ -72,6 +72,9 @@ public class CommonDialogAction : MonoBehaviour
     {
         textContent.text = i_Content;
         textTitle.text = i_Title;
+        // A new dialog replaces the actions an earlier one left on either button.
+        this.buttonConfirm.onClick.RemoveAllListeners();
+        this.buttonClose.onClick.RemoveAllListeners();
         //若兩個答案都有
         if (i_confirmAction != null && i_closeAction != null)
         {

@@ -67,6 +67,7 @@ public class MemberSaveDataManager : MonoBehaviour
         if (string.IsNullOrEmpty(newsKeyThis))
         {
             memberAnimationManager.messageDialog("錯誤", "資料錯誤 L011");
+            memberAnimationManager.LoadingAnimation.setActive(false);
             i_IsAction(false);
             return;
         }
@@ -107,6 +108,8 @@ public class MemberSaveDataManager : MonoBehaviour
                     if (memberSaveData.token != tmpToken)
                     {
                         memberAnimationManager.messageDialog("錯誤", "資料錯誤 L003");
+                        memberAnimationManager.LoadingAnimation.setActive(false);
+                        i_IsAction(false);
                         return;
                     }
 
@@ -192,16 +195,13 @@ public class MemberSaveDataManager : MonoBehaviour
         {
             loginSaveGuestData((action) =>
             {
-                if (action)
-                {
-                    i_IsAction(true);
-                }
+                i_IsAction(action);
             });
         }
         else
         {
             memberAnimationManager.LoadingAnimation.setActive(true);
-            getPlayDataAndShowData((action) => { i_IsAction(true); });
+            getPlayDataAndShowData((action) => { i_IsAction(action); });
         }
     }
 
@@ -217,6 +217,14 @@ public class MemberSaveDataManager : MonoBehaviour
         if (memberSaveData == null)
         {
             memberSaveData = FileSaveLoadJson.Load<MemberSaveData>(strDirectory, strFileName);
+        }
+
+        //沒有存檔（遊客登入未成功）：請玩家確認連線後再登入
+        if (memberSaveData == null)
+        {
+            ResponseErrorCodeMessage(0);
+            i_IsAction(false);
+            return;
         }
 
         if (memberSaveData.guest != 1)
@@ -256,15 +264,13 @@ public class MemberSaveDataManager : MonoBehaviour
 
                 getPlayDataAndShowData((action) =>
                 {
-                    if (action)
-                    {
-                        i_IsAction(true);
-                    }
+                    i_IsAction(action);
                 });
             }
             else
             {
                 ResponseErrorCodeMessage(res.code);
+                i_IsAction(false);
             }
         });
     }

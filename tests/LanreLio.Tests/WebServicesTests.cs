@@ -5,6 +5,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
+using System.Threading.Tasks;
 using Member.Models;
 using StandIn;
 using StandIn.Server;
@@ -26,6 +28,7 @@ public class WebServicesTests : GameTest
     }
     public override void Dispose()
     {
+        fake?.Close();
         Environment.SetEnvironmentVariable("GAME_SERVER_URL", null);
         srv.Dispose();
         base.Dispose();
@@ -210,6 +213,69 @@ public class WebServicesTests : GameTest
         var (who, at) = Assert.Single(logins);
         Assert.Equal("old", who);
         Assert.InRange(at, DateTime.Now.AddMinutes(-1), DateTime.Now.AddMinutes(1));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // A server on this machine that answers every request with one status and body (the web then goes to it).
+    System.Net.HttpListener fake;
+    void FakeServer(int status, string body)
+    {
+        var t = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0); t.Start();
+        string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)t.LocalEndpoint).Port; t.Stop();
+        fake = new System.Net.HttpListener(); fake.Prefixes.Add(url + "/"); fake.Start();
+        Environment.SetEnvironmentVariable("GAME_SERVER_URL", url);
+        var l = fake;
+        Task.Run(async () =>
+        {
+            while (true)
+            {
+                System.Net.HttpListenerContext c;
+                try { c = await l.GetContextAsync(); } catch (Exception) { return; }
+                var b = Encoding.UTF8.GetBytes(body);
+                c.Response.StatusCode = status; c.Response.OutputStream.Write(b, 0, b.Length); c.Response.Close();
+            }
+        });
+    }
+
+    [Fact]
+    public void DialogActionsOfAnEarlierDialogDoNotFireOnALaterOne()
+    {
+        BuildTitle();
+        var heard = new List<string>();
+        dialog.addButtonAction("存檔", "覆蓋?", () => heard.Add("save"), () => heard.Add("cancel save"));
+        dialog.buttonConfirm.onClick.Invoke();
+        dialog.addButtonAction("登入", "密碼錯誤", null, () => heard.Add("close"));
+        dialog.buttonClose.onClick.Invoke();
+        Assert.Equal(new[] { "save", "close" }, heard);
+    }
+
+    [Fact]
+    public void MemberFailuresTellTheCallerAndTakeTheLoadingOff()
+    {
+        bool? got = null;
+        string Fails(Action<Action<bool>> act)
+        {
+            got = null;
+            string said = Says(() => act(ok => got = ok));
+            Assert.True(WaitFor(() => got != null));
+            Assert.False(got);
+            Assert.NotEqual(Vector3.zero, member.memberAnimationManager.LoadingAnimation.transform.localPosition); // loading hidden
+            return said;
+        }
+        BuildTitle(); // no news key yet, no save file
+        Assert.Equal("錯誤:資料錯誤 L011", Fails(member.startGameToLoginCheck));
+        Assert.Equal("錯誤:請確認用戶網路連線狀態", Fails(a => member.bindingBySignup(BindingType.Signup, "witch_02", "moon1234", a)));
+        member.setUserKey_Only();
+        Assert.True(WaitFor(() => NewsKey() != ""));
+        FileSaveLoadJson.Save(new MemberSaveData { token = "stale", guest = 1 }, "Savedata", "Member.sav"); // a token the server does not know
+        Assert.Equal("錯誤:伺服器連線錯誤" + GameServer.TokenError, Fails(member.startGameToLoginCheck));
+        File.Delete(Path.Combine(DataPath, "Savedata", "Member.sav"));
+        title.checkLogin();
+        Assert.True(WaitFor(() => Saved() != null && title.transformNewGame.localPosition == Vector3.zero));
+        Assert.Equal("註冊:帳號格式錯誤", Fails(a => member.bindingBySignup(BindingType.Signup, "w!", "moon1234", a)));
+
+        FakeServer(200, "{\"code\":100,\"msg\":\"ok\",\"data\":{\"account\":\"witch_01\",\"token\":\"another\",\"guest\":0}}");
+        Assert.Equal("錯誤:資料錯誤 L003", Fails(member.startGameToLoginCheck)); // the server's token is not the saved one
         Assert.Empty(Engine.Exceptions);
     }
 }
