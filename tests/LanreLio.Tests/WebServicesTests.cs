@@ -8,6 +8,9 @@ using System.Reflection;
 using System.Text;
 using System.Threading.Tasks;
 using Member.Models;
+using NetWork;
+using NetWork.Infrastructure;
+using NetWork.Repository;
 using StandIn;
 using StandIn.Server;
 using UnityEngine;
@@ -277,5 +280,30 @@ public class WebServicesTests : GameTest
         FakeServer(200, "{\"code\":100,\"msg\":\"ok\",\"data\":{\"account\":\"witch_01\",\"token\":\"another\",\"guest\":0}}");
         Assert.Equal("錯誤:資料錯誤 L003", Fails(member.startGameToLoginCheck)); // the server's token is not the saved one
         Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void WebErrorStatusIsAFailureQueryValuesArriveWholeAndNoToolIsMadeAfterQuit()
+    {
+        var city = "台南 & city=Kaohsiung";
+        WeatherModel.Response got = null;
+        new RemoteRepository<WeatherModel.Request>().Get<WeatherModel.Response>("https://account-api.example/weather/get_not_token", new WeatherModel.Request { city = city }, r => got = r);
+        Assert.True(WaitFor(() => got != null));
+        Assert.Equal(100, got.code);
+        Assert.All(got.data, w => Assert.Equal(city, w.city));
+
+        BuildTitle();
+        FakeServer(500, "<html><body>Internal Server Error</body></html>");
+        Assert.Equal("錯誤:請確認用戶網路連線狀態", Says(member.setUserKey_Only)); // GET
+        got = null;
+        new WeatherService().getNowWeatherData(CityMethod.Kaohsiung, r => got = r); // POST
+        Assert.True(WaitFor(() => got != null));
+        Assert.Equal(0, got.code);
+        Assert.Empty(Engine.Exceptions);
+
+        Assert.NotNull(HttpTool.Instance);
+        Application.Quit();
+        try { Assert.Null(HttpTool.Instance); }
+        finally { typeof(Singleton<HttpTool>).GetField("_applicationIsQuitting", All).SetValue(null, false); }
     }
 }

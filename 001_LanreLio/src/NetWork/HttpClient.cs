@@ -42,7 +42,7 @@ namespace NetWork
                 yield return www.SendWebRequest();
 
                 bool l_IsSuccess = true;
-                if (www.isNetworkError)
+                if (www.isNetworkError || www.isHttpError)
                 {
                     l_IsSuccess = false;
                 }
@@ -71,7 +71,7 @@ namespace NetWork
                 yield return www.SendWebRequest( );
 
                 bool l_IsSuccess = true;
-                if( www.isNetworkError )
+                if( www.isNetworkError || www.isHttpError )
                     l_IsSuccess = false;
 
                 // response

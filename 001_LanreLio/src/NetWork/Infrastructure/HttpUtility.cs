@@ -40,7 +40,7 @@ namespace NetWork.Infrastructure
             {
                 string key = property.Name;
                 object value = property.GetValue(instance, null);
-                sb.Append($"{key}={value}&");
+                sb.Append($"{Uri.EscapeDataString(key)}={Uri.EscapeDataString(value?.ToString() ?? string.Empty)}&");
             }
 
             return sb.ToString().TrimEnd('&');

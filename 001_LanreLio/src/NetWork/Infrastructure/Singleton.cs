@@ -30,6 +30,8 @@ namespace NetWork.Infrastructure
 
         protected virtual void OnApplicationQuit()
         {
+            _applicationIsQuitting = true;
+
             if(_instance == null)
                 return;
 
