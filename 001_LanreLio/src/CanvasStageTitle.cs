@@ -171,7 +171,7 @@ public class CanvasStageTitle : MonoBehaviour
                         }
                     }
 
-                    rectTimeAndWeather.localPosition = hideLeftTitle;
+                    rectTimeAndWeather.localPosition = hideLeftTimeAndWeather;
 
                     break;
 
@@ -256,7 +256,7 @@ public class CanvasStageTitle : MonoBehaviour
                         tweenerBackBtn.Goto(0f, false);
                     }
 
-                    rectTimeAndWeather.localPosition = hideLeftTitle;
+                    rectTimeAndWeather.localPosition = hideLeftTimeAndWeather;
                     break;
 
                 case SceneTitleType.HideSceneTitleAndShowTimeAndWeather:

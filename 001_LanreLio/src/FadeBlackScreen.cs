@@ -141,6 +141,8 @@ public class FadeBlackScreen : MonoBehaviour
     public void fade(bool i_bIn)
     {
         bIn = i_bIn;
+        // 前一次尚未完成的等待作廢，完成只由這次回報
+        StopAllCoroutines();
 
         isFading(bIn, true);
 

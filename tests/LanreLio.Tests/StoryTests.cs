@@ -241,4 +241,40 @@ public class StoryTests : GameTest
         Assert.Equal(new[] { "296", "301", "5260" }, Flags.Keys.OrderBy(k => k));
         Assert.Equal(new[] { "ran 5260" }, Ran);
     }
+
+    [Fact]
+    public void TitleShownWithTheClockHiddenPutsTheClockAtItsOwnHiddenPlace()
+    {
+        Main();
+        Engine.Step();
+        var cst = CanvasStageTitle.instance;
+        foreach (bool animation in new[] { true, false })
+        {
+            cst.setActive(true, SceneTitleType.AllShow, "公園", string.Empty, false, true);
+            Assert.Equal(new Vector3(-700, 380, 0), cst.rectTimeAndWeather.localPosition);
+            cst.setActive(true, SceneTitleType.ShowSceneTitleAndHideTimeAndWeather, "公園", string.Empty, animation, true);
+            Assert.Equal(new Vector3(-1920, 380, 0), cst.rectTimeAndWeather.localPosition);
+        }
+    }
+
+    [Fact]
+    public void FadeOutStartedDuringAFadeInTellsItsEndOnlyWhenItIsOver()
+    {
+        Main();
+        Engine.Step();
+        var heard = new List<(bool, bool)>();
+        FadeBlackScreen.instance.eventFade.Register(d => heard.Add((d.bIn, d.bIsFading)));
+        float t = SceneManagerAVG.s_floatFadeTimeDictionary[SceneManagerAVG.FadeTime.Normal];
+        FadeBlackScreen.instance.fade(true);
+        Engine.Run(t / 2);
+        FadeBlackScreen.instance.fade(false);
+        Engine.Run(t * 3 / 4); // the fade-in's wait is over, the fade-out's is not
+        Assert.Equal(new[] { (true, true), (false, true) }, heard);
+        Assert.True(black.raycastTarget);
+        Assert.True(InputManager.instance.BanPlayerControl);
+        Engine.Run(t);
+        Assert.Equal((false, false), heard.Last());
+        Assert.False(black.raycastTarget);
+        Assert.False(InputManager.instance.BanPlayerControl);
+    }
 }
