@@ -108,12 +108,12 @@ public class AssetBundlesManager : MonoBehaviour
 
             if (textAsset != null)
             {
-                selectFlowchartDatas.Add(flowchartSceneType.ToString(), JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, List<SelectFlowchartData>>>>(textAsset.text));
+                selectFlowchartDatas[flowchartSceneType.ToString()] = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, List<SelectFlowchartData>>>>(textAsset.text);
             }
 
             if (textAssetCommon != null)
             {
-                selectCommonFlowchartDatas.Add(flowchartSceneType.ToString(), JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, List<SelectFlowchartData>>>>(textAssetCommon.text));
+                selectCommonFlowchartDatas[flowchartSceneType.ToString()] = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, List<SelectFlowchartData>>>>(textAssetCommon.text);
             }
         }
         TextAsset textAsetFront = assetBundleFungus.LoadAsset("front.json") as TextAsset;
@@ -236,8 +236,11 @@ public class AssetBundlesManager : MonoBehaviour
 
     public void unloadAssetAll()
     {
-        s_assetBundleResource.Unload(false);
-        s_assetBundleResource = null;
+        if (s_assetBundleResource != null)
+        {
+            s_assetBundleResource.Unload(false);
+            s_assetBundleResource = null;
+        }
 
         if (assetBundleFungus != null)
         {
@@ -245,7 +248,22 @@ public class AssetBundlesManager : MonoBehaviour
             assetBundleFungus = null;
         }
 
-        s_assetBundleStageBackground.Unload(false);
-        s_assetBundleStageBackground = null;
+        if (s_assetBundleStageBackground != null)
+        {
+            s_assetBundleStageBackground.Unload(false);
+            s_assetBundleStageBackground = null;
+        }
+
+        if (assetBundleCharactersFace != null)
+        {
+            assetBundleCharactersFace.Unload(false);
+            assetBundleCharactersFace = null;
+        }
+
+        if (s_assetBundleSmallGameSprite != null)
+        {
+            s_assetBundleSmallGameSprite.Unload(false);
+            s_assetBundleSmallGameSprite = null;
+        }
     }
 }

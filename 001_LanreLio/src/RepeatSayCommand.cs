@@ -36,9 +36,7 @@ public class RepeatSayCommand : Command
         //呼叫say指令
         fullScreenDialog.Say(currentText, false, true, false, false, false, null, () =>
         {
-
+            Continue();
         });
-
-        Continue();
     }
 }

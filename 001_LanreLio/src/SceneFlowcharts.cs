@@ -40,7 +40,7 @@ public class SceneFlowcharts : MonoBehaviour
     {
         assetBundlesManager.doStart();
 
-        if (!SettingsOverScenes.instance.DebugFlowchart)
+        if (SettingsOverScenes.instance == null || !SettingsOverScenes.instance.DebugFlowchart)
         {
             bDebug = false;
         }

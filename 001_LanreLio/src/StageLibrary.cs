@@ -357,6 +357,7 @@ public class StageLibrary
     {
         { Stage.臥室,         5 },
         { Stage.酒店,         5 },
+        { Stage.夜店,         5 },
         { Stage.百貨公司專櫃, 5 },
         { Stage.技固帕店內,   5 }
     };

@@ -205,6 +205,50 @@ public class StoryTests : GameTest
     }
 
     [Fact]
+    public void TheNightClubTakesItsInStageTimeAndRepeatSayGoesOnAfterTheLine()
+    {
+        StartStory();
+        SettingsOverScenes.instance.StageNow = StageLibrary.Stage.夜店;
+        Clock.DateTimeNow = new DateTime(2018, 10, 8, 9, 40, 0);
+        SceneFlowcharts.instance.showAndPlayFlowchart(true);   // its traffic time is asked for
+        Assert.Equal(5f, StageLibrary.getStageTrafficTime(false));
+        Assert.Equal("09:45", Clock.textTime.text);
+        Assert.Equal(new[] { "ran -1" }, Ran);
+
+        var say = SayDialog.GetSayDialog();
+        say.StoryText.text = "早安";
+        Chart("Repeat", null, typeof(RepeatSayCommand), typeof(StoryRanCommand)).SendFungusMessage("Start");
+        Engine.Step();
+        Assert.Equal("早安", say.StoryText.text);
+        Assert.Single(Ran);                                     // the line waits for its click
+        DialogInput.instance.SetNextLineFlag();
+        Assert.Equal("ran Repeat", Ran.Last());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void BundlesAreLetGoWithTheirManagerAndANewManagerReadsThemAgain()
+    {
+        var first = Go("First").AddComponent<AssetBundlesManager>();
+        var idle = Go("Idle").AddComponent<AssetBundlesManager>();
+        first.doStart();
+        UnityEngine.Object.Destroy(first.gameObject); Engine.Step();
+        UnityEngine.Object.Destroy(idle.gameObject); Engine.Step();   // the statics are gone already
+        Assert.Empty(Engine.Exceptions);
+        string dir = System.IO.Path.Combine(Application.streamingAssetsPath, AssetBundlesManager.s_strAssetFolder);
+        foreach (var name in new[] { "resourcetest", "stagebackground", "smallgamesprite", "fungus", "charactersface" })
+        {
+            var bundle = AssetBundle.LoadFromFile(System.IO.Path.Combine(dir, name));   // released: it opens again
+            Assert.True(bundle != null, name);
+            bundle.Unload(false);
+        }
+        Go("Next").AddComponent<AssetBundlesManager>().doStart();    // the rows read before are read again
+        Assert.Equal(2, AssetBundlesManager.getFlowchartData(StageLibrary.Stage.臥室, "2018-10-08", "h9").Count);
+        Assert.NotNull(AssetBundlesManager.getSmallGameSprite("Izakaya_Bt_Cuisine_00"));
+        Assert.DoesNotContain(Logs, l => l.Contains("already loaded"));
+    }
+
+    [Fact]
     public void ClockCrossesIntoTheNextTimeSlotAndTheTitleSlidesByType()
     {
         Main();
