@@ -50,7 +50,7 @@ public class CharacterColliderCommand : Command
         }
 
         //有複數碰撞
-        if (childRectformPosition != null)
+        if (childRectformPosition != null && childRectformPosition.Length > 0)
         {
             int index = colliderIndex;
 
@@ -122,7 +122,7 @@ public class CharacterColliderCommand : Command
         if (characterColliderPosition != null && rectTransformPosition != null)
         {
             //判別是否有複數碰撞塊
-            if (childRectformPosition != null)
+            if (childRectformPosition != null && childRectformPosition.Length > 0)
             {
                 string blockbame = targetBlock != null ? targetBlock.BlockName : string.Empty;
 

@@ -26,8 +26,8 @@ public class StageBgColliderManager : MonoBehaviour
         try
         {
             stageBackgroundCollideFlowchartrAr = transformStageBgCollider.GetComponentsInChildren<Flowchart>();
-            flowchartArDictionary = stageBackgroundCollideFlowchartrAr.ToDictionary(key => key.name,
-                value => Array.IndexOf(stageBackgroundCollideFlowchartrAr, value));
+            flowchartArDictionary = stageBackgroundCollideFlowchartrAr.GroupBy(key => key.name).ToDictionary(group => group.Key,
+                group => Array.IndexOf(stageBackgroundCollideFlowchartrAr, group.First()));
             return true;
         }
         catch (Exception)

@@ -618,6 +618,7 @@ public class StageColliderManager : MonoBehaviour
     System.Collections.IEnumerator waitKillThisTweener(Tweener l_tweener, float i_waitSeconds)
     {
         yield return new WaitForSeconds(i_waitSeconds);
+        l_tweener.Rewind();
         l_tweener.Kill();
     }
 
@@ -651,7 +652,7 @@ public class StageColliderManager : MonoBehaviour
         // 需要修改的位置
         newPositionY = targetPosition.y - fVibratory;
 
-        Tweener tweenKill = ShortcutExtensions.DOLocalMoveY(shakeYPosition, newPositionY, 0.2f, false).SetLoops(-1, LoopType.Yoyo).SetEase(i_easing);
+        Tweener tweenKill = ShortcutExtensions.DOLocalMoveY(shakeYPosition, newPositionY, fOffsetSpeed, false).SetDelay(i_fDelaySecond).SetLoops(-1, LoopType.Yoyo).SetEase(i_easing);
         StartCoroutine(waitKillThisTweener(tweenKill, (fKillTime + i_fDelaySecond)));
     }
 
@@ -835,7 +836,7 @@ public class StageColliderManager : MonoBehaviour
         Color l_TempColor = Color.red;
         l_TempColor.a = 0.3f;
 
-        for (int i = 1; i < imageCommonoColliderAr.Length; i++)
+        for (int i = 0; i < imageCommonoColliderAr.Length; i++)
         {
             imageCommonoColliderAr[i].color = l_TempColor;
             imageCommonoColliderAr[i].sprite = null;

@@ -116,6 +116,25 @@ public class StageTests : GameTest
     }
 
     [Fact]
+    public void ShakeWaitsItsDelayGoesAtItsSpeedAndEndsInPlaceAndTheDebugColoursReachEveryZone()
+    {
+        ZoneStage();
+        var zone = master[0]; zone.localPosition = new Vector3(0, 100);
+        var fc = C<Flowchart>("1010");
+        Blk(fc, "Start", "Start", Cmd<ShakeYPositionCommand>(fc, s => { s.fOffsetSpeed = 0.5f; s.fKillTime = 0.6f; s.fDelaySecond = 0.25f; s.easing = DG.Tweening.Ease.Linear; }));
+        Engine.Step();
+        fc.SendFungusMessage("Start");
+        Engine.Run(0.2f); Assert.Equal(100f, zone.localPosition.y);          // still in its delay
+        Engine.Run(0.3f); Assert.InRange(zone.localPosition.y, 89f, 91f);    // half of a 0.5 s move down by 20
+        Engine.Run(0.5f); Assert.Equal(100f, zone.localPosition.y);          // stopped after 0.6 s, back in place
+
+        common[0].GetComponent<Image>().sprite = Spr("Scene_025_Cat_01");
+        scm.EditorDebugImageColor();
+        Assert.All(common, z => Assert.Equal((new Color(1, 0, 0, 0.3f), (Sprite)null), (z.GetComponent<Image>().color, z.GetComponent<Image>().sprite)));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
     public void CharacterZonesFollowTheirMarkersBgZonesStartByBackgroundNameLayersSwapAndHideGoesByType()
     {
         ZoneStage();
@@ -155,6 +174,34 @@ public class StageTests : GameTest
         fc.SendFungusMessage("Hide");
         Assert.All(people, p => Assert.Equal((scm.colliderChartacter, StaticFunctionEvbetec.s_positionHide), (p.parent, p.localPosition)));
         Assert.Equal(new Vector3(10, 20, 0), common[0].localPosition);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    [Fact]
+    public void ACharacterZoneFromOnePositionShowsAndBgZonesUnderTwinNamesStillStart()
+    {
+        ZoneStage();
+        SettingsOverScenes set = null;
+        Engine.Defer(() =>
+        {
+            set = C<SettingsOverScenes>("SettingsOverScenes");
+            var bg = C<StageBgColliderManager>("StageBgColliderManager"); bg.transformStageBgCollider = R("StageBgColliders", bg.transform);
+            foreach (var i in new[] { 0, 1 })   // two flowcharts under one background's name: the first one plays
+            {
+                var f = C<Flowchart>("Scene_004_01s", bg.transformStageBgCollider);
+                Blk(f, "Bg", "StartBgColliders", Cmd<ShowColliderCommand>(f, s => { s.stageColliderType = StageColliderType.共用; s.colliderIndex = i; s.colliderPosition = new Vector2(10, 20); }));
+            }
+        });
+        set.StageBackgroundName = "Scene_004_01s";
+        var girl = C<CharacterColliderPosition>("Girl"); girl.transform.position = new Vector3(200, 0);
+        var fc = C<Flowchart>("1010");
+        Blk(fc, "Start", "Start", Cmd<StageBgColliderCommand>(fc), Cmd<CharacterColliderCommand>(fc, c =>
+        {   // one position; the list of parts left empty, as the engine keeps it
+            c.characterColliderPosition = girl; c.rectTransformPosition = R("Body", girl.transform, 5, 100); c.childRectformPosition = new RectTransform[0];
+        }));
+        fc.SendFungusMessage("Start");
+        Assert.Equal((new Vector3(10, 20, 0), StaticFunctionEvbetec.s_positionHide), (common[0].localPosition, common[1].localPosition));
+        Assert.Equal((front, new Vector3(205, 100, 0)), (people[0].parent, people[0].position));
         Assert.Empty(Engine.Exceptions);
     }
 
