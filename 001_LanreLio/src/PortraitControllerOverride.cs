@@ -224,12 +224,16 @@ public class PortraitControllerOverride : PortraitController
         // SetupPortrait runs before any fade, while State still holds the facing from the previous
         // command.
         SetupPortrait(options);
+        if (options.shiftIntoPlace)
+        {
+            Destroy(options.fromPosition.gameObject);
+        }
         float fixDuration = options.fadeDuration <= 0f ? float.Epsilon : options.fadeDuration;
         Image image;
         if (options.character.State.portraitImage != null)
         {
-            // A copy of the current portrait is parented under the portrait at its centre, left
-            // inactive, faded to alpha 0, and destroyed when that tween completes.
+            // A copy of the current portrait is parented under the portrait at its centre, faded
+            // to alpha 0, and destroyed when that tween completes.
             GameObject tempGO = Instantiate(options.character.State.portraitImage.gameObject);
             tempGO.transform.SetParent(options.character.State.portraitImage.transform, false);
             tempGO.transform.localPosition = Vector3.zero;
@@ -240,7 +244,6 @@ public class PortraitControllerOverride : PortraitController
             image.sprite = options.character.State.portraitImage.sprite;
             image.preserveAspect = true;
             image.color = options.character.State.portraitImage.color;
-            tempGO.SetActive(false);
 
             
 
@@ -250,8 +253,8 @@ public class PortraitControllerOverride : PortraitController
             });
         }
 
-        // Collects the portrait image and every child image, including any copies made above.
-        var images = options.character.State.portraitImage.GetComponentsInChildren<Image>();
+        // Collects the portrait image and every child image, but not the fading copies made above.
+        var images = options.character.State.portraitImage.GetComponentsInChildren<Image>().Where(x => x.name != options.character.State.portraitImage.name + "(Clone)").ToArray();
         // 如果立繪不一樣
         if (options.character.State.portraitImage.sprite != options.portrait || options.character.State.portraitImage.color.a < 1)
         {
@@ -261,6 +264,7 @@ public class PortraitControllerOverride : PortraitController
             // swapped, every image becomes hit-testable again, is reset to transparent white and
             // fades to alpha 1; otherwise the images keep their current colour.
             options.character.State.portraitImage.sprite = options.portrait;
+            options.character.State.dimmed = false;
             for (int i = 0; i < images.Length; i++)
             {
                 images[i].raycastTarget = true;
@@ -422,8 +426,8 @@ public class PortraitControllerOverride : PortraitController
         // one.
         Color dimColor = (dimmedState == false) ? Color.white : stage.DimColor;
 
-        // 取得全部的子圖片
-        Image[] images = character.State.portraitImage.GetComponentsInChildren<Image>();
+        // 取得全部的子圖片，不含淡出中的複製立繪
+        Image[] images = character.State.portraitImage.GetComponentsInChildren<Image>().Where(x => x.name != character.State.portraitImage.name + "(Clone)").ToArray();
         // Only images whose colour exactly equals the starting colour are tweened. Example: a
         // hidden image at (1,1,1,0) is not Color.white, so dimming leaves it untouched, and an
         // image still partway through a tween is skipped as well.

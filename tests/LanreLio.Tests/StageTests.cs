@@ -260,6 +260,31 @@ public class StageTests : GameTest
         Assert.Empty(Engine.Exceptions);
     }
 
+    [Fact]
+    public void TheOldFaceFadesOutOverTheNewOneAPortraitShownAgainDimsAgainAndShiftedShowsLeaveNoStartPoints()
+    {
+        var a = PortraitStage("西城日正", "smile"); var b = Chara("森岡青渚");
+        pc.Show(a, "left"); pc.Show(b, "right"); Engine.Run(1f);
+        pc.ShowPortrait(a, "smile"); say.SetCharacter(b); Engine.Run(0.25f);   // a new face as 森岡青渚 speaks
+        var img = a.State.portraitImage; var old = img.transform.GetChild(0).GetComponent<Image>();
+        Assert.True(old.gameObject.activeInHierarchy);
+        Assert.Equal(("西城日正", "smile"), (old.sprite.name, img.sprite.name));
+        Assert.InRange(old.color.a, 0.1f, 0.4f);                     // the old face half way out
+        Engine.Run(1f);
+        Assert.Equal(0, img.transform.childCount);
+
+        pc.Hide(a); Engine.Run(1f); pc.Show(a, "left"); Engine.Run(1f);
+        Assert.Equal(Color.white, img.color);                         // shown again: lit
+        say.SetCharacter(b); Engine.Run(1f);
+        Assert.Equal(stage.dimColor, img.color);                      // and dimmed again by the next line
+
+        pc.RunPortraitCommand(new PortraitOptions { character = b, display = DisplayType.Show, toPosition = right, shiftIntoPlace = true, offset = PositionOffset.OffsetLeft }, null);
+        Engine.Run(1.1f);
+        Assert.Equal(right.position, b.State.portraitImage.transform.position);
+        Assert.DoesNotContain(UnityEngine.Object.FindObjectsOfType<RectTransform>(), r => r.name == "right(Clone)");
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // the character and CG animators, all on the common controller (its two clips and the blink state behaviours)
     void ExpressionStage() => Engine.Defer(() =>
     {
