@@ -156,7 +156,7 @@ public class AutoGrid : MonoBehaviour
     {
         GameObject temp;
         string debugMessage = string.Empty;
-        int count = puzzleCount - 1;
+        int count = (puzzleCount - 1) / 2 * 2; //偶數次交換，空格在原位時才解得開
         for (int j = 0; j < count; j++)
         {
             int idx = Random.Range(0, puzzleCount - 1);
@@ -212,20 +212,20 @@ public class AutoGrid : MonoBehaviour
         {
             case FingerAndMouseMove.Direction.Up:
 
-                whiteIndex = whiteIndex - rows;
+                whiteIndex = whiteIndex - cols;
                 if (whiteIndex < 0)
                 {
-                    whiteIndex = whiteIndex + rows;
+                    whiteIndex = whiteIndex + cols;
                     borderShake();
                     return;
                 }
                 break;
             case FingerAndMouseMove.Direction.Down:
-                whiteIndex = whiteIndex + rows;
+                whiteIndex = whiteIndex + cols;
                 
                 if (whiteIndex > (puzzleCount - 1))
                 {
-                    whiteIndex = whiteIndex - rows;
+                    whiteIndex = whiteIndex - cols;
                     borderShake();
                     return;
                 }

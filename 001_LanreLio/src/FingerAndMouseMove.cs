@@ -45,6 +45,8 @@ public class FingerAndMouseMove : MonoBehaviour
     public void clearRectControl()
     {
         rectControl = new Rect();
+        xMin = yMin = float.MinValue;
+        xMax = yMax = float.MaxValue;
     }
     float xMin;
     float xMax;

@@ -171,6 +171,7 @@ public class SceneSlidingPuzzle : MonoBehaviour
     {
         //獲得當前的cgIndex
         levelTimeManger.nowCGNmae = cgIndex;
+        setCgIndex = cgIndex;
 
         //計時器初始化
         levelTimeManger.init_Time();

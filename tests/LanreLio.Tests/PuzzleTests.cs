@@ -197,4 +197,32 @@ public class PuzzleTests : GameTest
         Assert.Equal(msg, panel.ContentText.text);
         Assert.Equal("2", money.textMoneyCount.text);
     }
+    [Fact]
+    public void UpAndDownMoveTheGapByARowOnAnyGridAndAnEvenGridIsSolvable()
+    {
+        PlayerPrefs.SetInt("money", 7);
+        Start();
+        var tiles = (GameObject[])typeof(AutoGrid).GetField("gameObjectPuzzles", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(grid);
+        grid.initialize(4, 4);                              // a four by four board: the tiles' order must be an even one
+        var order = tiles.Take(15).Select(t => int.Parse(t.name)).ToArray();
+        Assert.Equal("15", tiles[15].name);
+        Assert.Equal(0, Enumerable.Range(0, 15).Sum(i => order.Skip(i + 1).Count(o => o < order[i])) % 2);
+        grid.initialize(4, 2);                              // four wide, two high: the gap (top right) goes one row down
+        var gap = tiles[7].transform; var at = gap.position;
+        Swipe(0);
+        Assert.Equal((at.x, at.y - 300), (gap.position.x, gap.position.y));
+        Swipe(1);
+        Assert.Equal((at.x, at.y), (gap.position.x, gap.position.y));
+        puzzle.GetComponent<FingerAndMouseMove>().clearRectControl();   // no input region: a swipe beside the board moves too
+        Engine.SetMousePosition(new Vector3(100, 100)); Engine.PressMouse(0); Engine.Step();
+        Engine.SetMousePosition(new Vector3(100, 200)); Engine.ReleaseMouse(0); Engine.Step(); Engine.Run(0.3f);
+        Assert.NotEqual(at.y, gap.position.y);
+        int cg = time.nowCGNmae, k = (cg + 1) % 3;          // a picture picked in the album stays on a level change
+        album.clickToImage(k); Answer(true); album.clickToImage(k); Answer(true);
+        Assert.Equal(k, time.nowCGNmae);
+        lv.onChangelevel(1); Answer(true);
+        Assert.Equal(25, grid.images.Count(g => g.activeSelf));
+        Assert.Equal(k, time.nowCGNmae);
+        Assert.Same(cgs[k], sample.GetComponent<Image>().sprite.texture);
+    }
 }
