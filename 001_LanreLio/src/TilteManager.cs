@@ -57,7 +57,7 @@ public class TilteManager : MonoBehaviour
         {
             //卡片轮播_End
             canvasGroupCard.alpha = 0;
-            DOTween.KillAll(false);
+            DOTween.Kill(SceneManagerAVG.SceneName.LanreLio.ToString());
         }
     }
 

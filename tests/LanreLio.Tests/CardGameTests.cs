@@ -74,7 +74,7 @@ public class CardGameTests : GameTest
         readyGo.uIElementGo.OnOutAnimationsFinish.AddListener(() => time.timeSwitch(true));
         readyGo.uIElementGo.OnOutAnimationsFinish.AddListener(cards.onResetCardClick);
         globalMask = Ui("globalMask", "dialog", cv, false);
-        // a cleared board: "complete" adds the 200 of the level (ScoreManager counts two adds a level: only == 2), then the level-up
+        // a cleared board: "complete" adds the 200 of the level (the time bonus is the other add), then the level-up
         var complete = Ui("complete", "dialog", cv);
         var levelUp = Go("LevelUp", cv, typeof(Image), typeof(CanvasGroup), typeof(LevelUpAnimations)).GetComponent<LevelUpAnimations>();
         levelUp.textLevel = level; levelUp.rectTransformLevel = (RectTransform)level.transform; levelUp.levelEffect = Add<ParticleSystem>("LevelFx", cv); levelUp.startControl = start;
@@ -196,6 +196,27 @@ public class CardGameTests : GameTest
     }
 
     [Fact]
+    public void MatchedCardsLetClicksThroughAndPointsStillCountingAreKeptByAGameOver()
+    {
+        GameManager.Best = 0;
+        LoadGame();
+        Assert.True(PressStart());
+        var pair = Dealt.Where(c => c.thisImage.sprite != cards.spritesBomb).GroupBy(c => c.thisImage.sprite).First().ToArray();
+        Click(pair[0], 0.1f); Click(pair[1], 0.6f);
+        Assert.True(pair.All(c => !c.thisCanvasGroup.blocksRaycasts));   // faded out: a click there reaches no card
+        int before = Se(17);
+        score.addScore(300); Engine.Run(1.5f);                           // one count-up alone: the counter ticks, then stops
+        Assert.True(Se(17) > before);
+        before = Se(17); Engine.Run(1);
+        Assert.Equal(before, Se(17));
+        score.addScore(300);                                             // a bat while the points still count
+        Click(Dealt.Single(c => c.thisImage.sprite == cards.spritesBomb), 8);
+        Assert.Equal((600, "0000600"), (GameManager.Best, over.textScore.text));
+        reset.onConfirmEvent(); UIManager.HideUiElement("panel", "gameOver"); Engine.Run(1);
+        Assert.True(Dealt.All(c => c.thisCanvasGroup.blocksRaycasts));   // dealt again: every card takes clicks
+    }
+
+    [Fact]
     public void TheTitleLoopsAndATouchStopsTheMusicAndLoadsTheGame()
     {
         AudioManager.getAudioCenter().audioClipBGMAr = new[] { AudioClip.Create("bgm", 100, 1, 100, false) };
@@ -222,6 +243,7 @@ public class CardGameTests : GameTest
         Engine.Run(0.5f);
         Assert.True(tilte.canvasGroupCard.alpha > card && tilte.canvasGroupLight.alpha > light); // the looping fades
         tilte.onStartScene();              // the touch button
+        tilte.cardLoopControl(false);      // and the card loop's end: only the title's loops stop
         Assert.True(tilte.gameObjectMask.activeSelf);
         Assert.False(AudioCenter.s_audioSourceBGM.isPlaying);
         Engine.Run(0.4f);

@@ -71,6 +71,7 @@ namespace LanreLio
             Vector2 vector2Self = transform.localPosition;
             transform.DOLocalJump(vector2Self, 50f, 1, 0.4f).SetDelay(0.2f);
             thisCanvasGroup.DOFade(0, 0.5f).SetDelay(0.2f);
+            thisCanvasGroup.blocksRaycasts = false;
         }
         //還原沒有成功的牌
         public void closeCard()
@@ -79,6 +80,7 @@ namespace LanreLio
             gameObjectFace.SetActive(false);
             transform.rotation = new Quaternion(0,0,0,0);
             thisCanvasGroup.alpha = 1;
+            thisCanvasGroup.blocksRaycasts = true;
         }
         //還原沒有成功的牌
         public void closeCard(bool isPaired, int onlyOne)

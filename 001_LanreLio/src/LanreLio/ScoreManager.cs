@@ -55,14 +55,13 @@ namespace LanreLio
             startAudio(true);
             tweenerScore = DOTween.To(() => iScoreNow, tween => iScoreNow = tween, iScoreEnd, 1).SetEase(Ease.Linear).SetUpdate(true);
             tweenerScore.onUpdate = OnScoreUpdate;
-            if (only == 2)
+            tweenerScore.OnComplete(() =>
             {
-                tweenerScore.OnComplete(() =>
+                if (--only == 0)
                 {
                     startAudio(false);
-                    only = 0;
-                });
-            }
+                }
+            });
 
         }
         private void OnScoreUpdate()
@@ -81,14 +80,14 @@ namespace LanreLio
         {
             int maxScore = 200;
             maxScore = maxScore + (timeManager.now_Time * 10);
-            int tempScore = iScoreNow + maxScore;
+            int tempScore = iScoreEnd + maxScore;
             GameManager.Score = tempScore;
         }
         public void setGameOverScroe()
         {
-            if (iScoreNow > GameManager.Best)
+            if (iScoreEnd > GameManager.Best)
             {
-                GameManager.Best = iScoreNow;
+                GameManager.Best = iScoreEnd;
             }
             GameManager.Score = 0;
         }

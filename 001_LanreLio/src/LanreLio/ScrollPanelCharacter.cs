@@ -152,13 +152,14 @@ namespace LanreLio
         }
         void PlayAnimation()
         {
+            RectTransform l_rectNow = pansScale[nowMoveIndex], l_rectAfter = pansScale[afterMoveIndex];
             DOTween.To(() => scrollRect.horizontalNormalizedPosition, tween => scrollRect.horizontalNormalizedPosition = tween, moveInSine, scaleSpeed)
                 .SetEase(Ease.InSine)
                 .OnComplete(() => bActive = false);
-            DOTween.To(() => pansScale[nowMoveIndex].localScale, tween => pansScale[nowMoveIndex].localScale = tween, new Vector3(scaleMax, scaleMax, scaleMax), scaleSpeed);
+            DOTween.To(() => l_rectNow.localScale, tween => l_rectNow.localScale = tween, new Vector3(scaleMax, scaleMax, scaleMax), scaleSpeed);
             if (nowMoveIndex != afterMoveIndex)
             {
-                DOTween.To(() => pansScale[afterMoveIndex].localScale, tween => pansScale[afterMoveIndex].localScale = tween, Vector3.one, scaleSpeed);
+                DOTween.To(() => l_rectAfter.localScale, tween => l_rectAfter.localScale = tween, Vector3.one, scaleSpeed);
             }
 
         }
