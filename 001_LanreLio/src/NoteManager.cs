@@ -572,11 +572,10 @@ public class NoteManager : MonoBehaviour
         }
 
         bPageTurnable = i_bPageTurnable;
+        iPageNow = i_iPage;
+        loadPage();
         if (bPageTurnable)
         {
-            iPageNow = i_iPage;
-            loadPage();
-
             textPage.transform.parent.localPosition = Vector3.zero;
         }
         else

@@ -138,6 +138,8 @@ public class NotesTests : NotesTestBase
         call.addPage(-1); nm.showSelectedNoteDataFromTransform(items[1].transform);
         Assert.Equal("Source4 09:00 Start", nm.imageSource.sprite.name + " " + nm.textStartTime.text);
         Assert.Equal("2018/10/08　09:00～\n深田未來12點會去車站。", nm.textInformation.text);
+        nm.setOnlyOnePage(1);                // one page alone: that page's notes
+        Assert.Equal("Done:Target1 Null", Item(0) + " " + Item(1));
         call.hide(); Engine.Run(1f);
 
         Load("BigMap");                      // a new note book restores the list from SettingsOverScenes
