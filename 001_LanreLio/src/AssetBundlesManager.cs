@@ -236,34 +236,19 @@ public class AssetBundlesManager : MonoBehaviour
 
     public void unloadAssetAll()
     {
-        if (s_assetBundleResource != null)
-        {
-            s_assetBundleResource.Unload(false);
-            s_assetBundleResource = null;
-        }
+        unloadAssetBundle(ref s_assetBundleResource);
+        unloadAssetBundle(ref assetBundleFungus);
+        unloadAssetBundle(ref s_assetBundleStageBackground);
+        unloadAssetBundle(ref assetBundleCharactersFace);
+        unloadAssetBundle(ref s_assetBundleSmallGameSprite);
+    }
 
-        if (assetBundleFungus != null)
+    static void unloadAssetBundle(ref AssetBundle i_assetBundle)
+    {
+        if (i_assetBundle != null)
         {
-            assetBundleFungus.Unload(false);
-            assetBundleFungus = null;
-        }
-
-        if (s_assetBundleStageBackground != null)
-        {
-            s_assetBundleStageBackground.Unload(false);
-            s_assetBundleStageBackground = null;
-        }
-
-        if (assetBundleCharactersFace != null)
-        {
-            assetBundleCharactersFace.Unload(false);
-            assetBundleCharactersFace = null;
-        }
-
-        if (s_assetBundleSmallGameSprite != null)
-        {
-            s_assetBundleSmallGameSprite.Unload(false);
-            s_assetBundleSmallGameSprite = null;
+            i_assetBundle.Unload(false);
+            i_assetBundle = null;
         }
     }
 }

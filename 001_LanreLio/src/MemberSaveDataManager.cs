@@ -193,15 +193,12 @@ public class MemberSaveDataManager : MonoBehaviour
 
         if (memberSaveData == null)
         {
-            loginSaveGuestData((action) =>
-            {
-                i_IsAction(action);
-            });
+            loginSaveGuestData(i_IsAction);
         }
         else
         {
             memberAnimationManager.LoadingAnimation.setActive(true);
-            getPlayDataAndShowData((action) => { i_IsAction(action); });
+            getPlayDataAndShowData(i_IsAction);
         }
     }
 
@@ -262,10 +259,7 @@ public class MemberSaveDataManager : MonoBehaviour
 
                 saveMemberData(memberSaveData);
 
-                getPlayDataAndShowData((action) =>
-                {
-                    i_IsAction(action);
-                });
+                getPlayDataAndShowData(i_IsAction);
             }
             else
             {

@@ -254,7 +254,7 @@ public class PortraitControllerOverride : PortraitController
         }
 
         // Collects the portrait image and every child image, but not the fading copies made above.
-        var images = options.character.State.portraitImage.GetComponentsInChildren<Image>().Where(x => x.name != options.character.State.portraitImage.name + "(Clone)").ToArray();
+        var images = getPortraitImages(options.character.State.portraitImage);
         // 如果立繪不一樣
         if (options.character.State.portraitImage.sprite != options.portrait || options.character.State.portraitImage.color.a < 1)
         {
@@ -399,6 +399,11 @@ public class PortraitControllerOverride : PortraitController
         options.character.State.display = DisplayType.Hide;
         FinishCommand(options);
     }
+    /// <summary>立繪與其子圖片，不含淡出中的複製立繪（Instantiate 的複製名為 原名(Clone)）</summary>
+    static Image[] getPortraitImages(Image i_portraitImage)
+    {
+        return i_portraitImage.GetComponentsInChildren<Image>().Where(x => x.name != i_portraitImage.name + "(Clone)").ToArray();
+    }
     /// <summary>
     /// // 所有立绘都呈现变暗状态
     /// </summary>
@@ -427,7 +432,7 @@ public class PortraitControllerOverride : PortraitController
         Color dimColor = (dimmedState == false) ? Color.white : stage.DimColor;
 
         // 取得全部的子圖片，不含淡出中的複製立繪
-        Image[] images = character.State.portraitImage.GetComponentsInChildren<Image>().Where(x => x.name != character.State.portraitImage.name + "(Clone)").ToArray();
+        Image[] images = getPortraitImages(character.State.portraitImage);
         // Only images whose colour exactly equals the starting colour are tweened. Example: a
         // hidden image at (1,1,1,0) is not Color.white, so dimming leaves it untouched, and an
         // image still partway through a tween is skipped as well.

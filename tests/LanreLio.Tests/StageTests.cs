@@ -60,6 +60,23 @@ public class StageTests : GameTest
         Bundles();
     }
 
+    // the settings and a background-zone flowchart per name; flowchart i shows common zone i at (10, 20)
+    static SettingsOverScenes BgZones(params string[] names)
+    {
+        SettingsOverScenes set = null;
+        Engine.Defer(() =>
+        {
+            set = C<SettingsOverScenes>("SettingsOverScenes");
+            var bg = C<StageBgColliderManager>("StageBgColliderManager"); bg.transformStageBgCollider = R("StageBgColliders", bg.transform);
+            for (int i = 0; i < names.Length; i++)
+            {
+                var f = C<Flowchart>(names[i], bg.transformStageBgCollider); var index = i;
+                Blk(f, "Bg", "StartBgColliders", Cmd<ShowColliderCommand>(f, s => { s.stageColliderType = StageColliderType.共用; s.colliderIndex = index; s.colliderPosition = new Vector2(10, 20); }));
+            }
+        });
+        return set;
+    }
+
     [Fact]
     public void ZoneShownByItsCommandRunsItsBlockWhenClickedAndThatBlockHidesIt()
     {
@@ -138,17 +155,7 @@ public class StageTests : GameTest
     public void CharacterZonesFollowTheirMarkersBgZonesStartByBackgroundNameLayersSwapAndHideGoesByType()
     {
         ZoneStage();
-        SettingsOverScenes set = null;
-        Engine.Defer(() =>
-        {
-            set = C<SettingsOverScenes>("SettingsOverScenes");
-            var bg = C<StageBgColliderManager>("StageBgColliderManager"); bg.transformStageBgCollider = R("StageBgColliders", bg.transform);
-            foreach (var (n, i) in new[] { ("Scene_004_01s", 0), ("Scene_025_00s", 1) })
-            {
-                var f = C<Flowchart>(n, bg.transformStageBgCollider);
-                Blk(f, "Bg", "StartBgColliders", Cmd<ShowColliderCommand>(f, s => { s.stageColliderType = StageColliderType.共用; s.colliderIndex = i; s.colliderPosition = new Vector2(10, 20); }));
-            }
-        });
+        var set = BgZones("Scene_004_01s", "Scene_025_00s");
         set.StageBackgroundName = "Scene_004_01s";
         var girl = C<CharacterColliderPosition>("Girl"); girl.transform.position = new Vector3(200, 0);
         girl.rectColliderPositions = new List<RectTransform> { R("Head", girl.transform, 10.6f, 300.2f), R("Body", girl.transform, 5, 100) };
@@ -181,17 +188,7 @@ public class StageTests : GameTest
     public void ACharacterZoneFromOnePositionShowsAndBgZonesUnderTwinNamesStillStart()
     {
         ZoneStage();
-        SettingsOverScenes set = null;
-        Engine.Defer(() =>
-        {
-            set = C<SettingsOverScenes>("SettingsOverScenes");
-            var bg = C<StageBgColliderManager>("StageBgColliderManager"); bg.transformStageBgCollider = R("StageBgColliders", bg.transform);
-            foreach (var i in new[] { 0, 1 })   // two flowcharts under one background's name: the first one plays
-            {
-                var f = C<Flowchart>("Scene_004_01s", bg.transformStageBgCollider);
-                Blk(f, "Bg", "StartBgColliders", Cmd<ShowColliderCommand>(f, s => { s.stageColliderType = StageColliderType.共用; s.colliderIndex = i; s.colliderPosition = new Vector2(10, 20); }));
-            }
-        });
+        var set = BgZones("Scene_004_01s", "Scene_004_01s");   // two flowcharts under one background's name: the first one plays
         set.StageBackgroundName = "Scene_004_01s";
         var girl = C<CharacterColliderPosition>("Girl"); girl.transform.position = new Vector3(200, 0);
         var fc = C<Flowchart>("1010");
