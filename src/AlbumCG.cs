@@ -10,19 +10,19 @@ public class AlbumCG : MonoBehaviour {
     {
         public Image image;
         public CanvasGroup lockGroup;
-        public bool onLock;
-        public CGModel(Image i_image,CanvasGroup i_Lock,bool i_pnLock)
+        public bool bUnlocked;
+        public CGModel(Image i_image,CanvasGroup i_lockGroup,bool i_bUnlocked)
         {
             image = i_image;
-            lockGroup = i_Lock;
-            onLock = i_pnLock;
+            lockGroup = i_lockGroup;
+            bUnlocked = i_bUnlocked;
         }
     }
 
     private CGModel[] thisCGModels;
     private int clickIndex;
     private GameManger gameManger;
-    private UnityEngine.Events.UnityAction dialogYesButton;
+    private UnityEngine.Events.UnityAction dialogYesAction;
 
     //set parms
     public GameObject[] CGStateAr;
@@ -46,7 +46,7 @@ public class AlbumCG : MonoBehaviour {
             int index = int.Parse(gameManger.Album[i]);
             thisCGModels[index].image.color = Color.white;
             thisCGModels[index].lockGroup.alpha = 0;
-            thisCGModels[index].onLock = true;
+            thisCGModels[index].bUnlocked = true;
         }
     }
 
@@ -54,17 +54,17 @@ public class AlbumCG : MonoBehaviour {
     {
         thisCGModels[clickIndex].image.color = Color.white;
         thisCGModels[clickIndex].lockGroup.alpha = 0;
-        thisCGModels[clickIndex].onLock = true;
+        thisCGModels[clickIndex].bUnlocked = true;
     }
 
     public void clickToImage(int index)
     {
         string dialogMessage = string.Empty;
         clickIndex = index;
-        if (thisCGModels[index].onLock)
+        if (thisCGModels[index].bUnlocked)
         {
             dialogMessage = "切換圖片\r\n<color=#FF3333><size=50>(拼圖重置)</size></color>";
-            dialogYesButton = onCangeLevelImage;
+            dialogYesAction = onCangeLevelImage;
         }
         else
         {
@@ -74,9 +74,9 @@ public class AlbumCG : MonoBehaviour {
                 return;
             }
             dialogMessage = string.Format("解鎖消耗 鑽石x5\n<color=#FF3333><size=50>(持有 鑽石x{0})</size></color>", gameManger.Money);
-            dialogYesButton = onCreateImage;
+            dialogYesAction = onCreateImage;
         }
-        panelManger.doAction_CreateYes(dialogYesButton).setMessage(dialogMessage);
+        panelManger.doAction_CreateYes(dialogYesAction).setMessage(dialogMessage);
         UIManager.ShowUiElement("DialogPanel", "DialogUI");
 
     }

@@ -121,8 +121,7 @@ public class AssetBundlesManager : MonoBehaviour
         {
             return;
         }
-        Dictionary<string, Dictionary<string, List<SelectFlowchartData>>> dictData = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, List<SelectFlowchartData>>>>(textAsetFront.text);
-        selectFrontFlowchartDatas = dictData;
+        selectFrontFlowchartDatas = JsonConvert.DeserializeObject<Dictionary<string, Dictionary<string, List<SelectFlowchartData>>>>(textAsetFront.text);
     }
 
     public void loadAssetBundleSmallGameSprite()
@@ -154,14 +153,12 @@ public class AssetBundlesManager : MonoBehaviour
 
     public static Sprite getStageBackground(string i_strStageBackgroundName)
     {
-        Sprite sprStageBackground = s_assetBundleStageBackground.LoadAsset<Sprite>(i_strStageBackgroundName);
-        return sprStageBackground;
+        return s_assetBundleStageBackground.LoadAsset<Sprite>(i_strStageBackgroundName);
     }
 
-    public static Sprite getResourceName(string i_strResourceName)
+    public static Sprite getResourceSprite(string i_strResourceName)
     {
-        Sprite sprResource = s_assetBundleResource.LoadAsset<Sprite>(i_strResourceName);
-        return sprResource;
+        return s_assetBundleResource.LoadAsset<Sprite>(i_strResourceName);
     }
 
     public static CharacterExpressionAsset getCharacterExpression(Characters i_characters)
@@ -189,8 +186,7 @@ public class AssetBundlesManager : MonoBehaviour
             && selectFlowchartDatas[key].ContainsKey(i_strDatetime)
             && selectFlowchartDatas[key][i_strDatetime].ContainsKey(i_strTime))
         {
-            List<SelectFlowchartData> data = selectFlowchartDatas[key][i_strDatetime][i_strTime];
-            return data;
+            return selectFlowchartDatas[key][i_strDatetime][i_strTime];
         }
         return new List<SelectFlowchartData>();
     }
@@ -202,8 +198,7 @@ public class AssetBundlesManager : MonoBehaviour
             && selectCommonFlowchartDatas[key].ContainsKey(i_strDatetime)
             && selectCommonFlowchartDatas[key][i_strDatetime].ContainsKey(i_strTime))
         {
-            List<SelectFlowchartData> data = selectCommonFlowchartDatas[key][i_strDatetime][i_strTime];
-            return data;
+            return selectCommonFlowchartDatas[key][i_strDatetime][i_strTime];
         }
         return new List<SelectFlowchartData>();
     }
@@ -214,8 +209,7 @@ public class AssetBundlesManager : MonoBehaviour
         {
             if (selectFrontFlowchartDatas[i_strDatetime].ContainsKey(i_strTime))
             {
-                List<SelectFlowchartData> data = selectFrontFlowchartDatas[i_strDatetime][i_strTime];
-                return data;
+                return selectFrontFlowchartDatas[i_strDatetime][i_strTime];
             }
             else
             {
@@ -230,8 +224,7 @@ public class AssetBundlesManager : MonoBehaviour
 
     public static Sprite getSmallGameSprite(string i_SmallGameSpriteName)
     {
-        Sprite sprite = s_assetBundleSmallGameSprite.LoadAsset<Sprite>(i_SmallGameSpriteName);
-        return sprite;
+        return s_assetBundleSmallGameSprite.LoadAsset<Sprite>(i_SmallGameSpriteName);
     }
 
     public void unloadAssetAll()

@@ -2,7 +2,7 @@
  * The object, kept across scenes, whose AudioSources AudioManager plays through: a looping source
  * for music (s_audioSourceBGM) and one for sound effects. The clip arrays are art, indexed by
  * AudioLibrary.BGM for music and by the SE number the callers pass; left empty, Awake gives each
- * index a blank clip (the art is not here).
+ * index a blank clip.
  */
 using System;
 using System.Linq;

@@ -41,15 +41,15 @@ public class AutoGrid : MonoBehaviour
         createPuzzleStandbyGameObject();
     }
 
-    public void initialize(int widthPx, int heightPx)
+    public void initialize(int i_iCols, int i_iRows)
     {
 
         winCount = 0;
-        if (widthPx != 0 && heightPx != 0)
+        if (i_iCols != 0 && i_iRows != 0)
         {
-            puzzleCount = widthPx * heightPx;
-            rows = heightPx;
-            cols = widthPx;
+            puzzleCount = i_iCols * i_iRows;
+            rows = i_iRows;
+            cols = i_iCols;
         }
 
         whiteIndex = puzzleCount - 1;
@@ -58,20 +58,17 @@ public class AutoGrid : MonoBehaviour
         
 
         resetPuzzleStandbyGameObject();
-        texture2DSpriteCellCount();
+        splitTexture2DToSprites();
         setPuzzleSprite();
-        createSpriteCells();
+        placeSpriteCells();
 
     }
 
     private void createPuzzleStandbyGameObject()
     {
-        GameObject tempGameObject;
-        int Index = 0;
         for (int i = 0; i < MaxPuzzleCount; i++)
         {
-            tempGameObject = images[Index++];
-            gameObjectPuzzles[i] = tempGameObject;
+            gameObjectPuzzles[i] = images[i];
         }
     }
     
@@ -100,19 +97,19 @@ public class AutoGrid : MonoBehaviour
         for (int i = 0; i < puzzleCount; i++)
         {
             rectTransform = gameObjectPuzzles[i].GetComponent<RectTransform>();
-            float ArgsIWidth;
-            float ArgsIHeight;
-            ArgsIWidth = rectGird.rect.width / cols;
-            ArgsIHeight = rectGird.rect.height / rows;
-            rectTransform.sizeDelta = new Vector2(ArgsIWidth, ArgsIHeight);
+            float fCellWidth;
+            float fCellHeight;
+            fCellWidth = rectGird.rect.width / cols;
+            fCellHeight = rectGird.rect.height / rows;
+            rectTransform.sizeDelta = new Vector2(fCellWidth, fCellHeight);
         }
     }
 
-    private void texture2DSpriteCellCount()
+    private void splitTexture2DToSprites()
     {
         int spriteIndex = 0;
-        float ArgsHeight = texture2D.height / rows;
-        float ArgsWidth = texture2D.width / cols;
+        float fCellHeight = texture2D.height / rows;
+        float fCellWidth = texture2D.width / cols;
 
         for (int i = 0; i < rows; i++)
         {
@@ -121,7 +118,7 @@ public class AutoGrid : MonoBehaviour
                 spriteAr[spriteIndex++] =
                     Sprite.Create(
                         texture2D,
-                        new Rect(j * ArgsWidth, i * ArgsHeight, ArgsWidth, ArgsHeight),
+                        new Rect(j * fCellWidth, i * fCellHeight, fCellWidth, fCellHeight),
                         new Vector2(0.5f, 0.5f), 100);
             }
         }
@@ -155,7 +152,6 @@ public class AutoGrid : MonoBehaviour
     private void rangePuzzles()
     {
         GameObject temp;
-        string debugMessage = string.Empty;
         int count = (puzzleCount - 1) / 2 * 2; //偶數次交換，空格在原位時才解得開
         for (int j = 0; j < count; j++)
         {
@@ -167,12 +163,11 @@ public class AutoGrid : MonoBehaviour
             temp = gameObjectPuzzles[j];
             gameObjectPuzzles[j] = gameObjectPuzzles[idx];
             gameObjectPuzzles[idx] = temp;
-            debugMessage = debugMessage + idx + ",";
 
         }
     }
 
-    private void createSpriteCells()
+    private void placeSpriteCells()
     {
         int count = 0;
 
@@ -249,22 +244,22 @@ public class AutoGrid : MonoBehaviour
                 break;
         }
 
-        var gameObjectBlack = gameObjectPuzzles[startIndex];
+        var gameObjectWhite = gameObjectPuzzles[startIndex];
         var gameObjectchange = gameObjectPuzzles[whiteIndex];
 
-        Vector2 blackVector = gameObjectBlack.transform.localPosition;
+        Vector2 whiteVector = gameObjectWhite.transform.localPosition;
         Vector2 changeVector = gameObjectchange.transform.localPosition;
 
-        gameObjectBlack.transform.localPosition = changeVector;
+        gameObjectWhite.transform.localPosition = changeVector;
 
         puzzles_DoMove = true;
         AudioManager.playSE(4);
         gameObjectchange.transform.
-            DOLocalMove(blackVector, 0.2f).SetEase(Ease.InOutBack).
+            DOLocalMove(whiteVector, 0.2f).SetEase(Ease.InOutBack).
             OnComplete(() => {
 
                 gameObjectPuzzles[startIndex] = gameObjectchange;
-                gameObjectPuzzles[whiteIndex] = gameObjectBlack;
+                gameObjectPuzzles[whiteIndex] = gameObjectWhite;
                 checkWin(startIndex, whiteIndex);
                 puzzles_DoMove = false;
             });
@@ -272,25 +267,25 @@ public class AutoGrid : MonoBehaviour
 
     private void checkWin(int startIndex, int whiteIndex)
     {
-        string checkWite = whiteIndex.ToString();
+        string checkWhite = whiteIndex.ToString();
         string checkStart = startIndex.ToString();
-        bool WriteWin = false;
-        bool startWin = false;
+        bool bWasInPlace = false;
+        bool bNowInPlace = false;
 
-        if (gameObjectPuzzles[startIndex].name == checkWite)
+        if (gameObjectPuzzles[startIndex].name == checkWhite)
         {
-            WriteWin = true;
+            bWasInPlace = true;
         }
         else if (gameObjectPuzzles[startIndex].name == checkStart)
         {
-            startWin = true;
+            bNowInPlace = true;
         }
-        if (WriteWin == false & startWin == true)
+        if (bWasInPlace == false & bNowInPlace == true)
         {
             winCount++;
 
         }
-        else if (WriteWin == true & startWin == false)
+        else if (bWasInPlace == true & bNowInPlace == false)
         {
             winCount--;
         }

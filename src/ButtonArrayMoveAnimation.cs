@@ -5,7 +5,7 @@ public class ButtonArrayMoveAnimation : MonoBehaviour
 {
     private RectTransform rectTransformThis;
 
-    private bool s_bIsAwaked;
+    private bool bIsAwaked;
 
     private Vector3[] vectorMoveTo;
 
@@ -66,15 +66,15 @@ public class ButtonArrayMoveAnimation : MonoBehaviour
     {
         float setWidth = 1920;
         float setHeight = 1050;
-        float irefectW = setWidth < Screen.width ? (setWidth * (Screen.width / setWidth)) / 2f : (setWidth * (setWidth / Screen.width)) / 2f;
-        float irefectH = setHeight < Screen.height ? (setHeight * (Screen.height / setHeight)) / 2f : (setHeight * (setHeight / Screen.height)) / 2f;
+        float fHalfWidth = setWidth < Screen.width ? (setWidth * (Screen.width / setWidth)) / 2f : (setWidth * (setWidth / Screen.width)) / 2f;
+        float fHalfHeight = setHeight < Screen.height ? (setHeight * (Screen.height / setHeight)) / 2f : (setHeight * (setHeight / Screen.height)) / 2f;
 
         float initX = rectTransformThis.localPosition.x;
         float initY = rectTransformThis.localPosition.y;
 
         //移動過去的位置+初始化的位置
-        float targetX = initX >= 0 ? irefectW - initX : irefectW + initX;
-        float targetY = initY >= 0 ? irefectH - initY : irefectH + initY;
+        float targetX = initX >= 0 ? fHalfWidth - initX : fHalfWidth + initX;
+        float targetY = initY >= 0 ? fHalfHeight - initY : fHalfHeight + initY;
 
         vectorInitButtons = new Vector3[rectButtons.Length];
         vectorMoveTo = new Vector3[rectButtons.Length];
@@ -91,16 +91,16 @@ public class ButtonArrayMoveAnimation : MonoBehaviour
             switch (moveMode)
             {
                 case MoveMode.Top:
-                    targetPosition = initY < 0 ? new Vector3(initVector.x, irefectH + Mathf.Abs(initY) + height, initVector.z) : new Vector3(initVector.x, targetY + height, initVector.z);
+                    targetPosition = initY < 0 ? new Vector3(initVector.x, fHalfHeight + Mathf.Abs(initY) + height, initVector.z) : new Vector3(initVector.x, targetY + height, initVector.z);
                     break;
                 case MoveMode.Left:
-                    targetPosition = initX < 0 ? new Vector3((targetX + width) * -1, initVector.y, initVector.z) : new Vector3((irefectW + Mathf.Abs(initX) + width) * -1, initVector.y, initVector.z);
+                    targetPosition = initX < 0 ? new Vector3((targetX + width) * -1, initVector.y, initVector.z) : new Vector3((fHalfWidth + Mathf.Abs(initX) + width) * -1, initVector.y, initVector.z);
                     break;
                 case MoveMode.Right:
-                    targetPosition = initX < 0 ? new Vector3(irefectW + Mathf.Abs(initX) + width, initVector.y, initVector.z) : new Vector3(targetX + width, initVector.y, initVector.z);
+                    targetPosition = initX < 0 ? new Vector3(fHalfWidth + Mathf.Abs(initX) + width, initVector.y, initVector.z) : new Vector3(targetX + width, initVector.y, initVector.z);
                     break;
                 case MoveMode.Bottom:
-                    targetPosition = initY < 0 ? new Vector3(initVector.x, (targetY + height) * -1, initVector.z) : new Vector3(initVector.x, (irefectH + Mathf.Abs(initY) + height) * -1, initVector.z);
+                    targetPosition = initY < 0 ? new Vector3(initVector.x, (targetY + height) * -1, initVector.z) : new Vector3(initVector.x, (fHalfHeight + Mathf.Abs(initY) + height) * -1, initVector.z);
                     break;
 
             }
@@ -169,12 +169,12 @@ public class ButtonArrayMoveAnimation : MonoBehaviour
 
     public void doAwake()
     {
-        if (s_bIsAwaked) { return; }
+        if (bIsAwaked) { return; }
         rectTransformThis = GetComponent<RectTransform>();
 
         init();
         init_tweener();
-        s_bIsAwaked = true;
+        bIsAwaked = true;
     }
 
     public void setActive(bool i_bActive)
@@ -183,7 +183,7 @@ public class ButtonArrayMoveAnimation : MonoBehaviour
         onActive();
     }
 
-    public void setActive(bool i_bActive, TweenCallback l_callBack_Play = null, TweenCallback l_callBack_Complete = null)
+    public void setActive(bool i_bActive, TweenCallback i_callBack_Play = null, TweenCallback i_callBack_Complete = null)
     {
         int firstTweenIndex = 0;
         int lastTweenIndex = tweenerShowMoveButton.Length - 1;
@@ -193,20 +193,20 @@ public class ButtonArrayMoveAnimation : MonoBehaviour
         if (bActive)
         {
             // bActive 為 true，使用 tweenerShowMoveButton 設置回調
-            tweenerShowMoveButton[firstTweenIndex].OnPlay(l_callBack_Play);
-            tweenerShowMoveButton[lastTweenIndex].OnStepComplete(l_callBack_Complete);
+            tweenerShowMoveButton[firstTweenIndex].OnPlay(i_callBack_Play);
+            tweenerShowMoveButton[lastTweenIndex].OnStepComplete(i_callBack_Complete);
         }
         else if (isOutEnd)
         {
             // bActive 為 false 且 isOutEnd 為 true，使用 tweenerShowMoveButtonOut 設置回調
-            tweenerShowMoveButtonOut[firstTweenIndex].OnPlay(l_callBack_Play);
-            tweenerShowMoveButtonOut[lastTweenIndex].OnStepComplete(l_callBack_Complete);
+            tweenerShowMoveButtonOut[firstTweenIndex].OnPlay(i_callBack_Play);
+            tweenerShowMoveButtonOut[lastTweenIndex].OnStepComplete(i_callBack_Complete);
         }
         else
         {
             // bActive 為 false 且 isOutEnd 為 false，使用 tweenerShowMoveButton 設置回調
-            tweenerShowMoveButton[firstTweenIndex].OnPlay(l_callBack_Play);
-            tweenerShowMoveButton[lastTweenIndex].OnStepComplete(l_callBack_Complete);
+            tweenerShowMoveButton[firstTweenIndex].OnPlay(i_callBack_Play);
+            tweenerShowMoveButton[lastTweenIndex].OnStepComplete(i_callBack_Complete);
         }
 
         onActive();

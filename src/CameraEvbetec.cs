@@ -38,9 +38,8 @@ public class CameraEvbetec : MonoBehaviour
 
     private static void countScreenMove()
     {
-        Vector3 v = s_transformThis.position;
         // camera assume move from center of screen
-        s_fScreenMoveX = v.x - Screen.width * 0.5f;
+        s_fScreenMoveX = s_transformThis.position.x - Screen.width * 0.5f;
         s_fScreenMoveY = s_transformThis.position.y - Screen.height * 0.5f;
     }
 

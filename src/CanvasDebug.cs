@@ -9,12 +9,12 @@ public class CanvasDebug : MonoBehaviour
 
     bool checkSingleton() {
 
-        if ((UnityEngine.Object)instance == (UnityEngine.Object)null) {
+        if (instance == null) {
             instance = this;
             DontDestroyOnLoad(this);
             return true;
         }
-        if ((UnityEngine.Object)instance == (UnityEngine.Object)this) {
+        if (instance == this) {
             return true;
         }
         Destroy(gameObject);

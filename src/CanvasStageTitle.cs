@@ -328,13 +328,13 @@ public class CanvasStageTitle : MonoBehaviour
     bool checkSingleton()
     {
 
-        if ((UnityEngine.Object)instance == (UnityEngine.Object)null)
+        if (instance == null)
         {
             instance = this;
             DontDestroyOnLoad(this);
             return true;
         }
-        if ((UnityEngine.Object)instance == (UnityEngine.Object)this)
+        if (instance == this)
         {
             return true;
         }

@@ -30,7 +30,7 @@ public class CanvasZoomMap : MonoBehaviour
     private Vector3 positionHideSwitchButtonStart;
     private Vector3 positionHideSwitchButtonEnd;
 
-    private DG.Tweening.Tweener tweenerShowMap;
+    private Tweener tweenerShowMap;
     [SerializeField]
     private float fDurationTween = 0.2f;
 
@@ -152,13 +152,13 @@ public class CanvasZoomMap : MonoBehaviour
             loadSwitchButton();
             animatorPlayerZoom.transform.parent.transform.localPosition = player.transform.localPosition;
             transformContent.localPosition = Vector3.zero;
-            DG.Tweening.TweenExtensions.Restart(tweenerShowMap);
+            tweenerShowMap.Restart();
             StartCoroutine(waitTweenMapOver());
         }
         else {
             bShowing = false;
-            DG.Tweening.TweenExtensions.Goto(tweenerShowMap, 999f, false);
-            DG.Tweening.TweenExtensions.PlayBackwards(tweenerShowMap);
+            tweenerShowMap.Goto(999f, false);
+            tweenerShowMap.PlayBackwards();
             StartCoroutine(waitTweenMapOver());
         }
     }

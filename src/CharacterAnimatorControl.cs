@@ -11,7 +11,7 @@ public class CharacterAnimatorControl : MonoBehaviour
 
     void Awake()
     {
-        if ((UnityEngine.Object)instance == (UnityEngine.Object)null)
+        if (instance == null)
         {
             instance = this;
         }

@@ -22,8 +22,7 @@ public class CharacterExpressionAsset : ScriptableObject
         {
             try
             {
-                CharaterExpressionClip clip = animationClip[(int)characterExpression];
-                return clip;
+                return animationClip[(int)characterExpression];
             }
             catch (Exception)
             {

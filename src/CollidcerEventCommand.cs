@@ -51,9 +51,7 @@ public class CollidcerEventCommand : Command
 
         string flowchartName = targetFlowchart != null ? targetFlowchart.name: string.Empty;
 
-        string return_text = string.Format("碰撞事件加入 模式: {0} 索引: {1} Flow:{2} 呼叫 :{3}", stageColliderType, colliderIndex, flowchartName, blockbame);
-
-        return return_text;
+        return string.Format("碰撞事件加入 模式: {0} 索引: {1} Flow:{2} 呼叫 :{3}", stageColliderType, colliderIndex, flowchartName, blockbame);
     }
 
     //按鈕背景

@@ -16,7 +16,7 @@ public class CommodityManager : MonoBehaviour {
     private CommodityAsset tempCommodityAsset;
     private GameObject gameObjectCommodity;
     private CommodityDisplay commodityDisplay;
-    private bool isBlackClick;
+    private bool isBlockClick;
 
     //設定 對應物件Tabbroder 排列順序
     private void setContentGridOrderbyGroup()
@@ -148,17 +148,17 @@ public class CommodityManager : MonoBehaviour {
     public void onClickCommodity(CommodityDisplay i_commodityDisplay)
     {
         //防呆Bug: 短時間點兩下可能跳兩個視窗  
-        if (isBlackClick)
+        if (isBlockClick)
             return;
 
-        isBlackClick = true;
+        isBlockClick = true;
 
         showParentCommodityBorder(i_commodityDisplay.transform);
 
         commodityBuy.setBuyDisplay(i_commodityDisplay.CommodityAsset);
         commodityBuy.scaleAnimation.setPublicActive(true);
 
-        isBlackClick = false;
+        isBlockClick = false;
     }
 
     //當關閉視窗時

@@ -100,13 +100,11 @@ public class CursorManager : MonoBehaviour
 
     public string getCursorStateName(int i_CursorStateValue)
     {
-        string strRel = string.Empty;
-        if (i_CursorStateValue == (int)CursorState.Idle || i_CursorStateValue == -1)
+        if (i_CursorStateValue == (int)CursorState.Idle || i_CursorStateValue == (int)CursorState.Error)
         {
             return string.Empty;
         }
-        strRel = Enum.GetName(typeof(CursorStateZhTw), i_CursorStateValue);
-        return strRel;
+        return Enum.GetName(typeof(CursorStateZhTw), i_CursorStateValue);
     }
 
     /// <summary>
@@ -164,45 +162,45 @@ public class CursorManager : MonoBehaviour
         reset();
         switch (i_cursorState)
         {
-            case (CursorManager.CursorState.Idle):
+            case CursorState.Idle:
                 texture2D_NowAr = texture2D_IdleAr;
                 offsetNow = new Vector2(0 , 0);
                 timer.fTimeMax = 0.2f;
                 break;
-            case (CursorManager.CursorState.Move):
+            case CursorState.Move:
                 texture2D_NowAr = texture2D_MoveAr;                                 
                 timer.fTimeMax = 0.2f;
                 break;
 
-            case (CursorManager.CursorState.Talk):
+            case CursorState.Talk:
                 texture2D_NowAr = texture2D_TalkAr;
                 timer.fTimeMax = 0.2f;
                 break;
-            case (CursorManager.CursorState.Touch):
+            case CursorState.Touch:
                 texture2D_NowAr = texture2D_TouchAr;
                 timer.fTimeMax = 0.2f;
                 break;
-            case (CursorManager.CursorState.Watch):
+            case CursorState.Watch:
                 texture2D_NowAr = texture2D_WatchAr;
                 timer.fTimeMax = 0.5f;
                 break;
-            case (CursorManager.CursorState.Peep):
+            case CursorState.Peep:
                 texture2D_NowAr = texture2D_WatchAr;
                 timer.fTimeMax = 0.5f;                                 
                 break;
-            case (CursorManager.CursorState.Grab):
+            case CursorState.Grab:
                 texture2D_NowAr = texture2D_TouchAr;                                 
                 timer.fTimeMax = 0.2f;
                 break;
-            case (CursorManager.CursorState.TakeOff):
+            case CursorState.TakeOff:
                 texture2D_NowAr = texture2D_TouchAr;
                 timer.fTimeMax = 0.2f;
                 break;
-            case (CursorManager.CursorState.Take):
+            case CursorState.Take:
                 texture2D_NowAr = texture2D_TouchAr;
                 timer.fTimeMax = 0.2f;
                 break;
-            case (CursorManager.CursorState.Pull):
+            case CursorState.Pull:
                 texture2D_NowAr = texture2D_TouchAr;
                 timer.fTimeMax = 0.2f;
                 break;

@@ -214,9 +214,9 @@ public class DebugFlagListBox : MonoBehaviour
 
             rect.sizeDelta = sizeData;
 
-            var textComponent = Instantiate(insertText);
-            Text text = textComponent.GetComponent<Text>();
-            RectTransform rect2 = textComponent.GetComponent<RectTransform>();
+            var gameObjectText = Instantiate(insertText);
+            Text text = gameObjectText.GetComponent<Text>();
+            RectTransform rect2 = gameObjectText.GetComponent<RectTransform>();
 
             rect2.localPosition = Vector3.zero;
             rect2.sizeDelta = sizeData;
@@ -224,7 +224,7 @@ public class DebugFlagListBox : MonoBehaviour
             text.color = Color.black;
             text.alignment = TextAnchor.MiddleLeft;
 
-            textComponent.transform.SetParent(gameObjectLayer.transform);
+            gameObjectText.transform.SetParent(gameObjectLayer.transform);
             gameObjectLayer.transform.SetParent(contentPrent);
 
             debugFlagImage.Add(item.Key, image);

@@ -8,9 +8,9 @@ public class DialogMoveAnimation : MonoBehaviour
 
     private Vector3 moveToPostion;
 
-    private Vector3 startDeirection;
+    private Vector3 startPosition;
 
-    private Vector3 endDeirection;
+    private Vector3 endPosition;
 
     private bool bAwake;
 
@@ -58,10 +58,10 @@ public class DialogMoveAnimation : MonoBehaviour
     {
         rectThis = GetComponent<RectTransform>();
         moveToPostion = rectPanel.anchoredPosition;
-        startDeirection = StaticAlnozaAnimation.GetTargetPosition(rectCanvas,moveToPostion,moveDirection);
+        startPosition = StaticAlnozaAnimation.GetTargetPosition(rectCanvas,moveToPostion,moveDirection);
         if (!b_PlayBackwards)
         {
-            endDeirection = startDeirection * -1;
+            endPosition = startPosition * -1;
         }
     }
 
@@ -76,7 +76,7 @@ public class DialogMoveAnimation : MonoBehaviour
 
     private void init_Hide()
     {
-        rectPanel.localPosition = startDeirection;
+        rectPanel.localPosition = startPosition;
         rectThis.localPosition = StaticFunctionEvbetec.s_positionHide;
     }
 
@@ -85,7 +85,7 @@ public class DialogMoveAnimation : MonoBehaviour
         movePlane = rectPanel.DOAnchorPos(moveToPostion, speed).SetUpdate(true).SetEase(ease).SetDelay(delay).SetAutoKill(false).Pause().OnPlay(playThis);
         if (!b_PlayBackwards)
         {
-            hidePlane = rectPanel.DOLocalMove(endDeirection, speed).SetUpdate(true).SetEase(moveHideEase).SetDelay(delay).SetAutoKill(false).Pause().OnStepComplete(completeThis);
+            hidePlane = rectPanel.DOLocalMove(endPosition, speed).SetUpdate(true).SetEase(moveHideEase).SetDelay(delay).SetAutoKill(false).Pause().OnStepComplete(completeThis);
             movePlane.OnComplete(() => { bClickMask = true; });
         }
         else

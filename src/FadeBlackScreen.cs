@@ -86,12 +86,12 @@ public class FadeBlackScreen : MonoBehaviour
         if (bIn)
         {
             yield return waitCompleteFadeIn;
-            isFading(bIn, false);
+            setFading(bIn, false);
         }
         else
         {
             yield return waitCompleteFadeOut;
-            isFading(bIn, false);
+            setFading(bIn, false);
         }
     }
 
@@ -105,7 +105,7 @@ public class FadeBlackScreen : MonoBehaviour
         }
     }
 
-    private void isFading(bool i_bIn, bool i_bFading)
+    private void setFading(bool i_bIn, bool i_bFading)
     {
         if (!i_bIn && !i_bFading)
         {
@@ -144,7 +144,7 @@ public class FadeBlackScreen : MonoBehaviour
         // 前一次尚未完成的等待作廢，完成只由這次回報
         StopAllCoroutines();
 
-        isFading(bIn, true);
+        setFading(bIn, true);
 
         if (bIn)
         {

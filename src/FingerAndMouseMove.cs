@@ -58,11 +58,7 @@ public class FingerAndMouseMove : MonoBehaviour
 
     public Direction doUpdate_MoveBy()
     {
-        Direction direction = Direction.Nothing;
-
-        direction = MouseInput();
-
-        return direction;
+        return MouseInput();
     }
 
     private bool scopeJudgment()
@@ -88,8 +84,7 @@ public class FingerAndMouseMove : MonoBehaviour
             Vector2 endPos = new Vector2(Input.mousePosition.x, Input.mousePosition.y);
             if (m_screenPos != endPos)
             {
-                Direction directionNow = HandDirection(m_screenPos, endPos);
-                return directionNow;
+                return HandDirection(m_screenPos, endPos);
             }
             else
             {

@@ -50,10 +50,10 @@ public class FungusManager : MonoBehaviour
     int levelMax;
     List<string> idList = new List<string>();
 
-    string[] l_strTempAr;
-    WeatherType l_WeatherType;
-    List<SelectFlowchartData> l_FlowchartDataList;
-    List<SelectFlowchartData> l_FrontFlowchartDataList;
+    string[] strTermFlagAr;
+    WeatherType weatherTypeNow;
+    List<SelectFlowchartData> flowchartDataList;
+    List<SelectFlowchartData> frontFlowchartDataList;
 
     public int iDebugEventID = 1010;
     WaitForSeconds waitTweenFadeOver;
@@ -78,7 +78,7 @@ public class FungusManager : MonoBehaviour
         }
         catch
         {
-            return flowchartArDictionary[-1];
+            return flowchartArDictionary[(int)FlowchartsSpecialId.Error];
         }
     }
 
@@ -94,7 +94,7 @@ public class FungusManager : MonoBehaviour
     bool checkPlayerFlag()
     {
         bool l_bflag = true;
-        if (l_strTempAr.Where(x => SettingsOverScenes.instance.PlayerFlagDictionary.ContainsKey(x)).Count() != l_strTempAr.Length)
+        if (strTermFlagAr.Where(x => SettingsOverScenes.instance.PlayerFlagDictionary.ContainsKey(x)).Count() != strTermFlagAr.Length)
         {
             l_bflag = false;
         }
@@ -104,9 +104,8 @@ public class FungusManager : MonoBehaviour
     bool checkWeather(int i_iWeatherMask)
     {
         bool l_bflag = true;
-        int mask = i_iWeatherMask;
-        int currentWeatherTypeMask = 1 << (int)l_WeatherType;
-        if ((mask & currentWeatherTypeMask) != currentWeatherTypeMask)
+        int currentWeatherTypeMask = 1 << (int)weatherTypeNow;
+        if ((i_iWeatherMask & currentWeatherTypeMask) != currentWeatherTypeMask)
         {
             l_bflag = false;
         }
@@ -367,9 +366,7 @@ public class FungusManager : MonoBehaviour
         {
             return null;
         }
-        Sprite l_stageBackground = null;
-        l_stageBackground = AssetBundlesManager.getStageBackground(i_strStageBackgroundName);
-        return l_stageBackground;
+        return AssetBundlesManager.getStageBackground(i_strStageBackgroundName);
     }
 
     public static void setStageBackgroundStatic(string i_strStageBackgroundName)
@@ -426,37 +423,37 @@ public class FungusManager : MonoBehaviour
         idList = new List<string>();
         levelMax = 0;
         string l_PlayID = ((int)FlowchartsSpecialId.Nothing).ToString();//第一次為-2時是不用playFlowchart，而是直接改為-1;
-        l_WeatherType = WeatherType.無;
+        weatherTypeNow = WeatherType.無;
         StageLibrary.Stage l_stage = SettingsOverScenes.instance.StageNow;
         DateTime l_datetime = CanvasStageTitle.instance.canvasTimeAndWeather.DateTimeNow.AddMinutes(StageLibrary.getStageTrafficTime(i_bIntoStage));
         string l_strDate = l_datetime.ToString("yyyy-MM-dd");
         string l_strTime = string.Format("h{0}", l_datetime.Hour);
         flowchartCommon.SetIntegerVariable("stageID", (int)l_stage);//flowchart auto progress flag
         flowchartCommon.SetIntegerVariable("nowHour", l_datetime.Hour);
-        l_FlowchartDataList = AssetBundlesManager.getFlowchartData(l_stage, l_strDate, l_strTime);
-        l_FrontFlowchartDataList = AssetBundlesManager.getFrontFlowchartData(l_strDate, l_strTime);
-        int l_iCount = l_FlowchartDataList.Count;
-        int l_iFrontCount = l_FrontFlowchartDataList.Count;
+        flowchartDataList = AssetBundlesManager.getFlowchartData(l_stage, l_strDate, l_strTime);
+        frontFlowchartDataList = AssetBundlesManager.getFrontFlowchartData(l_strDate, l_strTime);
+        int l_iCount = flowchartDataList.Count;
+        int l_iFrontCount = frontFlowchartDataList.Count;
         bool l_bIsCommon = false;
         if (l_iCount == 0 && l_iFrontCount == 0)
         {
-            l_FlowchartDataList = AssetBundlesManager.getCommonFlowchartData(l_stage, l_strDate, l_strTime);
-            if (l_FlowchartDataList.Count != 0)
+            flowchartDataList = AssetBundlesManager.getCommonFlowchartData(l_stage, l_strDate, l_strTime);
+            if (flowchartDataList.Count != 0)
             {
                 l_bIsCommon = true;
-                l_PlayID = l_FlowchartDataList.OrderBy(x => Guid.NewGuid()).First().id;
+                l_PlayID = flowchartDataList.OrderBy(x => Guid.NewGuid()).First().id;
             }
         }
         else
         {
             if (l_iFrontCount != 0 && SettingsOverScenes.instance.StageNow != StageLibrary.Stage.臥室 && SettingsOverScenes.instance.StageNow != StageLibrary.Stage.百貨公司專櫃 && SettingsOverScenes.instance.StageNow != StageLibrary.Stage.技固帕店內)
             {
-                l_FlowchartDataList = l_FlowchartDataList.Concat(l_FrontFlowchartDataList).ToList();
+                flowchartDataList = flowchartDataList.Concat(frontFlowchartDataList).ToList();
             }
-            foreach (SelectFlowchartData l_sFlowchartData in l_FlowchartDataList)
+            foreach (SelectFlowchartData l_sFlowchartData in flowchartDataList)
             {
                 #region EventIDMask
-                if (l_WeatherType != WeatherType.無 && l_sFlowchartData.weather != 0 && !checkWeather(l_sFlowchartData.weather))
+                if (weatherTypeNow != WeatherType.無 && l_sFlowchartData.weather != 0 && !checkWeather(l_sFlowchartData.weather))
                 {
                     continue;
                 }
@@ -487,7 +484,7 @@ public class FungusManager : MonoBehaviour
                 #region 1.term_only
                 if (!string.IsNullOrEmpty(l_sFlowchartData.term_only))//-2流程圖
                 {
-                    l_strTempAr = l_sFlowchartData.term_only.Split(',');
+                    strTermFlagAr = l_sFlowchartData.term_only.Split(',');
                     if (checkPlayerFlag())
                     {
                         checkLevelAndAddId(l_sFlowchartData.level, l_sFlowchartData.id);
@@ -499,12 +496,12 @@ public class FungusManager : MonoBehaviour
                 if (!string.IsNullOrEmpty(l_sFlowchartData.term_if) && !string.IsNullOrEmpty(l_sFlowchartData.term_if_not))
                 {
                     bool l_bFlag = false;
-                    l_strTempAr = l_sFlowchartData.term_if.Split(',');
+                    strTermFlagAr = l_sFlowchartData.term_if.Split(',');
                     if (checkPlayerFlag())
                     {
                         l_bFlag = true;
                     }
-                    l_strTempAr = l_sFlowchartData.term_if_not.Split(',');
+                    strTermFlagAr = l_sFlowchartData.term_if_not.Split(',');
                     if (!checkPlayerFlag())
                     {
                         if (l_bFlag != false)
@@ -526,7 +523,7 @@ public class FungusManager : MonoBehaviour
                     }
                     else if (!(string.IsNullOrEmpty(l_sFlowchartData.term_mulit_else)))
                     {
-                        l_strTempAr = l_sFlowchartData.term_mulit_else.Split(',');
+                        strTermFlagAr = l_sFlowchartData.term_mulit_else.Split(',');
                         if (!checkPlayerFlag())
                         {
                             checkLevelAndAddId(l_sFlowchartData.level, l_sFlowchartData.term_mulit_else);
@@ -538,7 +535,7 @@ public class FungusManager : MonoBehaviour
                 #region 3.term_if or term_if_else 
                 if (!string.IsNullOrEmpty(l_sFlowchartData.term_if))
                 {
-                    l_strTempAr = l_sFlowchartData.term_if.Split(',');
+                    strTermFlagAr = l_sFlowchartData.term_if.Split(',');
                     if (checkPlayerFlag())
                     {
                         checkLevelAndAddId(l_sFlowchartData.level, l_sFlowchartData.id);
@@ -548,7 +545,7 @@ public class FungusManager : MonoBehaviour
                     {
                         continue;
                     }
-                    l_strTempAr = l_sFlowchartData.term_if_else.Split(',');
+                    strTermFlagAr = l_sFlowchartData.term_if_else.Split(',');
                     if (!checkPlayerFlag())
                     {
                         checkLevelAndAddId(l_sFlowchartData.level, l_sFlowchartData.term_if_else);
@@ -559,7 +556,7 @@ public class FungusManager : MonoBehaviour
                 #region 5.term_if_not or term_if_not_else
                 if (!string.IsNullOrEmpty(l_sFlowchartData.term_if_not))
                 {
-                    l_strTempAr = l_sFlowchartData.term_if_not.Split(',');
+                    strTermFlagAr = l_sFlowchartData.term_if_not.Split(',');
                     if (!checkPlayerFlag())
                     {
                         checkLevelAndAddId(l_sFlowchartData.level, l_sFlowchartData.id);
@@ -569,7 +566,7 @@ public class FungusManager : MonoBehaviour
                     {
                         continue;
                     }
-                    l_strTempAr = l_sFlowchartData.term_if_not_else.Split(',');
+                    strTermFlagAr = l_sFlowchartData.term_if_not_else.Split(',');
                     if (!checkPlayerFlag())
                     {
                         checkLevelAndAddId(l_sFlowchartData.level, l_sFlowchartData.term_if_not_else);
@@ -590,8 +587,8 @@ public class FungusManager : MonoBehaviour
         {
             if (l_PlayID != ((int)FlowchartsSpecialId.Nothing).ToString())//不是-2，是真的有找到適當的流程圖                                       
             {
-                SelectFlowchartData l_FlowchartData = l_FlowchartDataList.Where(x => x.id.Equals(l_PlayID)).FirstOrDefault()
-                    ?? l_FlowchartDataList.Where(x => new[] { x.term_if_else, x.term_if_not_else, x.term_mulit_else }.Contains(l_PlayID)).FirstOrDefault();//else的編號不是資料列時，用指定它的那一列
+                SelectFlowchartData l_FlowchartData = flowchartDataList.Where(x => x.id.Equals(l_PlayID)).FirstOrDefault()
+                    ?? flowchartDataList.Where(x => new[] { x.term_if_else, x.term_if_not_else, x.term_mulit_else }.Contains(l_PlayID)).FirstOrDefault();//else的編號不是資料列時，用指定它的那一列
                 if (l_FlowchartData == null)
                 {
                     return;

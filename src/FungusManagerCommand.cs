@@ -31,7 +31,6 @@ public class FungusManagerCommand : Command
 
     public override string GetSummary()
     {
-        string strReturn = bDisableUiFrontOfSayDialog ? "隱藏並禁止操作高於對話的UI" : "顯示並允許操作高於對話的UI";
-        return strReturn;
+        return bDisableUiFrontOfSayDialog ? "隱藏並禁止操作高於對話的UI" : "顯示並允許操作高於對話的UI";
     }
 }

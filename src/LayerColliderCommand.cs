@@ -35,11 +35,7 @@ public class LayerColliderCommand : Command
     //顯示在介面上的字串
     public override string GetSummary()
     {
-        string returnText = string.Empty;
-
-        returnText += (string.Format("替換顯示 模式: {0}  索引: {1}", stageColliderType, colliderIndex));
-
-        return returnText;
+        return string.Format("替換顯示 模式: {0}  索引: {1}", stageColliderType, colliderIndex);
     }
 
     public override Color GetButtonColor()

@@ -61,14 +61,14 @@ public class MemberSaveDataManager : MonoBehaviour
         return FileSaveLoadJson.Load<MemberSaveData>(strDirectory, strFileName);
     }
 
-    private void loginSaveGuestData(Action<bool> i_IsAction)
+    private void loginSaveGuestData(Action<bool> i_actionResult)
     {
         memberAnimationManager.LoadingAnimation.setActive(true);
         if (string.IsNullOrEmpty(newsKeyThis))
         {
             memberAnimationManager.messageDialog("錯誤", "資料錯誤 L011");
             memberAnimationManager.LoadingAnimation.setActive(false);
-            i_IsAction(false);
+            i_actionResult(false);
             return;
         }
 
@@ -86,17 +86,17 @@ public class MemberSaveDataManager : MonoBehaviour
                 saveMemberData(memberSaveData);
                 memberAnimationManager.memberDataDialogActive("已登入", memberSaveData.guest_account, playerAutoHideTime);
                 memberAnimationManager.LoadingAnimation.setActive(false);
-                i_IsAction(true);
+                i_actionResult(true);
             }
             else
             {
                 ResponseErrorCodeMessage(res.code);
-                i_IsAction(false);
+                i_actionResult(false);
             }
         });
     }
 
-    private void getPlayDataAndShowData(Action<bool> i_IsAction)
+    private void getPlayDataAndShowData(Action<bool> i_actionResult)
     {
         memberService.getPlayerData(memberSaveData.token, newsKeyThis,
             (res) =>
@@ -109,18 +109,18 @@ public class MemberSaveDataManager : MonoBehaviour
                     {
                         memberAnimationManager.messageDialog("錯誤", "資料錯誤 L003");
                         memberAnimationManager.LoadingAnimation.setActive(false);
-                        i_IsAction(false);
+                        i_actionResult(false);
                         return;
                     }
 
                     memberAnimationManager.memberDataDialogActive("歡迎回來!", tmpAccount, playerAutoHideTime);
                     memberAnimationManager.LoadingAnimation.setActive(false);
-                    i_IsAction(true);
+                    i_actionResult(true);
                 }
                 else
                 {
                     ResponseErrorCodeMessage(res.code);
-                    i_IsAction(false);
+                    i_actionResult(false);
                 }
             });
     }
@@ -165,13 +165,11 @@ public class MemberSaveDataManager : MonoBehaviour
 
     public void setUserKey_Only()
     {
-        string strNewsKeyThis = string.Empty;
         memberService.getNewsData((res) =>
         {
             if (res.code == 100)
             {
-                var newsData = res;
-                var tmpNewsKey = memberService.logicNewsDataToKey(newsData);
+                var tmpNewsKey = memberService.logicNewsDataToKey(res);
                 if (string.IsNullOrEmpty(tmpNewsKey))
                 {
                     memberAnimationManager.messageDialog("錯誤", "資料錯誤 L010");
@@ -187,18 +185,18 @@ public class MemberSaveDataManager : MonoBehaviour
         });
     }
 
-    public void startGameToLoginCheck(Action<bool> i_IsAction)
+    public void startGameToLoginCheck(Action<bool> i_actionResult)
     {
         memberSaveData = FileSaveLoadJson.Load<MemberSaveData>(strDirectory, strFileName);
 
         if (memberSaveData == null)
         {
-            loginSaveGuestData(i_IsAction);
+            loginSaveGuestData(i_actionResult);
         }
         else
         {
             memberAnimationManager.LoadingAnimation.setActive(true);
-            getPlayDataAndShowData(i_IsAction);
+            getPlayDataAndShowData(i_actionResult);
         }
     }
 
@@ -208,7 +206,7 @@ public class MemberSaveDataManager : MonoBehaviour
     /// <param name="i_Acount"></param>
     /// <param name="i_Password"></param>
     /// <param name="i_BindingType"></param>
-    public void bindingBySignup(BindingType i_BindingType, string i_Acount, string i_Password, Action<bool> i_IsAction)
+    public void bindingBySignup(BindingType i_BindingType, string i_Acount, string i_Password, Action<bool> i_actionResult)
     {
         memberAnimationManager.LoadingAnimation.setActive(true);
         if (memberSaveData == null)
@@ -220,7 +218,7 @@ public class MemberSaveDataManager : MonoBehaviour
         if (memberSaveData == null)
         {
             ResponseErrorCodeMessage(0);
-            i_IsAction(false);
+            i_actionResult(false);
             return;
         }
 
@@ -259,12 +257,12 @@ public class MemberSaveDataManager : MonoBehaviour
 
                 saveMemberData(memberSaveData);
 
-                getPlayDataAndShowData(i_IsAction);
+                getPlayDataAndShowData(i_actionResult);
             }
             else
             {
                 ResponseErrorCodeMessage(res.code);
-                i_IsAction(false);
+                i_actionResult(false);
             }
         });
     }
@@ -275,14 +273,12 @@ public class MemberSaveDataManager : MonoBehaviour
     /// <returns></returns>
     public bool checkIsGuest()
     {
-        bool tmpResult = false;
-
         if (memberSaveData == null)
         {
             memberSaveData = FileSaveLoadJson.Load<MemberSaveData>(strDirectory, strFileName);
         }
 
-        return tmpResult;
+        return false;
     }
 
     public string getUserkey()

@@ -90,14 +90,13 @@ public class MenuButtonMovesAnimation : MonoBehaviour
 
     void init_Tweener()
     {
-        float source_Time = speed;
-        float time = 0f;
+        float fDelay = 0f;
         Vector3 endPos;
 
         // Total time until the last child finishes is its delay plus one move. Example: speed 0.5,
         // interval 0.2 and three children give 0.5 + 0.2 × 2 = 0.9 seconds.
-        float delay_time = speed + (interval * (childrenButtons.Length - 1));
-        waitTween = new WaitForSeconds(delay_time);
+        float fTotalTime = speed + (interval * (childrenButtons.Length - 1));
+        waitTween = new WaitForSeconds(fTotalTime);
 
         tweenerChildrenButtons = new Tweener[childrenButtons.Length];
         if (scaleZero)
@@ -108,17 +107,17 @@ public class MenuButtonMovesAnimation : MonoBehaviour
             endPos = positionChildrenEndAr[i];
             // The tweens are paused, never auto-killed and run on unscaled time, so the same tween
             // can be restarted or reversed on every toggle.
-            tweenerChildrenButtons[i] = childrenButtons[i].DOLocalMove(endPos, source_Time)
+            tweenerChildrenButtons[i] = childrenButtons[i].DOLocalMove(endPos, speed)
                                                           .SetUpdate(true)
                                                           .SetAutoKill(false)
-                                                          .SetDelay(time).SetEase(moveButtonEasing).Pause();
+                                                          .SetDelay(fDelay).SetEase(moveButtonEasing).Pause();
 
             if (scaleZero)
             {
-                tweenersScale[i] = childrenButtons[i].DOScale(Vector3.one, source_Time)
+                tweenersScale[i] = childrenButtons[i].DOScale(Vector3.one, speed)
                                                      .SetUpdate(true)
                                                      .SetAutoKill(false)
-                                                     .SetDelay(time).SetEase(moveButtonEasing).Pause();
+                                                     .SetDelay(fDelay).SetEase(moveButtonEasing).Pause();
             }
 
             //設定 Tween ID 以便 Evbetec 殺死
@@ -131,7 +130,7 @@ public class MenuButtonMovesAnimation : MonoBehaviour
 
             // Each child starts interval seconds after the one before it; with interval 0.2 the
             // delays are 0, 0.2, 0.4 and so on.
-            time += interval;
+            fDelay += interval;
         }
 
         // One yoyo pulse: up to 1.2 scale in 0.1 seconds and back again, 0.2 seconds in total.

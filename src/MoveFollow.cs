@@ -45,7 +45,7 @@ public class MoveFollow : MonoBehaviour
                 vec3TargetPosition.z = transformThis.position.z;
 
                 transformThis.position = 
-                    Vector3.SmoothDamp(transformThis.position, vec3TargetPosition, ref vec3SpeedNow, 0.01f, (float)fMoveSpeed);
+                    Vector3.SmoothDamp(transformThis.position, vec3TargetPosition, ref vec3SpeedNow, 0.01f, fMoveSpeed);
             }
             else
             {
@@ -56,7 +56,7 @@ public class MoveFollow : MonoBehaviour
                 vec3TargetPosition.z = transformThis.localPosition.z;
 
                 transformThis.localPosition = 
-                    Vector3.SmoothDamp(transformThis.localPosition, vec3TargetPosition, ref vec3SpeedNow, 0.01f, (float)fMoveSpeed);
+                    Vector3.SmoothDamp(transformThis.localPosition, vec3TargetPosition, ref vec3SpeedNow, 0.01f, fMoveSpeed);
             }
         }
     }

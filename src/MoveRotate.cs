@@ -56,31 +56,31 @@ public class MoveRotate : MonoBehaviour
         }
     }
 
-    public void onRotate(bool i_bHorizon, float i_f)
+    public void onRotate(bool i_bHorizon, float i_fAngle)
     {
         if (i_bHorizon)
         {
-            fRotationHorizonNow += i_f;
-            transformThis.Rotate(Vector3.up * i_f);
+            fRotationHorizonNow += i_fAngle;
+            transformThis.Rotate(Vector3.up * i_fAngle);
         }
         else
         {
-            fRotationVerticalNow += i_f;
-            transformThis.Rotate(Vector3.left * i_f);
+            fRotationVerticalNow += i_fAngle;
+            transformThis.Rotate(Vector3.left * i_fAngle);
         }
     }
 
-    public void setRotation(bool i_bHorizon, float i_f)
+    public void setRotation(bool i_bHorizon, float i_fAngle)
     {
         if (i_bHorizon)
         {
-            i_f -= fRotationHorizonNow;
-            onRotate(true, i_f);
+            i_fAngle -= fRotationHorizonNow;
+            onRotate(true, i_fAngle);
         }
         else
         {
-            i_f -= fRotationVerticalNow;
-            onRotate(false, i_f);
+            i_fAngle -= fRotationVerticalNow;
+            onRotate(false, i_fAngle);
         }
     }
 }

@@ -219,8 +219,8 @@ public class Navigation4Tilemap : MonoBehaviour
     public void countNodeIndexMapBorder(Vector2 i_vector2ScreenSize)
     {
         vector2ScreenSizeScaled = i_vector2ScreenSize;
-        Vector2 t_vector2BorderLeftDown = new Vector2((float)vector2ScreenSizeScaled.x * 0.3f,
-            (float)vector2ScreenSizeScaled.y * 0.3f);
+        Vector2 t_vector2BorderLeftDown = new Vector2(vector2ScreenSizeScaled.x * 0.3f,
+            vector2ScreenSizeScaled.y * 0.3f);
         nodeIndexMapBorderLeftDown = new Vector2Int(
             Mathf.RoundToInt(t_vector2BorderLeftDown.x / iNodeDistance),
             Mathf.RoundToInt(t_vector2BorderLeftDown.y / iNodeDistance));
@@ -625,10 +625,10 @@ public class Navigation4Tilemap : MonoBehaviour
                 if (item.isWall || closeNodeList.Contains(item)) // 假如node是牆，或已在閉合集合裡面就跳過
                     continue;
 
-                int temp = node.costToStart + getDistanceBetweenNodes(node, item); // calculate cost for neighbours, idealize distance equals cost.
-                if (temp < item.costToStart || !openNodeList.Contains(item))
+                int iCostToStart = node.costToStart + getDistanceBetweenNodes(node, item); // calculate cost for neighbours, idealize distance equals cost.
+                if (iCostToStart < item.costToStart || !openNodeList.Contains(item))
                 {
-                    item.costToStart = temp; // update start-> node -> item
+                    item.costToStart = iCostToStart; // update start-> node -> item
                     item.costToEnd = getDistanceBetweenNodes(item, endNode);
                     item.parent = node;
 

@@ -31,13 +31,6 @@ public class NoteAssetBundlesManager : MonoBehaviour
 
     public NoteDataAsset getNoteDataFromAssetName(string i_strAssetName)
     {
-        NoteDataAsset tmpObj = assetBundleThis.LoadAsset<NoteDataAsset>(i_strAssetName);
-
-        if (tmpObj == null)
-        {
-            return null;
-        }
-
-        return tmpObj;
+        return assetBundleThis.LoadAsset<NoteDataAsset>(i_strAssetName);
     }
 }

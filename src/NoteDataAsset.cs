@@ -68,7 +68,6 @@ public class NoteDataAsset : ScriptableObject
 
     public NoteData ToNoteData()
     {
-        NoteData newData = new NoteData(this);
-        return newData;
+        return new NoteData(this);
     }
 }

@@ -12,7 +12,7 @@ using DG.Tweening;
 
 public class ScaleEnlargeAnimation : MonoBehaviour
 {
-    bool s_bIsAwaked = false;
+    bool bIsAwaked = false;
 
     [Tooltip("縮放視窗")]
     public RectTransform rectTransformPlane;
@@ -136,12 +136,12 @@ public class ScaleEnlargeAnimation : MonoBehaviour
 
     public void doAwake()
     {
-        if (s_bIsAwaked)
+        if (bIsAwaked)
             return;
 
         init();
         init_tweener();
-        s_bIsAwaked = true;
+        bIsAwaked = true;
     }
 
     public bool getActive()

@@ -54,11 +54,7 @@ public class SettingTimeCommand : Command
     //顯示在介面上的字串
     public override string GetSummary()
     {
-        string returnText = string.Empty;
-        
-        returnText = string.Format("模式:{0} 時:{1} 分:{2}",settingTimeCommandType,iHour,iMinute);
-
-        return returnText;
+        return string.Format("模式:{0} 時:{1} 分:{2}",settingTimeCommandType,iHour,iMinute);
     }
 
     public override Color GetButtonColor()

@@ -222,7 +222,7 @@ public class StageColliderManager : MonoBehaviour
         // 按鈕圖片顯示
         if (i_SpriteName != StageLibrary.ResourceSpriteName.無)
         {
-            tempImage.sprite = AssetBundlesManager.getResourceName(i_SpriteName.ToString());
+            tempImage.sprite = AssetBundlesManager.getResourceSprite(i_SpriteName.ToString());
             tempImage.SetNativeSize();
             StaticAlnozaFunction.ToShowColor(tempImage);
         }
@@ -345,7 +345,7 @@ public class StageColliderManager : MonoBehaviour
         // 按鈕圖片顯示
         if (i_SpriteName != StageLibrary.ResourceSpriteName.無)
         {
-            l_Image.sprite = AssetBundlesManager.getResourceName(i_SpriteName.ToString());
+            l_Image.sprite = AssetBundlesManager.getResourceSprite(i_SpriteName.ToString());
 
             //　提供尺寸要用提供的尺寸
             if (i_RectSize != Vector2.zero)

@@ -148,9 +148,7 @@ public class StageLibrary
             }
         }
 
-        string strBackgroundName = string.Format("Scene_{0}_{1}s", ((int)i_stage).ToString("000"), iVariant.ToString("00"));
-
-        return strBackgroundName;
+        return string.Format("Scene_{0}_{1}s", ((int)i_stage).ToString("000"), iVariant.ToString("00"));
     }
 
     /// <summary>

@@ -486,7 +486,7 @@ public class TextFieldEvbetec : MonoBehaviour
 		}
 	}
 
-	public void multiplyFontSize(float i_f)
+	public void multiplyFontSize(float i_fScale)
 	{
 		if (this.guiSkin)
 		{
@@ -494,7 +494,7 @@ public class TextFieldEvbetec : MonoBehaviour
 			{
 				this.iFontSize = this.guiSkin.textField.fontSize;
 			}
-			this.guiSkin.textField.fontSize = (int)((float)this.guiSkin.textField.fontSize * i_f);
+			this.guiSkin.textField.fontSize = (int)((float)this.guiSkin.textField.fontSize * i_fScale);
 		}
 	}
 

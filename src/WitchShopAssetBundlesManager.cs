@@ -11,8 +11,6 @@ public class WitchShopAssetBundlesManager : MonoBehaviour
 
     private static AssetBundle assetBundleCommodity;
 
-    private static CommodityAsset l_AssetData;
-
     //讀取 ebundle 先不分開載入
     private void loadAssetbundleCommodity()
     {
@@ -46,10 +44,7 @@ public class WitchShopAssetBundlesManager : MonoBehaviour
 
     public static CommodityAsset getCommodityAssetData(string i_strCommodityName)
     {
-        l_AssetData = assetBundleCommodity.LoadAsset<CommodityAsset>(i_strCommodityName);
-        if (l_AssetData == null)
-            return null;
-        return l_AssetData;
+        return assetBundleCommodity.LoadAsset<CommodityAsset>(i_strCommodityName);
     }
 
     public void unloadAssetAll()

@@ -37,29 +37,25 @@ namespace AVG
 
         private float countOrthographicSize()
         {
-            float fOrthographicSize = 0f;
-            int iHeightFrameRate = Screen.height;
-            if (iHeightFrameRate <= iScreenHeightSizeRangeMin)
+            int iScreenHeight = Screen.height;
+            if (iScreenHeight <= iScreenHeightSizeRangeMin)
             {
-                fOrthographicSize = iHeightFrameRate / 2;
-                return fOrthographicSize;
+                return iScreenHeight / 2;
             }
-            if (iHeightFrameRate % (iScreenSizeBest * 2) == 0)
+            if (iScreenHeight % (iScreenSizeBest * 2) == 0)
             {
-                fOrthographicSize = iScreenSizeBest * 0.5f;
-                return fOrthographicSize;
+                return iScreenSizeBest * 0.5f;
             }
-            int iMaxScale = iHeightFrameRate / iScreenHeightSizeRangeMin;
+            int iMaxScale = iScreenHeight / iScreenHeightSizeRangeMin;
             while (iMaxScale > 1)
             {
-                if (iHeightFrameRate % (iMaxScale * 2) == 0)
+                if (iScreenHeight % (iMaxScale * 2) == 0)
                 {
                     break;
                 }
                 iMaxScale--;
             }
-            fOrthographicSize = iHeightFrameRate / (iMaxScale * 2);
-            return fOrthographicSize;
+            return iScreenHeight / (iMaxScale * 2);
         }
 
 

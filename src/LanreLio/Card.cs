@@ -38,9 +38,9 @@ namespace LanreLio
         /// 翻牌
         /// </summary>
         /// <param name="isPaired">是否配對成功</param>
-        public void openCardPaired(bool isPaired,bool instantAction)
+        public void openCardPaired(bool isPaired,bool isAnimated)
         {
-            if (!instantAction)
+            if (!isAnimated)
             {
                 gameObjectBackground.SetActive(false);
                 gameObjectFace.SetActive(true);

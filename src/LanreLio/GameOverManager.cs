@@ -98,13 +98,13 @@ namespace LanreLio
 
 		public void doT_AddNowScore ()
 		{
-			int l_TempZero = 0;
+			int l_iScoreShown = 0;
 			DOTween.To (delegate(){
-				return l_TempZero;
+				return l_iScoreShown;
 			}, delegate(int tween){
-				l_TempZero = tween;
+				l_iScoreShown = tween;
 			}, Nowscore, 1).SetUpdate (true).OnUpdate (delegate{
-				textScore.text = l_TempZero.ToString ("0000000");
+				textScore.text = l_iScoreShown.ToString ("0000000");
 			}).OnComplete (delegate	() {
 				DOTween.Pause ("scoreAudio");
 			});
@@ -112,15 +112,15 @@ namespace LanreLio
 
 		public void doT_AddBestScore ()
 		{
-			int l_TempZero = 0;
+			int l_iScoreShown = 0;
 			DOTween.Play ("scoreAudio");
-			textBest.text = l_TempZero.ToString ("0000000");
+			textBest.text = l_iScoreShown.ToString ("0000000");
 			DOTween.To (delegate(){
-				return l_TempZero;
+				return l_iScoreShown;
 			}, delegate(int tween){
-				l_TempZero = tween;
+				l_iScoreShown = tween;
 			}, bestScore, 1).SetUpdate (true).OnUpdate (delegate{
-				textBest.text = l_TempZero.ToString ("0000000");
+				textBest.text = l_iScoreShown.ToString ("0000000");
 			});
 		}
 

@@ -10,7 +10,7 @@ namespace LanreLio
         public CanvasGroup canvasGroupCandleEyes;
         public RectTransform rectTransformCandleEyes;
 
-        private float tempRange;
+        private float fTreeDelay;
         private float time;
         private float positionCandleEyesX;
 
@@ -31,10 +31,10 @@ namespace LanreLio
             {
                 for (int i = 0; i < rectTransformTrees.Length; i++)
                 {
-                    tempRange++;
-                    rectTransformTrees[i].DORotate(new Vector3(0, 0, 6), 2).SetDelay(tempRange).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo).SetId(SceneManagerAVG.SceneName.LanreLio.ToString());
+                    fTreeDelay++;
+                    rectTransformTrees[i].DORotate(new Vector3(0, 0, 6), 2).SetDelay(fTreeDelay).SetEase(Ease.InOutSine).SetLoops(-1, LoopType.Yoyo).SetId(SceneManagerAVG.SceneName.LanreLio.ToString());
                 }
-                tempRange = 0;
+                fTreeDelay = 0;
             }
         }
         /// <summary>

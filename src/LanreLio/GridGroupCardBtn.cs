@@ -35,7 +35,7 @@ namespace LanreLio
 		public void init_GridGroupCardBtn (Vector2Int levelGrid)
 		{
 			thisGridLayoutGroup.enabled = true;
-			autoGridOrderBy (levelGrid.x, levelGrid.y);
+			autoGridSize (levelGrid.x, levelGrid.y);
 			objectCardSetActive (levelGrid.x * levelGrid.y);
 			StartCoroutine (waitAndDisableLayout ());
 		}
@@ -46,7 +46,7 @@ namespace LanreLio
 			thisGridLayoutGroup.enabled = false;
 		}
 
-		void autoGridOrderBy (int x, int y)
+		void autoGridSize (int x, int y)
 		{
 			cardSize_x = x * thisGridLayoutGroup.cellSize.x;
 			cardSize_y = y * thisGridLayoutGroup.cellSize.y;

@@ -22,9 +22,9 @@ namespace LanreLio
         private int speakRange;
         private FacialsName tempFacialsName;
         private int tempRange;
-        private float l_PositionX;
-        private float l_PositionY;
-        private Vector2 l_vector2Scale;
+        private float fPositionX;
+        private float fPositionY;
+        private Vector2 vector2Scale;
         private Vector3 vector3Loop;
         public bool bDebugEasterEgg;
         public EventSender eventGetTimeAndSN = new EventSender();
@@ -43,9 +43,9 @@ namespace LanreLio
         public void doAwake()
         {
             vector3Loop = new Vector3(1.04f, 0.9f, 1f);
-            l_vector2Scale = new Vector2(1.2f, 0.8f);
-            l_PositionY = rectTransformMagicGirl.localPosition.y;
-            l_PositionX = rectTransformMagicGirl.localPosition.x;
+            vector2Scale = new Vector2(1.2f, 0.8f);
+            fPositionY = rectTransformMagicGirl.localPosition.y;
+            fPositionX = rectTransformMagicGirl.localPosition.x;
             Vector2 contentPosition = new Vector2(rectTransformMagicGirl.localPosition.x + 200f, rectTransformMagicGirl.localPosition.y + rectTransformMagicGirl.rect.height);
             uIElementContent.inAnimations.move.customPosition = contentPosition;
             uIElementContent.outAnimations.move.customPosition = contentPosition;
@@ -198,19 +198,19 @@ namespace LanreLio
             girlContent.text = message;
             tweeningSpeak(FacialsName.Taunt);
         }
-        private void tweeningSpeak(FacialsName l_facialsName)
+        private void tweeningSpeak(FacialsName i_facialsName)
         {
             tweeningLoopMagicGirl(false);
             rectTransformMagicGirl.localScale = Vector3.one;
-            rectTransformMagicGirl.DOScale(l_vector2Scale, 0.2f).SetEase(Ease.InOutBack).OnComplete(() =>
+            rectTransformMagicGirl.DOScale(vector2Scale, 0.2f).SetEase(Ease.InOutBack).OnComplete(() =>
             {
                 rectTransformMagicGirl.DOScale(Vector3.one, 0.2f).SetEase(Ease.InOutBack);
-                rectTransformMagicGirl.DOLocalMove(new Vector2(l_PositionX, l_PositionY + 150f), 0.2f).SetEase(Ease.InSine);
+                rectTransformMagicGirl.DOLocalMove(new Vector2(fPositionX, fPositionY + 150f), 0.2f).SetEase(Ease.InSine);
                 rectTransformMagicGirl.DORotate(new Vector3(0f, 90f, 0f), 0.3f).OnComplete(() =>
                 {
-                    changeMagicGirlFacials(l_facialsName);
+                    changeMagicGirlFacials(i_facialsName);
                     rectTransformMagicGirl.DORotate(Vector2.zero, 0.5f);
-                    rectTransformMagicGirl.DOLocalMoveY(l_PositionY, 0.3f).SetEase(Ease.InSine).OnComplete(() =>
+                    rectTransformMagicGirl.DOLocalMoveY(fPositionY, 0.3f).SetEase(Ease.InSine).OnComplete(() =>
                     {
                         tweeningLoopMagicGirl(true);
                         MagicGirlSpeakAudio();
@@ -226,9 +226,9 @@ namespace LanreLio
                 });
             });
         }
-        private void changeMagicGirlFacials(FacialsName l_facialsName)
+        private void changeMagicGirlFacials(FacialsName i_facialsName)
         {
-            switch (l_facialsName)
+            switch (i_facialsName)
             {
                 case FacialsName.Standby:
                     imageMagicGirl.sprite = Q_spritesFacial[0];

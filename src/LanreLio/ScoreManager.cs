@@ -16,7 +16,7 @@ namespace LanreLio
         private int iScoreEnd;
         private int iBestScore;
         private Tween tweenerScore;
-        private int only = 0;
+        private int iCountingTweens = 0;
         private void Awake()
         {
             timeManager.transform.DOScale(1f, 0.05f).SetLoops(-1, LoopType.Yoyo).SetId("scoreAudio").OnStepComplete(delegate
@@ -46,7 +46,7 @@ namespace LanreLio
         {
 
             iScoreEnd += scores;
-            only++;
+            iCountingTweens++;
             if (iScoreEnd > 9999999)
             {
                 iScoreEnd = 9999999;
@@ -57,7 +57,7 @@ namespace LanreLio
             tweenerScore.onUpdate = OnScoreUpdate;
             tweenerScore.OnComplete(() =>
             {
-                if (--only == 0)
+                if (--iCountingTweens == 0)
                 {
                     startAudio(false);
                 }
@@ -78,10 +78,9 @@ namespace LanreLio
         }
         public void setNextLevelScore()
         {
-            int maxScore = 200;
-            maxScore = maxScore + (timeManager.now_Time * 10);
-            int tempScore = iScoreEnd + maxScore;
-            GameManager.Score = tempScore;
+            int iLevelBonus = 200;
+            iLevelBonus = iLevelBonus + (timeManager.now_Time * 10);
+            GameManager.Score = iScoreEnd + iLevelBonus;
         }
         public void setGameOverScroe()
         {

@@ -26,17 +26,17 @@ namespace LanreLio
 
         GameObject[] allCharacters;      //全部角色
         GameObject[] openCharacters;     //解鎖角色
-        RectTransform[] pansScale = null;
+        RectTransform[] rectTransformCharacters = null;
 
         int nowMoveIndex = 0;
         int afterMoveIndex = 0;
         float[] pageArray = null;
         float intervalPage = 0f;
-        float moveInSine = 0f;
+        float moveToPosition = 0f;
 
         Tweener[] toScale;        //改變圖片大小的動畫
         float startPos;
-        float l_fMoveScale;
+        float fMoveScale;
         private bool bActive;
 
         void loadCharacterSaveData()
@@ -67,10 +67,10 @@ namespace LanreLio
             }
             intervalPage = 1f / (openCharacters.Length - 1);
 
-            pansScale = new RectTransform[openCharacters.Length];
+            rectTransformCharacters = new RectTransform[openCharacters.Length];
             for (int i = 0; i < openCharacters.Length; i++)
             {
-                pansScale[i] = openCharacters[i].GetComponent<RectTransform>();
+                rectTransformCharacters[i] = openCharacters[i].GetComponent<RectTransform>();
             }
             gridLayoutGroupActive.setActiveForAll(false);
         }
@@ -95,10 +95,10 @@ namespace LanreLio
         }
         void initTweenerScale()
         {
-            toScale = new DG.Tweening.Tweener[openCharacters.Length];
+            toScale = new Tweener[openCharacters.Length];
             for (int i = 0; i < openCharacters.Length; i++)
             {
-                toScale[i] = pansScale[i].DOScale(scaleMax, scaleSpeed).SetUpdate(true).SetAutoKill(false).SetId(StaticFunctionEvbetec.s_strTweenIdAutoKillOnChangeScene).SetEase(Ease.OutBack).Pause();
+                toScale[i] = rectTransformCharacters[i].DOScale(scaleMax, scaleSpeed).SetUpdate(true).SetAutoKill(false).SetId(StaticFunctionEvbetec.s_strTweenIdAutoKillOnChangeScene).SetEase(Ease.OutBack).Pause();
             }
         }
         void setRectSize()
@@ -152,8 +152,8 @@ namespace LanreLio
         }
         void PlayAnimation()
         {
-            RectTransform l_rectNow = pansScale[nowMoveIndex], l_rectAfter = pansScale[afterMoveIndex];
-            DOTween.To(() => scrollRect.horizontalNormalizedPosition, tween => scrollRect.horizontalNormalizedPosition = tween, moveInSine, scaleSpeed)
+            RectTransform l_rectNow = rectTransformCharacters[nowMoveIndex], l_rectAfter = rectTransformCharacters[afterMoveIndex];
+            DOTween.To(() => scrollRect.horizontalNormalizedPosition, tween => scrollRect.horizontalNormalizedPosition = tween, moveToPosition, scaleSpeed)
                 .SetEase(Ease.InSine)
                 .OnComplete(() => bActive = false);
             DOTween.To(() => l_rectNow.localScale, tween => l_rectNow.localScale = tween, new Vector3(scaleMax, scaleMax, scaleMax), scaleSpeed);
@@ -191,20 +191,19 @@ namespace LanreLio
 
         public void OnDrag(PointerEventData eventData)
         {
-            float FIndexPos = startPos;
             float SIndexPos = startPos + intervalPage;
-            float moveDistance = SIndexPos - FIndexPos;
-            float temp_moveValue = scrollRect.horizontalNormalizedPosition - FIndexPos;
+            float moveDistance = SIndexPos - startPos;
+            float temp_moveValue = scrollRect.horizontalNormalizedPosition - startPos;
             float moveScale = temp_moveValue / moveDistance;
-            l_fMoveScale = ((Mathf.Abs(moveScale) > 1) ? 1 : Mathf.Abs(moveScale));
+            fMoveScale = ((Mathf.Abs(moveScale) > 1) ? 1 : Mathf.Abs(moveScale));
 
-            float waitKeepScale = scaleMin + (scaleMax - scaleMin) * l_fMoveScale;
-            float nowChangeScale = scaleMax + (scaleMin - scaleMax) * l_fMoveScale;
+            float waitKeepScale = scaleMin + (scaleMax - scaleMin) * fMoveScale;
+            float nowChangeScale = scaleMax + (scaleMin - scaleMax) * fMoveScale;
 
             if (moveScale > 0)
             {
                 afterMoveIndex = nowMoveIndex + 1;
-                afterMoveIndex = ((afterMoveIndex <= pansScale.Length - 1) ? afterMoveIndex : (pansScale.Length - 1));
+                afterMoveIndex = ((afterMoveIndex <= rectTransformCharacters.Length - 1) ? afterMoveIndex : (rectTransformCharacters.Length - 1));
             }
             else
             {
@@ -212,10 +211,10 @@ namespace LanreLio
                 afterMoveIndex = ((afterMoveIndex >= 0) ? afterMoveIndex : 0);
             }
 
-            pansScale[nowMoveIndex].localScale = new Vector3(nowChangeScale, nowChangeScale, nowChangeScale);
+            rectTransformCharacters[nowMoveIndex].localScale = new Vector3(nowChangeScale, nowChangeScale, nowChangeScale);
             if (afterMoveIndex != nowMoveIndex)
             {
-                pansScale[afterMoveIndex].localScale = new Vector3(waitKeepScale, waitKeepScale, waitKeepScale);
+                rectTransformCharacters[afterMoveIndex].localScale = new Vector3(waitKeepScale, waitKeepScale, waitKeepScale);
             }
         }
 
@@ -224,14 +223,13 @@ namespace LanreLio
             if (debugOpen)
             {
             }
-            int l_index = getSimilarIndexAtEndDrag();
-            if (l_fMoveScale > moveOffectSet)
+            if (fMoveScale > moveOffectSet)
             {
                 int temp_Index = nowMoveIndex;
                 nowMoveIndex = afterMoveIndex;
                 afterMoveIndex = temp_Index;
             }
-            moveInSine = pageArray[nowMoveIndex];
+            moveToPosition = pageArray[nowMoveIndex];
 
 
             PlayAnimation();
@@ -244,7 +242,7 @@ namespace LanreLio
             if (bIsRight)
             {
                 afterMoveIndex = nowMoveIndex + 1;
-                afterMoveIndex = ((afterMoveIndex <= pansScale.Length - 1) ? afterMoveIndex : (pansScale.Length - 1));
+                afterMoveIndex = ((afterMoveIndex <= rectTransformCharacters.Length - 1) ? afterMoveIndex : (rectTransformCharacters.Length - 1));
             }
             else
             {
@@ -258,18 +256,17 @@ namespace LanreLio
                 afterMoveIndex = temp_Index;
             }
 
-            moveInSine = pageArray[nowMoveIndex];
+            moveToPosition = pageArray[nowMoveIndex];
             PlayAnimation();
         }
         public void OnPointerClick(int i_Index)
         {
             if (i_Index == nowMoveIndex)
                 return;
-            int temp_Index = i_Index;
             int tempnowMoveIndex = nowMoveIndex;
             nowMoveIndex = i_Index;
             afterMoveIndex = tempnowMoveIndex;
-            moveInSine = pageArray[temp_Index];
+            moveToPosition = pageArray[i_Index];
             PlayAnimation();
         }
         #endregion

@@ -27,8 +27,8 @@ namespace LanreLio
 
         private Vector2 vector2LocalGirl;
         private Vector2 vector2LocalGirl_Q;
-        private float vector2Jump;
-        private float vector2Jump_Q;
+        private float fTopPositionY;
+        private float fTopPositionY_Q;
         private Tween tweenStartGirlLoop;
 
         private SpriteState spriteState = new SpriteState();
@@ -44,9 +44,9 @@ namespace LanreLio
             vector2LocalGirl = this.rectTransformStartGroup.localPosition;
             vector2LocalGirl_Q = this.rectTransformImageGirl_Q.localPosition;
 
-            vector2Jump = getTopPosition_Y(rectTransformStartGroup.rect.height);
-            vector2Jump_Q = getTopPosition_Y(rectTransformImageGirl_Q.rect.height);
-            rectTransformImageGirl_Q.localPosition = new Vector2(vector2LocalGirl_Q.x, vector2Jump_Q);
+            fTopPositionY = getTopPosition_Y(rectTransformStartGroup.rect.height);
+            fTopPositionY_Q = getTopPosition_Y(rectTransformImageGirl_Q.rect.height);
+            rectTransformImageGirl_Q.localPosition = new Vector2(vector2LocalGirl_Q.x, fTopPositionY_Q);
         }
         /// <summary>
         /// 取得上面 Position y
@@ -67,9 +67,9 @@ namespace LanreLio
             animatorSmallBats[0].enabled = true;
             animatorSmallBats[1].enabled = true;
             transform.localPosition = Vector2.zero;
-            rectTransformImageGirl_Q.localPosition = new Vector2(vector2LocalGirl_Q.x, vector2Jump_Q);
+            rectTransformImageGirl_Q.localPosition = new Vector2(vector2LocalGirl_Q.x, fTopPositionY_Q);
             imageGirl_Q.sprite = spriteStandby;
-            rectTransformStartGroup.localPosition = new Vector2(vector2LocalGirl.x, vector2Jump);
+            rectTransformStartGroup.localPosition = new Vector2(vector2LocalGirl.x, fTopPositionY);
             magicGirlManager.tweeningLoopMagicGirl(false);
             imageGirl.color = Color.white;
         }
@@ -108,7 +108,7 @@ namespace LanreLio
                                                 rectTransformStartGroup.DOScale(Vector2.one, 0.2f)
                                                                                 .SetEase(Ease.InSine);
                                                 cardManager.openBomb();
-                                                rectTransformStartGroup.DOLocalMoveY(vector2Jump, 0.3f, false)
+                                                rectTransformStartGroup.DOLocalMoveY(fTopPositionY, 0.3f, false)
                                                                                 .SetEase(Ease.InOutBack)
                                                                                 .OnComplete(() =>
                                                                                 {
@@ -123,7 +123,7 @@ namespace LanreLio
                                                                                                     .SetEase(Ease.InQuad)
                                                                                                     .OnStart(() =>
                                                                                                     {
-                                                                                                        DG.Tweening.Tween tween_a = rectTransformImageGirl_Q.DOScaleY(0.76f, 0.2f)
+                                                                                                        rectTransformImageGirl_Q.DOScaleY(0.76f, 0.2f)
                                                                                                                                                             .SetLoops(2, LoopType.Yoyo)
                                                                                                                                                             .SetDelay(0.5f)
                                                                                                                                                             .OnComplete(() =>
@@ -131,7 +131,7 @@ namespace LanreLio
                                                                                                                                                                 magicGirlManager.tweeningLoopMagicGirl(true);
                                                                                                                                                             });
 
-                                                                                                        DG.Tweening.Tween tween_b = rectTransformImageGirl_Q.DOLocalMove(vector2LocalGirl_Q, 0.3f, false)
+                                                                                                        rectTransformImageGirl_Q.DOLocalMove(vector2LocalGirl_Q, 0.3f, false)
                                                                                                                                                             .SetDelay(0.5f)
                                                                                                                                                             .SetEase(Ease.InOutBack)
                                                                                                                                                             .OnComplete(() =>
