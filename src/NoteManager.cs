@@ -359,16 +359,16 @@ public class NoteManager : MonoBehaviour
 
     public void showSelectedNoteData(int i_iIndex)
     {
-        bool bShowNoteData = false;
+        bool bNoNoteData = false;
 
         if (i_iIndex < 0 || i_iIndex >= noteDataList.Count)
         {
-            bShowNoteData = true;
+            bNoNoteData = true;
         }
 
         for (int iIndex = 0, iLength = transformSelectAr.Length; iIndex < iLength; ++iIndex)
         {
-            if (bShowNoteData)
+            if (bNoNoteData)
             {
                 transformSelectAr[iIndex].localScale = Vector3.zero;
             }
@@ -379,7 +379,7 @@ public class NoteManager : MonoBehaviour
             }
         }
 
-        if (bShowNoteData)
+        if (bNoNoteData)
         {
             imageStageBackground.color = new Color(0, 0, 0, 0);
             imageSource.color = new Color(0, 0, 0, 0);
@@ -426,13 +426,13 @@ public class NoteManager : MonoBehaviour
             }
         }
 
-        textStartDate.text = !bShowNoteData ? noteDataList[i_iIndex].dateTimeStart.ToString("MM/dd") : string.Empty;
-        textStartTime.text = !bShowNoteData
+        textStartDate.text = !bNoNoteData ? noteDataList[i_iIndex].dateTimeStart.ToString("MM/dd") : string.Empty;
+        textStartTime.text = !bNoNoteData
             ? string.Format("{0} Start", noteDataList[i_iIndex].dateTimeStart.ToString("HH:mm"))
             : string.Empty;
-        textStageInformation.text = !bShowNoteData ? string.Format("") : string.Empty;
+        textStageInformation.text = !bNoNoteData ? string.Format("") : string.Empty;
 
-        if (bShowNoteData)
+        if (bNoNoteData)
         {
             textInformation.text = "目前沒有任何筆記。";
         }
@@ -467,9 +467,7 @@ public class NoteManager : MonoBehaviour
 
     bool checkNoteStateMiss(NoteData i_data, System.DateTime i_dateTime)
     {
-        bool bResult = (i_data.noteState == NoteState.Normal && i_data.dateTimeEnd < i_dateTime);
-
-        return bResult;
+        return i_data.noteState == NoteState.Normal && i_data.dateTimeEnd < i_dateTime;
     }
 
     /// <summary>

@@ -80,8 +80,8 @@ public class Player : MonoBehaviour
                     case StageLibrary.Stage.豪華飯店:
                         SettingsOverScenes.instance.StageNow = stage;
 
-                        if (iStageNumber == 5 || 
-                            iStageNumber == 13)
+                        if (stage == StageLibrary.Stage.清水集團 || 
+                            stage == StageLibrary.Stage.電視台)
                         {
                             SettingsOverScenes.instance.TilemapIndex = 0;
                         }
@@ -93,7 +93,7 @@ public class Player : MonoBehaviour
                         break;
                     default:
                         SettingsOverScenes.instance.PlayerToTeleportPointIndex = iStageNumber;
-                        SceneManagerAVG.instance.playFlowchartIdInOtherScene(-3, true);//先不需要調整原畫面
+                        SceneManagerAVG.instance.playFlowchartIdInOtherScene((int)FungusManager.FlowchartsSpecialId.Working, true);//先不需要調整原畫面
                         return;
                 }
                 break;

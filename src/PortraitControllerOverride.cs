@@ -275,9 +275,9 @@ public class PortraitControllerOverride : PortraitController
             }
         }
         // 設定後片圖片原始點
-        var ARImage = options.character.State.portraitImage.GetComponent<Image>();
+        var imagePortrait = options.character.State.portraitImage.GetComponent<Image>();
         // Resizes the portrait to its sprite's pixel size after any sprite swap.
-        ARImage.SetNativeSize();
+        imagePortrait.SetNativeSize();
 
         DoMoveTween(options);
         FinishCommand(options);
@@ -296,7 +296,6 @@ public class PortraitControllerOverride : PortraitController
         options.character.State.facing = options.facing;
         options.character.State.position = options.toPosition;
     }
-    static System.Func<UnityEngine.UI.Image, bool> me;
 
     /// <summary>
     ///  顯示角色立繪
@@ -429,7 +428,7 @@ public class PortraitControllerOverride : PortraitController
         
         // The target colour is white when lighting a character and stage.DimColor when dimming
         // one.
-        Color dimColor = (dimmedState == false) ? Color.white : stage.DimColor;
+        Color targetColor = (dimmedState == false) ? Color.white : stage.DimColor;
 
         // 取得全部的子圖片，不含淡出中的複製立繪
         Image[] images = getPortraitImages(character.State.portraitImage);
@@ -443,7 +442,7 @@ public class PortraitControllerOverride : PortraitController
         float fixDuration = stage.FadeDuration <= 0f ? float.Epsilon : stage.FadeDuration;
         for (int i = 0; i < images.Length; i++)
         {
-            LeanTween.color(images[i].rectTransform, dimColor, fixDuration).setEase(stage.FadeEaseType);
+            LeanTween.color(images[i].rectTransform, targetColor, fixDuration).setEase(stage.FadeEaseType);
         }
     }
 

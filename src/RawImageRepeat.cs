@@ -18,7 +18,7 @@ public class RawImageRepeat : MonoBehaviour
         // texture give a width of 3.75 tiles.
         rectUV = new Rect(0f, 0f, (float)Screen.width / rawImageThis.texture.width, 1f);
         rawImageThis.uvRect = rectUV;
-        fScrollSpeed = (float)(rectUV.width / Screen.width) * fScrollSpeedRate;
+        fScrollSpeed = rectUV.width / Screen.width * fScrollSpeedRate;
     }
     private void FixedUpdate()
     {

@@ -10,7 +10,7 @@ public class RawImageRepeatAnimation : MonoBehaviour
     public float speed = 8f;
     UnityEngine.UI.RawImage rawImageThis;
     Rect rectMove;
-    Tweener repeatRawImage;
+    Tweener tweenerRepeat;
     bool bAwake = false;
 
     private void Awake()
@@ -28,7 +28,7 @@ public class RawImageRepeatAnimation : MonoBehaviour
 
     void init_tweneer()
     {
-        repeatRawImage = DOTween.To(() => this.rawImageThis.uvRect, tween => { this.rawImageThis.uvRect = tween; }, this.rectMove, this.speed)
+        tweenerRepeat = DOTween.To(() => this.rawImageThis.uvRect, tween => { this.rawImageThis.uvRect = tween; }, this.rectMove, this.speed)
                                 .SetEase(Ease.Linear)
                                 .SetLoops(-1, LoopType.Restart)
                                 .Pause();
@@ -47,8 +47,8 @@ public class RawImageRepeatAnimation : MonoBehaviour
     public void setActive(bool i_bActive)
     {
         if (i_bActive)
-            this.repeatRawImage.Play();
+            this.tweenerRepeat.Play();
         else
-            this.repeatRawImage.Pause();
+            this.tweenerRepeat.Pause();
     }
 }

@@ -9,7 +9,6 @@ using Fungus;
 
 public class RepeatSayCommand : Command
 {
-    static System.Action mc;
     //建構式
     public RepeatSayCommand()
     {

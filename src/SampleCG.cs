@@ -32,8 +32,7 @@ public class SampleCG : MonoBehaviour
 
     public void onChangeCGSample(Texture2D texture2D)
     {
-        Sprite sp = Sprite.Create(texture2D, new Rect(0, 0, texture2D.width, texture2D.height), new Vector2(0, 0));
-        GetComponent<Image>().sprite = sp;
+        GetComponent<Image>().sprite = Sprite.Create(texture2D, new Rect(0, 0, texture2D.width, texture2D.height), new Vector2(0, 0));
     }
 
 

@@ -13,7 +13,7 @@ public class SaveDataModel
 
     public bool bIsOpen;
 
-    public SaveDataModel(int i_iID, string i_strSceneName, string i_strGameDate, string i_strSaveDate, string i_strMoney, string i_strNumbering, Sprite l_spriteSceneIcon, bool i_bIsOpen)
+    public SaveDataModel(int i_iID, string i_strSceneName, string i_strGameDate, string i_strSaveDate, string i_strMoney, string i_strNumbering, Sprite i_spriteSceneIcon, bool i_bIsOpen)
     {
         iID = i_iID;
         strSceneName = i_strSceneName;
@@ -21,7 +21,7 @@ public class SaveDataModel
         strSaveDate = i_strSaveDate;
         strMoney = i_strMoney ;
         strNumbering = i_strNumbering;
-        spriteSceneIcon = l_spriteSceneIcon;
+        spriteSceneIcon = i_spriteSceneIcon;
         bIsOpen = i_bIsOpen;
     }
 }

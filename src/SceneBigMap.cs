@@ -45,7 +45,7 @@ public class SceneBigMap : MonoBehaviour
     public MapDialog mapDialog;
     public TilemapRendererManager tilemapRendererManager;
 
-    private int iBgmIndex = 5;
+    private int iBgmIndex = (int)AudioLibrary.BGM.蛋黃市;
     private string strLoadSceneAsyncAdditiveOnStart = SceneManagerAVG.SceneName.Flowcharts_Newbie.ToString();
 
     [Header("[主選單]")]
@@ -178,7 +178,7 @@ public class SceneBigMap : MonoBehaviour
         navigation4TilemapCat.player = cat.transform;
         navigation4TilemapCat.cameraMouseClick = cameraThis;
 
-        navigation4TilemapCat.doAwake(-1);
+        navigation4TilemapCat.doAwake((int)TilemapIndexSpecial.Cat);
 
         cameraManager.eventOrthographicSizeScaled.Register(navigation4TilemapCat.countNodeIndexMapBorder);
 

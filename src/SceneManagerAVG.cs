@@ -395,11 +395,11 @@ public class SceneManagerAVG : MonoBehaviour
             SettingsOverScenes.instance.DebugFlowchart = false;
             SettingsOverScenes.instance.StageNow = StageLibrary.Stage.公園;
             SettingsOverScenes.instance.TilemapIndex = 0;
-            SettingsOverScenes.instance.PlayerToTeleportPointIndex = 25;
+            SettingsOverScenes.instance.PlayerToTeleportPointIndex = (int)StageLibrary.Stage.公園;
             CanvasStageTitle.instance.canvasTimeAndWeather.DateTimeNow = new System.DateTime(2018, 10, 8, 17, 0, 0);
 
             // 移除夙命試煉: 啟動!
-            CanvasDebug.instance.debugFlagListBox.removeDebugPlayerFlag("5170");
+            CanvasDebug.instance.debugFlagListBox.removeDebugPlayerFlag(_iFailedAndRestartFlagId.ToString());
             // 移除認識的夥伴
             CanvasDebug.instance.debugFlagListBox.removeDebugPlayerFlag("336");
             CanvasDebug.instance.debugFlagListBox.removeDebugPlayerFlag("341");

@@ -17,7 +17,7 @@ public class SceneTitle : MonoBehaviour
     public Transform        transformNewGame;
     private bool            bNewGame = false;
 
-    private int             iBgmIndex = 4;
+    private int             iBgmIndex = (int)AudioLibrary.BGM.開頭;
     private WaitForSeconds  waitForFadeOut;
 
     private SceneManagerAVG.SceneName       sceneNameLoadNow = SceneManagerAVG.SceneName.Error;

@@ -41,7 +41,7 @@ public class SearchCatDialog : MonoBehaviour
     {
         if (i_bActive)
         {
-            if (SettingsOverScenes.instance.PlayerFlagDictionary.ContainsKey(5040.ToString()))
+            if (SettingsOverScenes.instance.PlayerFlagDictionary.ContainsKey(((int)FungusManager.FlowchartsSpecialId.TGSSearchCat).ToString()))
             {
                 showItems();
             }

@@ -158,8 +158,7 @@ public class SettingsOverScenes : MonoBehaviour
 
     private void Awake() //MapScene(主場景)
     {
-        bool bIsFirstSceneManagerAVG = checkSingleton();
-        if (!bIsFirstSceneManagerAVG) return;
+        if (!checkSingleton()) return;
         //此腳本沒有屬於任何場景，故Awake等同於Start。
     }
 }

@@ -18,9 +18,9 @@ public class ShopDescriptionPlane : MonoBehaviour {
         imageCommodityIcon.sprite = commodityAsset.SpriteIcon;
     }
 
-    public void init(string l_srtAssetName)
+    public void init(string i_strAssetName)
     {
-        assetName = l_srtAssetName;
+        assetName = i_strAssetName;
         commodityAsset = WitchShopAssetBundlesManager.getCommodityAssetData(assetName);
         if (commodityAsset == null)
             return;

@@ -388,8 +388,6 @@ public class StageColliderManager : MonoBehaviour
     {
         Button l_Button = null;
 
-        Fungus.Block block_Block = i_Block;
-
         // 先判斷哪個id 是用來做什麼的
         if (i_stageColliderType == StageColliderType.主要)
         {
@@ -418,7 +416,7 @@ public class StageColliderManager : MonoBehaviour
             l_Button.onClick.AddListener(delegate ()
             {
                 flowchartCommon.ExecuteBlock("對話遮罩開啟");
-                i_flowchart.ExecuteBlock(block_Block);
+                i_flowchart.ExecuteBlock(i_Block);
             });
         }
 
@@ -498,7 +496,7 @@ public class StageColliderManager : MonoBehaviour
                 return;
         }
 
-        DG.Tweening.DOTween.ToAlpha(() => l_TempImage.color, tween => l_TempImage.color = tween, i_fAlpha, i_fSpeed).SetDelay(i_fDelay).SetEase(i_Ease).SetAutoKill(true);
+        DOTween.ToAlpha(() => l_TempImage.color, tween => l_TempImage.color = tween, i_fAlpha, i_fSpeed).SetDelay(i_fDelay).SetEase(i_Ease).SetAutoKill(true);
     }
 
     /// <summary>
@@ -508,7 +506,7 @@ public class StageColliderManager : MonoBehaviour
     {
         #region MyRegion
 
-        Vector3 l_tartPosition = StaticAlnozaAnimation.GetTargetPosition(stageRectTransform, i_MovePosition, i_hideTo);
+        Vector3 l_startPosition = StaticAlnozaAnimation.GetTargetPosition(stageRectTransform, i_MovePosition, i_hideTo);
         RectTransform l_TempRectTransform;
 
         switch (i_StageColliderType)
@@ -524,10 +522,10 @@ public class StageColliderManager : MonoBehaviour
         }
 
         // 預設位置
-        l_TempRectTransform.localPosition = l_tartPosition;
+        l_TempRectTransform.localPosition = l_startPosition;
 
         // 補間動畫跑起來了
-        ShortcutExtensions.DOLocalMove(l_TempRectTransform, i_MovePosition, i_fSpeed, false).SetDelay(i_fDelay).SetEase(i_Ease).SetAutoKill(true);
+        l_TempRectTransform.DOLocalMove(i_MovePosition, i_fSpeed, false).SetDelay(i_fDelay).SetEase(i_Ease).SetAutoKill(true);
         
         #endregion
     }
@@ -558,7 +556,7 @@ public class StageColliderManager : MonoBehaviour
 
         if (i_bActive)
         {
-            ShortcutExtensions.DORotate(rotateRecttransform, i_EndValue * l_Positive, fSpeed, RotateMode.FastBeyond360).SetDelay(i_fDelaySecond).SetLoops(i_LoopCount, i_LoopType).SetEase(i_easing).SetId(ID_Name);
+            rotateRecttransform.DORotate(i_EndValue * l_Positive, fSpeed, RotateMode.FastBeyond360).SetDelay(i_fDelaySecond).SetLoops(i_LoopCount, i_LoopType).SetEase(i_easing).SetId(ID_Name);
         }
         else
         {
@@ -586,7 +584,7 @@ public class StageColliderManager : MonoBehaviour
         }
 
         moveRecttransform.localPosition = i_StartValus;
-        ShortcutExtensions.DOLocalMove(moveRecttransform, i_EndValue, fSpeed, false).SetDelay(i_fDelaySecond).SetEase(i_easing).SetAutoKill(true);
+        moveRecttransform.DOLocalMove(i_EndValue, fSpeed, false).SetDelay(i_fDelaySecond).SetEase(i_easing).SetAutoKill(true);
     }
 
     /// <summary>
@@ -594,32 +592,32 @@ public class StageColliderManager : MonoBehaviour
     /// </summary>
     public void scaleTo(int i_Index, StageColliderType i_StageColliderType, Vector3 i_StartValus, Vector3 i_EndValue, float fSpeed, float i_fDelaySecond, Ease i_easing)
     {
-        RectTransform l_ScaleTo;
+        RectTransform scaleRecttransform;
 
         switch (i_StageColliderType)
         {
             case StageColliderType.主要:
-                l_ScaleTo = rectMasterCollidersAr[i_Index];
+                scaleRecttransform = rectMasterCollidersAr[i_Index];
                 break;
             case StageColliderType.共用:
-                l_ScaleTo = rectCommonCollidersAr[i_Index];
+                scaleRecttransform = rectCommonCollidersAr[i_Index];
                 break;
             default:
                 return;
         }
 
-        l_ScaleTo.localScale = i_StartValus;
-        ShortcutExtensions.DOScale(l_ScaleTo, i_EndValue, fSpeed).SetDelay(i_fDelaySecond).SetEase(i_easing).SetAutoKill(true);
+        scaleRecttransform.localScale = i_StartValus;
+        scaleRecttransform.DOScale(i_EndValue, fSpeed).SetDelay(i_fDelaySecond).SetEase(i_easing).SetAutoKill(true);
     }
 
     /// <summary>
     /// 等待指定秒數後終止補間動畫
     /// </summary>
-    System.Collections.IEnumerator waitKillThisTweener(Tweener l_tweener, float i_waitSeconds)
+    System.Collections.IEnumerator waitKillThisTweener(Tweener i_tweener, float i_waitSeconds)
     {
         yield return new WaitForSeconds(i_waitSeconds);
-        l_tweener.Rewind();
-        l_tweener.Kill();
+        i_tweener.Rewind();
+        i_tweener.Kill();
     }
 
     /// <summary>
@@ -631,37 +629,37 @@ public class StageColliderManager : MonoBehaviour
     /// <param name="i_easing">補間動畫</param>
     public void shakeYPosition(int i_Index, StageColliderType i_StageColliderType, float fVibratory, float fOffsetSpeed, float fKillTime, float i_fDelaySecond, Ease i_easing)
     {
-        RectTransform shakeYPosition;
+        RectTransform shakeRecttransform;
 
         switch (i_StageColliderType)
         {
             case StageColliderType.主要:
-                shakeYPosition = rectMasterCollidersAr[i_Index];
+                shakeRecttransform = rectMasterCollidersAr[i_Index];
                 break;
             case StageColliderType.共用:
-                shakeYPosition = rectCommonCollidersAr[i_Index];
+                shakeRecttransform = rectCommonCollidersAr[i_Index];
                 break;
             default:
                 return;
         }
 
 
-        Vector3 targetPosition = shakeYPosition.localPosition;
+        Vector3 targetPosition = shakeRecttransform.localPosition;
         float newPositionY;
 
         // 需要修改的位置
         newPositionY = targetPosition.y - fVibratory;
 
-        Tweener tweenKill = ShortcutExtensions.DOLocalMoveY(shakeYPosition, newPositionY, fOffsetSpeed, false).SetDelay(i_fDelaySecond).SetLoops(-1, LoopType.Yoyo).SetEase(i_easing);
+        Tweener tweenKill = shakeRecttransform.DOLocalMoveY(newPositionY, fOffsetSpeed, false).SetDelay(i_fDelaySecond).SetLoops(-1, LoopType.Yoyo).SetEase(i_easing);
         StartCoroutine(waitKillThisTweener(tweenKill, (fKillTime + i_fDelaySecond)));
     }
 
     /// <summary>
     /// 改變 點選物件 與 預設層級(RectTransform) 的Parent(charactersFront、charactersBehind)
     /// </summary>
-    public void changeCollliderLayer(StageColliderType l_stageColliderType, StageColliderObjectLayer i_colliderObjectLayer, int i_Index)
+    public void changeCollliderLayer(StageColliderType i_stageColliderType, StageColliderObjectLayer i_colliderObjectLayer, int i_Index)
     {
-        switch (l_stageColliderType)
+        switch (i_stageColliderType)
         {
             case StageColliderType.主要:
                 tempRect = rectMasterCollidersAr[i_Index];
@@ -735,12 +733,12 @@ public class StageColliderManager : MonoBehaviour
         }
     }
 
-    public void resetColliderToHideColliderType(HideColliderType l_hideColliderType)
+    public void resetColliderToHideColliderType(HideColliderType i_hideColliderType)
     {
         string ColliderRotate_ID_Name;
         RectTransform l_Rect;
 
-        switch (l_hideColliderType)
+        switch (i_hideColliderType)
         {
             case HideColliderType.主要物件隱藏:
                 // Master

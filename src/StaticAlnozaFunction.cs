@@ -26,8 +26,7 @@ public static class StaticAlnozaFunction
             byte[] hashData = md5.ComputeHash(data);
 
             //把加密后的字符串从byte[]转为string
-            string str_Md5 = BitConverter.ToString(hashData).Replace("-", string.Empty).ToLower();
-            return str_Md5;
+            return BitConverter.ToString(hashData).Replace("-", string.Empty).ToLower();
         }
     }
 
@@ -48,16 +47,16 @@ public static class StaticAlnozaFunction
     }
 
     /// <summary> 數字無條件捨去 </summary>
-    public static Vector3 ToMathfFloor(this Vector3 l_fValue)
+    public static Vector3 ToMathfFloor(this Vector3 i_vector)
     {
         //返回小于或等于x并且是它的最接近整数的数字。
-        return new Vector3(Mathf.Floor(l_fValue.x), Mathf.Floor(l_fValue.y), Mathf.Floor(l_fValue.z));
+        return new Vector3(Mathf.Floor(i_vector.x), Mathf.Floor(i_vector.y), Mathf.Floor(i_vector.z));
     }
 
     /// <summary> 數字無條件捨去 </summary>
-    public static Vector2 ToMathfFloor(this Vector2 l_fValue)
+    public static Vector2 ToMathfFloor(this Vector2 i_vector)
     {
         //返回小于或等于x并且是它的最接近整数的数字。
-        return new Vector2(Mathf.Floor(l_fValue.x), Mathf.Floor(l_fValue.y));
+        return new Vector2(Mathf.Floor(i_vector.x), Mathf.Floor(i_vector.y));
     }
 }

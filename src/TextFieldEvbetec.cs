@@ -92,12 +92,12 @@ public class TextFieldEvbetec : MonoBehaviour
 	public void setPosition()
 	{
 		Vector2 screenMove = CameraEvbetec.getScreenMove();
-		int num = 0;
+		int l_iIndex = 0;
 		this.rectAr = new Rect[this.strInputAr.Length];
-		while (num < this.strInputAr.Length)
+		while (l_iIndex < this.strInputAr.Length)
 		{
-			this.rectAr[num] = new Rect(this.vec2PositionAr[num].x - screenMove.x + base.transform.localPosition.x, this.vec2PositionAr[num].y + screenMove.y + base.transform.localPosition.y, this.vec2ScaleAr[num].x, this.vec2ScaleAr[num].y);
-			num++;
+			this.rectAr[l_iIndex] = new Rect(this.vec2PositionAr[l_iIndex].x - screenMove.x + base.transform.localPosition.x, this.vec2PositionAr[l_iIndex].y + screenMove.y + base.transform.localPosition.y, this.vec2ScaleAr[l_iIndex].x, this.vec2ScaleAr[l_iIndex].y);
+			l_iIndex++;
 		}
 	}
 
@@ -147,10 +147,10 @@ public class TextFieldEvbetec : MonoBehaviour
 		}
 		if (this.strFocusNowInx != string.Empty && this.strFocusNowInx != "FocusTemp")
 		{
-			int num = int.Parse(this.strFocusNowInx);
-			if (this.strInputAr[num] != this.strFocusNowInput && this.strInputAr[num] != this.strInputDefaultAr[num] && this.strInputAr[num] != string.Empty)
+			int l_iIndex = int.Parse(this.strFocusNowInx);
+			if (this.strInputAr[l_iIndex] != this.strFocusNowInput && this.strInputAr[l_iIndex] != this.strInputDefaultAr[l_iIndex] && this.strInputAr[l_iIndex] != string.Empty)
 			{
-				this.checkInput(num);
+				this.checkInput(l_iIndex);
 			}
 		}
 		if (this.strFocusNowInx != GUI.GetNameOfFocusedControl())
@@ -185,12 +185,12 @@ public class TextFieldEvbetec : MonoBehaviour
 
 	public void setIsValid(string i_s, bool i_b)
 	{
-		int num = this.strInxList.IndexOf(i_s);
-		if (num == -1)
+		int l_iIndex = this.strInxList.IndexOf(i_s);
+		if (l_iIndex == -1)
 		{
 			return;
 		}
-		this.setIsValid(num, i_b);
+		this.setIsValid(l_iIndex, i_b);
 	}
 
 	public void setIsValid(int i_i, bool i_b)
@@ -204,8 +204,8 @@ public class TextFieldEvbetec : MonoBehaviour
 
 	public bool getIsValid(string i_s)
 	{
-		int num = this.strInxList.IndexOf(i_s);
-		return num != -1 && this.getIsValid(num);
+		int l_iIndex = this.strInxList.IndexOf(i_s);
+		return l_iIndex != -1 && this.getIsValid(l_iIndex);
 	}
 
 	public bool getIsValid(int i_i)
@@ -220,12 +220,12 @@ public class TextFieldEvbetec : MonoBehaviour
 
 	public void setActive(string i_s, bool i_b)
 	{
-		int num = this.strInxList.IndexOf(i_s);
-		if (num == -1)
+		int l_iIndex = this.strInxList.IndexOf(i_s);
+		if (l_iIndex == -1)
 		{
 			return;
 		}
-		this.setActive(num, i_b);
+		this.setActive(l_iIndex, i_b);
 	}
 
 	public void setActive(int i_i, bool i_b)
@@ -239,12 +239,12 @@ public class TextFieldEvbetec : MonoBehaviour
 
 	public void setInput(string i_s, string i_sInput)
 	{
-		int num = this.strInxList.IndexOf(i_s);
-		if (num == -1)
+		int l_iIndex = this.strInxList.IndexOf(i_s);
+		if (l_iIndex == -1)
 		{
 			return;
 		}
-		this.setInput(num, i_sInput);
+		this.setInput(l_iIndex, i_sInput);
 	}
 
 	public void setInput(int i_i, string i_sInput)
@@ -258,12 +258,12 @@ public class TextFieldEvbetec : MonoBehaviour
 
 	public string getInput(string i_s)
 	{
-		int num = this.strInxList.IndexOf(i_s);
-		if (num == -1)
+		int l_iIndex = this.strInxList.IndexOf(i_s);
+		if (l_iIndex == -1)
 		{
 			return null;
 		}
-		return this.getInput(num);
+		return this.getInput(l_iIndex);
 	}
 
 	public string getInput(int i_i)
@@ -277,12 +277,12 @@ public class TextFieldEvbetec : MonoBehaviour
 
 	public void setInputDefault(string i_s, string i_sInputDefault)
 	{
-		int num = this.strInxList.IndexOf(i_s);
-		if (num == -1)
+		int l_iIndex = this.strInxList.IndexOf(i_s);
+		if (l_iIndex == -1)
 		{
 			return;
 		}
-		this.setInputDefault(num, i_sInputDefault);
+		this.setInputDefault(l_iIndex, i_sInputDefault);
 	}
 
 	public void setInputDefault(int i_i, string i_sInputDefault)
@@ -296,12 +296,12 @@ public class TextFieldEvbetec : MonoBehaviour
 
 	public string getInputDefault(string i_s)
 	{
-		int num = this.strInxList.IndexOf(i_s);
-		if (num == -1)
+		int l_iIndex = this.strInxList.IndexOf(i_s);
+		if (l_iIndex == -1)
 		{
 			return null;
 		}
-		return this.getInputDefault(num);
+		return this.getInputDefault(l_iIndex);
 	}
 
 	public string getInputDefault(int i_i)
@@ -317,8 +317,8 @@ public class TextFieldEvbetec : MonoBehaviour
 	{
 		if (i_s != string.Empty && i_s != "FocusTemp")
 		{
-			int num = int.Parse(i_s);
-			this.onFocused(this.strInxList[num]);
+			int l_iIndex = int.Parse(i_s);
+			this.onFocused(this.strInxList[l_iIndex]);
 		}
 	}
 
@@ -326,23 +326,23 @@ public class TextFieldEvbetec : MonoBehaviour
 	{
 		if (i_s != string.Empty && i_s != "FocusTemp")
 		{
-			int num = this.strInxList.IndexOf(i_s);
-			if (num != -1)
+			int l_iIndex = this.strInxList.IndexOf(i_s);
+			if (l_iIndex != -1)
 			{
-				if (this.strInputAr[num] == this.strInputDefaultAr[num])
+				if (this.strInputAr[l_iIndex] == this.strInputDefaultAr[l_iIndex])
 				{
-					this.strInputAr[num] = string.Empty;
+					this.strInputAr[l_iIndex] = string.Empty;
 				}
-				if (this.strInputAr[num] == this.strInputDefaultAr[num])
+				if (this.strInputAr[l_iIndex] == this.strInputDefaultAr[l_iIndex])
 				{
-					this.strInputAr[num] = string.Empty;
+					this.strInputAr[l_iIndex] = string.Empty;
 				}
-				if (this.bPasswordDefaultAr[num])
+				if (this.bPasswordDefaultAr[l_iIndex])
 				{
-					this.bPasswordAr[num] = true;
+					this.bPasswordAr[l_iIndex] = true;
 				}
-				this.strFocusNowInput = this.strInputAr[num];
-				this.evtFocused.DoSomething(this.strInxList[num]);
+				this.strFocusNowInput = this.strInputAr[l_iIndex];
+				this.evtFocused.DoSomething(this.strInxList[l_iIndex]);
 			}
 		}
 	}
@@ -351,8 +351,8 @@ public class TextFieldEvbetec : MonoBehaviour
 	{
 		if (i_s != string.Empty && i_s != "FocusTemp")
 		{
-			int num = int.Parse(i_s);
-			this.onFocusedCancel(this.strInxList[num]);
+			int l_iIndex = int.Parse(i_s);
+			this.onFocusedCancel(this.strInxList[l_iIndex]);
 		}
 	}
 
@@ -360,18 +360,18 @@ public class TextFieldEvbetec : MonoBehaviour
 	{
 		if (i_s != string.Empty && i_s != "FocusTemp")
 		{
-			int num = this.strInxList.IndexOf(i_s);
-			if (num != -1)
+			int l_iIndex = this.strInxList.IndexOf(i_s);
+			if (l_iIndex != -1)
 			{
-				if (this.strInputAr[num] == string.Empty && this.bRecoverWhenEmptyAr[num])
+				if (this.strInputAr[l_iIndex] == string.Empty && this.bRecoverWhenEmptyAr[l_iIndex])
 				{
-					this.strInputAr[num] = this.strInputDefaultAr[num];
+					this.strInputAr[l_iIndex] = this.strInputDefaultAr[l_iIndex];
 				}
-				if (this.strInputAr[num] == this.strInputDefaultAr[num] && this.bPasswordDefaultAr[num])
+				if (this.strInputAr[l_iIndex] == this.strInputDefaultAr[l_iIndex] && this.bPasswordDefaultAr[l_iIndex])
 				{
-					this.bPasswordAr[num] = false;
+					this.bPasswordAr[l_iIndex] = false;
 				}
-				this.evtFocusedCancel.DoSomething(this.strInxList[num]);
+				this.evtFocusedCancel.DoSomething(this.strInxList[l_iIndex]);
 			}
 		}
 	}
@@ -380,10 +380,10 @@ public class TextFieldEvbetec : MonoBehaviour
 	{
 		string text = string.Empty;
 		string input = string.Empty;
-		int num = 0;
-		while (num < this.strInputAr[i_i].Length)
+		int l_iChar = 0;
+		while (l_iChar < this.strInputAr[i_i].Length)
 		{
-			input = this.strInputAr[i_i].Substring(num, 1);
+			input = this.strInputAr[i_i].Substring(l_iChar, 1);
 			if (this.bCanInputEscapeAr[i_i])
 			{
 				if (input == "\n" || input == "\r" || input == "\t")
@@ -418,11 +418,11 @@ public class TextFieldEvbetec : MonoBehaviour
 					}
 					break;
 				}
-				num++;
+				l_iChar++;
 			}
 			else
 			{
-				num++;
+				l_iChar++;
 			}
 		}
 		this.strInputAr[i_i] = text;
@@ -471,18 +471,10 @@ public class TextFieldEvbetec : MonoBehaviour
 	{
 		for (int i = 0; i < this.vec2ScaleAr.Length; i++)
 		{
-			Vector2[] vec2ScaleAr = this.vec2ScaleAr;
-			int num = i;
-			vec2ScaleAr[num].x = vec2ScaleAr[num].x * i_fW;
-			Vector2[] vec2ScaleAr2 = this.vec2ScaleAr;
-			int num2 = i;
-			vec2ScaleAr2[num2].y = vec2ScaleAr2[num2].y * i_fH;
-			Vector2[] vec2PositionAr = this.vec2PositionAr;
-			int num3 = i;
-			vec2PositionAr[num3].x = vec2PositionAr[num3].x * i_fW;
-			Vector2[] vec2PositionAr2 = this.vec2PositionAr;
-			int num4 = i;
-			vec2PositionAr2[num4].y = vec2PositionAr2[num4].y * i_fH;
+			this.vec2ScaleAr[i].x = this.vec2ScaleAr[i].x * i_fW;
+			this.vec2ScaleAr[i].y = this.vec2ScaleAr[i].y * i_fH;
+			this.vec2PositionAr[i].x = this.vec2PositionAr[i].x * i_fW;
+			this.vec2PositionAr[i].y = this.vec2PositionAr[i].y * i_fH;
 		}
 	}
 
@@ -494,7 +486,7 @@ public class TextFieldEvbetec : MonoBehaviour
 			{
 				this.iFontSize = this.guiSkin.textField.fontSize;
 			}
-			this.guiSkin.textField.fontSize = (int)((float)this.guiSkin.textField.fontSize * i_fScale);
+			this.guiSkin.textField.fontSize = (int)(this.guiSkin.textField.fontSize * i_fScale);
 		}
 	}
 

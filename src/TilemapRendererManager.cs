@@ -35,7 +35,7 @@ public class TilemapRendererManager : MonoBehaviour
         int iTimeSlot = (int)i_timeSlot;
         int iTotal = tilemapRendererAr.Length;
 
-        for (int iTimeSlotDiff = 0; iTimeSlotDiff < iTotal; ++iTimeSlotDiff) {
+        for (int iRenderer = 0; iRenderer < iTotal; ++iRenderer) {
             switch (i_timeSlot) {
                 case TimeSlot.Morning:
                     transformImageMorning.localPosition = Vector3.zero;
@@ -50,7 +50,7 @@ public class TilemapRendererManager : MonoBehaviour
             }
 
 
-            tilemapRendererAr[iTimeSlotDiff].material = materialTimeSlotAr[iTimeSlot];
+            tilemapRendererAr[iRenderer].material = materialTimeSlotAr[iTimeSlot];
         }
     }
 }

@@ -56,13 +56,13 @@ public class TimeScaleManager : MonoBehaviour
 	/// <summary>
 	/// 暂停
 	/// </summary>
-	public void pause(PauseData i_bPauseData)
+	public void pause(PauseData i_pauseData)
 	{
-		if (i_bPauseData.bPause)
+		if (i_pauseData.bPause)
 		{
-			if (!this.strPauseList.Exists((string item) => item == i_bPauseData.strSource))
+			if (!this.strPauseList.Exists((string item) => item == i_pauseData.strSource))
 			{
-				this.strPauseList.Add(i_bPauseData.strSource);
+				this.strPauseList.Add(i_pauseData.strSource);
 				if (Time.timeScale != 0f)
 				{
 					this.fTimeScaleTemp = Time.timeScale;
@@ -72,7 +72,7 @@ public class TimeScaleManager : MonoBehaviour
 		}
 		else
 		{
-			this.strPauseList.Remove(i_bPauseData.strSource);
+			this.strPauseList.Remove(i_pauseData.strSource);
 			if (this.strPauseList.Count == 0)
 			{
 				Time.timeScale = this.fTimeScaleTemp;
