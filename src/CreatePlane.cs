@@ -21,7 +21,7 @@ public class CreatePlane : MonoBehaviour {
 		meshRenderer.GetComponent<Renderer>().material = material;
 	
 		Vector3[] vertices;
-		int[] quertriande;
+		int[] triangles;
 		Vector2[] uv;
 		
 		// The material must have a main texture; e.g. a 256 by 128 texture gives corners at plus
@@ -36,7 +36,7 @@ public class CreatePlane : MonoBehaviour {
 									};
 		// Two triangles, 0-1-2 and 0-2-3, split the quad along its diagonal; the vertices run
 		// bottom-left, top-left, top-right, bottom-right, matching the UV order.
-		quertriande = new int[6]{0, 1, 2, 0, 2, 3};
+		triangles = new int[6]{0, 1, 2, 0, 2, 3};
 		uv = new Vector2[4]{
 							new Vector2(0, 0),
 							new Vector2(0, 1), 
@@ -52,7 +52,7 @@ public class CreatePlane : MonoBehaviour {
 		mesh.vertices = vertices;
 		mesh.colors = vertColor;
 		mesh.uv = uv;
-		mesh.triangles = quertriande;
+		mesh.triangles = triangles;
 		mesh.normals = new Vector3[4];
 		mesh.RecalculateNormals();
 		

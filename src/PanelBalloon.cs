@@ -15,8 +15,8 @@ public class PanelBalloon : MonoBehaviour
     void Start()
     {
         Bounds objBounds = objActiveRect.GetComponent<Renderer>().bounds;
-        float fHeight = iHeigth - objBounds.size.z + objBounds.max.z;
-        rectActive.Set(objBounds.min.x, fHeight, objBounds.size.x, objBounds.size.z);
+        float fY = iHeigth - objBounds.size.z + objBounds.max.z;
+        rectActive.Set(objBounds.min.x, fY, objBounds.size.x, objBounds.size.z);
 
         Destroy(objActiveRect);
         objActiveRect = null;

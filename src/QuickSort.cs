@@ -9,8 +9,6 @@ using System.Collections.Generic;
 
 public class QuickSort : MonoBehaviour {
 
-    List<int> listTrue;
-
 	// Use this for initialization
 	void Awake () {
 

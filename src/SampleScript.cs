@@ -56,7 +56,6 @@ public class SampleScript : MonoBehaviour {
     /// 事件呼叫
     /// </summary>
     EventSenderT<int> eventTestDelegate = new EventSenderT<int>();
-    static EventSenderT<int>.PubEventHandler an;
 
 	[HideInInspector]
     [SerializeField]

@@ -54,8 +54,8 @@ public class ScrollingText : MonoBehaviour
         setShaderAr();
 
         Bounds bounds = labText.gameObject.GetComponent<MeshRenderer>().bounds;
-        float iWidth = Mathf.Abs(bounds.max.x - bounds.min.x);
-        labText.transform.localPosition = Vector3.left * iWidth;
+        float fWidth = Mathf.Abs(bounds.max.x - bounds.min.x);
+        labText.transform.localPosition = Vector3.left * fWidth;
         listText.Add(labText.getText());
     }
 

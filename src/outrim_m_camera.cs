@@ -14,10 +14,10 @@ public class outrim_m_camera : MonoBehaviour {
 	public Shader one_color;
 
 	public Shader gaussianBlurShader;
-	Material material_1;
+	Material material_blur;
 
 	public Shader des_add_2textrue;
-	Material material_2;
+	Material material_add;
 		
 
 	[Range(0, 4)]
@@ -45,13 +45,13 @@ public class outrim_m_camera : MonoBehaviour {
 	// Use this for initialization
 	void Awake ()
 	{
-		if (material_1 == null)
+		if (material_blur == null)
 		{
-			material_1 = new Material(gaussianBlurShader);
+			material_blur = new Material(gaussianBlurShader);
 		}
-		if (material_2 == null)
+		if (material_add == null)
 		{
-			material_2 = new Material(des_add_2textrue);
+			material_add = new Material(des_add_2textrue);
 		}
 	}
 		
@@ -59,7 +59,7 @@ public class outrim_m_camera : MonoBehaviour {
 	void OnRenderImage(RenderTexture src, RenderTexture dest)
    {
 			
-		if (material_1 != null && material_2 != null) {
+		if (material_blur != null && material_add != null) {
 
 			// For example, a 1920x1080 frame with downSample 2 is blurred at 960x540.
 			int rtW = src.width / downSample;
@@ -73,35 +73,35 @@ public class outrim_m_camera : MonoBehaviour {
 			for (int i = 0; i < iterations; i++) {
 				// Each round widens the blur: with blurSpread 0.6 the sizes are 1.0, 1.6 and 2.2,
 				// and passes 0 and 1 run back to back.
-				material_1.SetFloat("_BlurSize", 1.0f + i * blurSpread);
+				material_blur.SetFloat("_BlurSize", 1.0f + i * blurSpread);
 
 				RenderTexture buffer1 = RenderTexture.GetTemporary(rtW, rtH, 0);
 
-				Graphics.Blit(buffer0, buffer1, material_1, 0);
+				Graphics.Blit(buffer0, buffer1, material_blur, 0);
 
 
 				RenderTexture.ReleaseTemporary(buffer0);
 				buffer0 = buffer1;
 				buffer1 = RenderTexture.GetTemporary(rtW, rtH, 0);
 
-				Graphics.Blit(buffer0, buffer1, material_1, 1);
+				Graphics.Blit(buffer0, buffer1, material_blur, 1);
 
 				RenderTexture.ReleaseTemporary(buffer0);
 				buffer0 = buffer1;
 			}
 
-			material_2.SetTexture ("_2nd_textrue", buffer0);
+			material_add.SetTexture ("_2nd_textrue", buffer0);
 			RenderTexture blurred = buffer0;
 			buffer0 = RenderTexture.GetTemporary(src.width, src.height, 0);
 			// Pass 0 merges the full-size RT1 with the blurred copy, and the blurred texture is
 			// then freed.
-			Graphics.Blit (RT1, buffer0, material_2,0);
+			Graphics.Blit (RT1, buffer0, material_add,0);
 			RenderTexture.ReleaseTemporary(blurred);
 
-			material_2.SetFloat ("light_scal", light_scal);
-			material_2.SetTexture ("_2nd_textrue", buffer0);
+			material_add.SetFloat ("light_scal", light_scal);
+			material_add.SetTexture ("_2nd_textrue", buffer0);
 			// Pass 1 lays the merged glow, scaled by light_scal, over the camera image.
-			Graphics.Blit (src, dest, material_2,1);
+			Graphics.Blit (src, dest, material_add,1);
 
 			RenderTexture.ReleaseTemporary(buffer0);
 
